@@ -1,0 +1,34 @@
+namespace Britenia.SGCard.Models.Chatting.Handlers {
+	using System.Runtime.InteropServices;
+	using System.Text;
+	using Britenia.SGCard.Models.Chatting.Protocols;
+	using UnityEngine;
+
+	/// <summary>
+	/// 进入频道失败
+	/// </summary>
+	public class EnterChannelFailed : ChatMessageHandler {
+		public EnterChannelFailed() {
+		}
+
+		public override ushort MessageID {
+			get { return 109; }
+		}
+
+		/// <summary>
+		/// The channel name starts 4 bytes after the struct. Its length is the header size plus the
+		/// size field's own bytes, minus the struct and the 4-byte prefix.
+		/// </summary>
+		public override void Handle(byte[] buffer) {
+			var header   = (Protocol.EnterChannelFailure)Protocol.BytesToStruct(buffer, typeof(Protocol.EnterChannelFailure));
+			var base_pos = Marshal.SizeOf(typeof(Protocol.EnterChannelFailure));
+			var base_len = header.head.size + Marshal.SizeOf(header.head.size.GetType()) - base_pos - 4;
+			// A length that is negative or runs past the buffer is dropped without logging.
+			if (base_len < 0 || buffer.Length - (base_pos + 4) < 0 || base_len > buffer.Length - (base_pos + 4)) {
+				return;
+			}
+			var base_str = Encoding.UTF8.GetString(buffer, base_pos + 4, base_len);
+			Debug.Log("Enter channel " + base_str + " failed.");
+		}
+	}
+}

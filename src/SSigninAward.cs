@@ -1,0 +1,11 @@
+using LitJson;
+
+//返回Json
+public class SSigninAward : VOData
+{
+
+    public SSigninAward()
+    {
+
+    }
+}

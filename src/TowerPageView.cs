@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class TowerPageView : MonoBehaviour
+{
+	void Start()
+	{
+
+	}
+
+	void Update()
+	{
+
+	}
+}
