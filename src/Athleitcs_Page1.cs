@@ -76,7 +76,7 @@ public class Athleitcs_Page1 : SPageController
         var btnIndex = int.Parse(param.Substring("Button".Length));
         switch (btnIndex)
         {
-            case (int)GAMEBUTTONEVENT.BTN_Athleitcs_page1return:
+            case (int)GameItemKeys.UIButtonKey.BTN_AthleitcsPage1Return:
                 //返回竞技场选择页
                 Debug.Log("BTN_Athleitcs_page1return");
                 // Goes back to the page recorded on the command stack; if the stack is empty,
@@ -88,7 +88,7 @@ public class Athleitcs_Page1 : SPageController
                 }
                 break;
 
-            case (int)GAMEBUTTONEVENT.BTN_Athleitcs_page1_againshopitem:
+            case (int)GameItemKeys.UIButtonKey.BTN_AthleitcsPage1Refresh:
                 //刷新商品列表
                 Debug.Log("刷新页面");
                 RefreshGoodlistData();

@@ -6,10 +6,10 @@ public delegate void OnResponse(Response ret);
 
 public delegate void CallBackWithObj(System.Object data);
 
-
-
-
-
+public delegate void CallBack();
+public delegate void ReturnGet(object res);
+public delegate void SBattleReturn(object res);
+public delegate void UpdateTime(int v);
 
 /// <summary>
 /// Numbered from 0 upward in listed order, so ITT_ADDEnergy is 8.
@@ -60,6 +60,7 @@ public enum CompoundEnum
 	CanCompound,
 	CanEquip,
 	NoEquip,
+	Level,
 }
 
 

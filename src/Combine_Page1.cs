@@ -39,7 +39,7 @@ public class Combine_Page1 : SPageController
 	/// <summary>
 	/// Resolved at construction; handlers look it up again when it is null.
 	/// </summary>
-	private CombineController m_combineCtrl = (ControllerManager.GetInstance().GetStateUIController(ESUIState.SUI_ST_Combine) as CombineController);
+	private CombineController m_combineCtrl = (ControllerManager.GetInstance().GetStateUIController((int)TabName.COMBINE) as CombineController);
 	
 	public Combine_Page1(int id):base(id)
 	{
@@ -90,7 +90,7 @@ public class Combine_Page1 : SPageController
 			m_combineView1.PlayAniItems(true, delegate() {
 				if(m_combineCtrl == null) 
 				{
-					m_combineCtrl = (ControllerManager.GetInstance().GetStateUIController(ESUIState.SUI_ST_Combine) as CombineController);
+					m_combineCtrl = (ControllerManager.GetInstance().GetStateUIController((int)TabName.COMBINE) as CombineController);
 				}
 				if(m_combineCtrl.IsCGSmallStep(CombineController.CG_COMBINE_STEP.CSC_ReadyDone))
 				{
@@ -237,7 +237,7 @@ public class Combine_Page1 : SPageController
 		case GameItemKeys.UIButtonKey.BTN_CombinePage1_EnhanceComfrom:
 			if(m_combineCtrl == null) 
 			{
-				m_combineCtrl = (ControllerManager.GetInstance().GetStateUIController(ESUIState.SUI_ST_Combine) as CombineController);
+				m_combineCtrl = (ControllerManager.GetInstance().GetStateUIController((int)TabName.COMBINE) as CombineController);
 			}
 			// The guided lesson moves past the drag step before the upgrade request is sent.
 			if(m_combineCtrl.IsCGSmallStep(CombineController.CG_COMBINE_STEP.CSC_DragDone))
@@ -274,7 +274,7 @@ public class Combine_Page1 : SPageController
 		{
 			if(m_combineCtrl == null) 
 			{
-				m_combineCtrl = (ControllerManager.GetInstance().GetStateUIController(ESUIState.SUI_ST_Combine) as CombineController);
+				m_combineCtrl = (ControllerManager.GetInstance().GetStateUIController((int)TabName.COMBINE) as CombineController);
 			}
 			if(m_combineCtrl.IsCGSmallStep(CombineController.CG_COMBINE_STEP.CSC_ReadyDone))
 			{
@@ -490,7 +490,7 @@ public class Combine_Page1 : SPageController
 						Enhance_Success(m_preMainCardLv);
 						if(m_combineCtrl == null) 
 						{
-							m_combineCtrl = (ControllerManager.GetInstance().GetStateUIController(ESUIState.SUI_ST_Combine) as CombineController);
+							m_combineCtrl = (ControllerManager.GetInstance().GetStateUIController((int)TabName.COMBINE) as CombineController);
 						}
 						m_combineCtrl.ClearGuider();
 					}

@@ -1,4 +1,3 @@
-using Google.ProtocolBuffers;
 
 /// <summary>
 /// Shared table of server roots, request paths and interface texts. Members marked const are copied

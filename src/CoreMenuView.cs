@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameEvent;
-using NGUI.instantiate;
 
 /// <summary>
 /// Main menu bar view: owns the top info board (level, energy, coins, cash, avatar), the bottom

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using NGUI.instantiate;
 
 /// <summary>
 /// Dungeon task panel: lists up to the prefab task rows, and offers refresh or reward claiming

@@ -15,7 +15,7 @@ public class DungeonController : SUIController {
 	}
 	
 	public override void InitPageControllers() {
-		DungeonPageController pc = new DungeonPageController((int)enumPageCtrlStateID.PCT_DungeonPage);
+		DungeonPageController pc = new DungeonPageController((int)GameItemKeys.UIPageKeys.PC_Dundegon_0);
 		RegistPageController(pc);
 	}
 	
@@ -34,7 +34,7 @@ public class DungeonController : SUIController {
 		GameObject.Find("CoreMenuView").GetComponent<CoreMenuView>().SetTopBG(true);
 		ChangeToPage(targetPageID);
 		// 取消副本的红点
-		MainPageController main = ControllerManager.GetInstance().GetStateUIController((int)enumViewCtrlStateID.VCT_MainPage) as MainPageController;
+		MainPageController main = ControllerManager.GetInstance().GetStateUIController((int)TabName.LOGIN) as MainPageController;
 		// Opening the dungeon clears the main page red point; OnNetUpdate sets it again on a
 		// refresh tip.
 		main.changeRedPointForButton(GameItemKeys.UIButtonKey.BTN_MainPage_DNF, false);
@@ -68,7 +68,7 @@ public class DungeonController : SUIController {
                 // level.
                 if (PlayerController.GetInstance().GetSplayer().GetUserLevel() >= unlockLevel)
                 {
-                    MainPageController main = ControllerManager.GetInstance().GetStateUIController((int)enumViewCtrlStateID.VCT_MainPage) as MainPageController;
+                    MainPageController main = ControllerManager.GetInstance().GetStateUIController((int)TabName.LOGIN) as MainPageController;
                     main.changeRedPointForButton(GameItemKeys.UIButtonKey.BTN_MainPage_DNF, true);
                 }
             }
@@ -334,13 +334,13 @@ public class DungeonController : SUIController {
 		// them to the stored battle callback.
 		if (data.tipCode == 1)
 		{
-			ControllerManager.GetInstance().AddUICommand((int)enumPageCtrlStateID.PCT_StorePage, null);
-			ControllerManager.GetInstance().ChangeToPageController((int)enumPageCtrlStateID.PCT_StorePage);
+			ControllerManager.GetInstance().AddUICommand((int)GameItemKeys.UIPageKeys.PC_StorePage_0, null);
+			ControllerManager.GetInstance().ChangeToPageController((int)GameItemKeys.UIPageKeys.PC_StorePage_0);
 		}
 		else if (data.tipCode == 2)
 		{
-			ControllerManager.GetInstance().AddUICommand((int)enumPageCtrlStateID.PCT_ExchangeEnergyPage, null);
-			ControllerManager.GetInstance().ChangeToPageController((int)enumPageCtrlStateID.PCT_ExchangeEnergyPage);
+			ControllerManager.GetInstance().AddUICommand((int)GameItemKeys.UIPageKeys.PC_StorePage_0, null);
+			ControllerManager.GetInstance().ChangeToPageController((int)GameItemKeys.UIPageKeys.PC_StorePage_0);
 		}
 		else
 		{

@@ -60,7 +60,7 @@ public class DungeonPageController : SPageController {
 	public void ShowFloorInfo(int floor) {
 		if(controller == null) {
 			// The controller is looked up here when DoLoading has not set it yet.
-			controller = ControllerManager.GetInstance().GetStateUIController((int)enumViewCtrlStateID.VCT_DungeonPage) as DungeonController;
+			controller = ControllerManager.GetInstance().GetStateUIController((int)TabName.PLAY_LINE) as DungeonController;
 		}
 		controller.GetFloorInfo(floor,new CallBackWithObj(OnShowFloorInfo));
 	}
@@ -179,7 +179,7 @@ public class DungeonPageController : SPageController {
 				ControllerManager.GetInstance().ChangeToPageController(cmd.GetCommandPageID());
 			}else {
 				ControllerManager.GetInstance().ClearUICommand();
-				ControllerManager.GetInstance().ChangeToViewController((int)enumViewCtrlStateID.VCT_MainPage);
+				ControllerManager.GetInstance().ChangeToViewController((int)TabName.LOGIN);
 			}
 		}else {
 			GotoTopPage();

@@ -306,7 +306,7 @@ public class DungeonPageMapView : MonoBehaviour
 				/// scroll to current area
 
 
-				UIScrollView scroll=topChapter.GetComponent<UIScrollView>();
+				scroll=topChapter.GetComponent<UIScrollView>();
 				
 				if (scroll!=null){
 					

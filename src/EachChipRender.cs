@@ -138,7 +138,7 @@ public class EachChipRender : UIListRender {
                     PlayerController.GetInstance().GetSplayer().UpdateUserChip(tempChip);
                     // The chip page is refreshed from the player's cached chips instead of asking
                     // the server again.
-                    Combine_Page5 combine5 = (ControllerManager.GetInstance().GetStateUIController((int)(UIStateType.UIST_COMBINE)).GetPageController((int)(enumBaseComBine.ComBine_Chipview)) as Combine_Page5);
+                    Combine_Page5 combine5 = (ControllerManager.GetInstance().GetStateUIController((int)(TabName.COMBINE)).GetPageController((int)(GameItemKeys.UIPageKeys.PC_Combine_5)) as Combine_Page5);
                     combine5.RefreshChipViewForCache(PlayerController.GetInstance().GetSplayer().GetPlayerAllChipItems(), enumChipItemType.CIT_Card);
                     UTTools.CreatTips(ConfigStrings.Enhance_ExChangeSucess);
 

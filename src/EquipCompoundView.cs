@@ -1276,7 +1276,7 @@ public class EquipCompoundView : MonoBehaviour
 				case 2:
 					// Dungeon entries switch the whole view controller and do not set the refresh
 					// flags.
-					ControllerManager.GetInstance().ChangeToViewController((int)ViewConfig.VIEW.DXC_BATTLE_VIEW);
+					ControllerManager.GetInstance().ChangeToViewController((int)TabName.PLAY_LINE);
 					break;
 				}
 			}
@@ -1296,7 +1296,7 @@ public class EquipCompoundView : MonoBehaviour
 					});
 					break;
 				case 2:
-					ControllerManager.GetInstance().ChangeToViewController((int)ViewConfig.VIEW.DXC_BATTLE_VIEW);
+					ControllerManager.GetInstance().ChangeToViewController((int)TabName.PLAY_LINE);
 					break;
 				}
 			}
@@ -1316,7 +1316,7 @@ public class EquipCompoundView : MonoBehaviour
 					});
 					break;
 				case 2:
-					ControllerManager.GetInstance().ChangeToViewController((int)ViewConfig.VIEW.DXC_BATTLE_VIEW);
+					ControllerManager.GetInstance().ChangeToViewController((int)TabName.PLAY_LINE);
 					break;
 				}
 			}

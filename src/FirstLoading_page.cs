@@ -60,8 +60,8 @@ public class FirstLoading_page : SPageController {
         // The switch to the main page waits one second after the bar shows 100%.
         SDelayList del = new GameObject("delay").AddComponent<SDelayList>();
         del.AddDelayAction(1f, () => {
-            Debug.Log("change to" + enumViewCtrlStateID.VCT_MainPage.ToString());
-            ControllerManager.GetInstance().ChangeToViewController((int)enumViewCtrlStateID.VCT_MainPage);
+            Debug.Log("change to" + TabName.LOGIN.ToString());
+            ControllerManager.GetInstance().ChangeToViewController((int)TabName.LOGIN);
             ClearLoadingInfo();
             // The login reward and the refresh tip (which can light the dungeon red point) are
             // skipped until the tutorial is finished.

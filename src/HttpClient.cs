@@ -753,17 +753,17 @@ public class Response
 
                     if (systemData.Contains("towerChange"))
                     {
-                        (ControllerManager.GetInstance().GetStateUIController(PlayerController.PlayerState.PLAYER_CHANGEUPDATE) as MainPageController).changeRedPointForButton(GameItemKeys.UIButtonKey.BTN_MainPage_Tower, true);
+                        (ControllerManager.GetInstance().GetStateUIController((int)TabName.LOGIN) as MainPageController).changeRedPointForButton(GameItemKeys.UIButtonKey.BTN_MainPage_Tower, true);
                     }
 
                     if (systemData.Contains("moshen"))
                     {
-                        (ControllerManager.GetInstance().GetStateUIController(PlayerController.PlayerState.PLAYER_CHANGEUPDATE) as MainPageController).showMoShen(true);
+                        (ControllerManager.GetInstance().GetStateUIController((int)TabName.LOGIN) as MainPageController).showMoShen(true);
                     }
 
                     if (systemData.Contains("cashChange"))
                     {
-                        PlayerController.GetInstance().UpdateTecentPlayerInfo();
+                        PlayerController.GetInstance().UpdateTecentPlayerInfo(null);
                     }
                 }
             }

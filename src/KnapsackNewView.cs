@@ -66,7 +66,7 @@ public class KnapsackView : MonoBehaviour
 	{
 		ControllerManager.GetInstance().ClearUICommand();
 		//返回主界面，主界面另一业务逻辑驱动器
-		ControllerManager.GetInstance().ChangeToViewController(ControllerType.MAIN);
+		ControllerManager.GetInstance().ChangeToViewController((int)TabName.LOGIN);
 	}
 
 	void InitSelects()
@@ -236,7 +236,7 @@ public class KnapsackView : MonoBehaviour
 	/// Inits the E sdata.
 	/// </summary>
 	/// <param name="equipList">Equip list.</param>
-	public void InitESdata(List<SUserCardEquipData> equipList, CallBackWithObj onStrengthEquipment)
+	public void InitESdata(List<SUserCardEquipData> equipList, CallBackWithObj onStrengthEquipment = null)
 	{
 		if (equipList == null)
 			return;
@@ -707,7 +707,7 @@ public class knapsackImageTpletNewListLogic : MonoBehaviour
 
 			// The equipment list passed to the detail panel comes from the KNAPSACK_MAIN
 			// controller, so that controller must be present when a card is tapped.
-			KnapsackController kontroller = ControllerManager.GetInstance().GetStateUIController(ControllerType.KNAPSACK_MAIN) as KnapsackController;
+			KnapsackController kontroller = ControllerManager.GetInstance().GetStateUIController((int)TabName.KNAPSACK) as KnapsackController;
 
 			CardInfoView.ShowCardInfoInBag((cr.data as CardDataWithMoreInfo).cardD, kontroller.allEquip, GameObject.Find("Knapsack_Board").transform, 30, cbfcd);
 		});

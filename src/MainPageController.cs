@@ -1,6 +1,5 @@
 using System.Collections.Generic;
-using GameItemKeys;
-using kqframework.Common;
+using static GameItemKeys;
 using LitJson;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using kqframework.Common;
 using LitJson;
 
 public class MissionsController : SUIController {
@@ -13,7 +12,7 @@ public class MissionsController : SUIController {
 	public override void InitPageControllers()
 	{
 		base.InitPageControllers();
-		missionPage = new MissionsPage((int)GameItemKeys.UIPageKeys.PC_Mission_Page);
+		missionPage = new MissionsPage((int)GameItemKeys.UIPageKeys.PC_MissionsMain);
 		RegistPageController(missionPage);
 		
 	}

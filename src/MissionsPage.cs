@@ -202,7 +202,7 @@ public class MissionsPage : SPageController {
         {
             case "return":
                 ControllerManager.GetInstance().ClearUICommand();
-                ControllerManager.GetInstance().ChangeToViewController(enumUIState.MainView);
+                ControllerManager.GetInstance().ChangeToViewController((int)TabName.LOGIN);
                 break;
             case "Turning":
                 ControllerManager.GetInstance().SkipByOrder(targetUrl);
@@ -420,7 +420,7 @@ public class MissionsPage : SPageController {
             missionView.RefreshRedSpot();
         }
         //修改对应red_point
-        MainPageController updateState = ControllerManager.GetInstance().GetStateUIController(enumUIState.MainView) as MainPageController;
+        MainPageController updateState = ControllerManager.GetInstance().GetStateUIController((int)TabName.LOGIN) as MainPageController;
         if(dailyMissionHighlight || mainMissionHighlight)
         {
             updateState.changeRedPointForButton(GameItemKeys.UIButtonKey.BTN_MainPage_Task, true);
@@ -471,7 +471,7 @@ public class MissionsPage : SPageController {
             }
 
             //修改对应red_point
-            MainPageController updateState = ControllerManager.GetInstance().GetStateUIController(enumUIState.MainView) as MainPageController;
+            MainPageController updateState = ControllerManager.GetInstance().GetStateUIController((int)TabName.LOGIN) as MainPageController;
             if (dailyMissionHighlight || mainMissionHighlight)
             {
                 updateState.changeRedPointForButton(GameItemKeys.UIButtonKey.BTN_MainPage_Task, true);

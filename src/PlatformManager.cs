@@ -1,5 +1,4 @@
 using UnityEngine;
-using AOT;
 using LitJson;
 using allSdk;
 

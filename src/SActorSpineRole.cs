@@ -552,7 +552,7 @@ public class SActorSpineRole : MonoBehaviour
         return true;
     }
     // spine animate callback
-    public void OnAniEnd(AnimationState state, int trackIndex)
+    public void OnAniEnd(Spine.AnimationState state, int trackIndex)
     {
         // Any finished entry resets the time scale, which also undoes the 1/15 or 1.2 scale set by
         // the skill slow-down.
@@ -583,7 +583,7 @@ public class SActorSpineRole : MonoBehaviour
             Debug.LogWarning("end other ani" + aniname);
     }
 
-    public void OnAniEvent(AnimationState state, int trackIndex, Spine.Event e)
+    public void OnAniEvent(Spine.AnimationState state, int trackIndex, Spine.Event e)
     {
         if (roleActor == null)
             return;

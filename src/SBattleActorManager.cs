@@ -123,7 +123,7 @@ public class SBattleActorManager : MonoBehaviour {
 
     public SPlayerActor GetPlayerActor(enumBSide side)
     {
-        return side == enumBSide.BS_ATTACKER ? attackplayerActor : defendplayerActor;
+        return side == enumBSide.B_Left ? attackplayerActor : defendplayerActor;
     }
 
     /// <summary>

@@ -194,7 +194,7 @@ public class SBattleLayoutView:MonoBehaviour
 			cardobject.transform.localScale = Vector3.one * scale;
 
 			// Left-side roles are turned 180 degrees on Y so they face the right side.
-			if(side == enumBSide.left)
+			if(side == enumBSide.B_Left)
 			{
 				cardobject.transform.localEulerAngles = new Vector3(0.0f, 180.0f, 0.0f);
 
@@ -212,7 +212,7 @@ public class SBattleLayoutView:MonoBehaviour
 	private Vector3 GetPosByIndex(enumBSide side, int index)
 	{
 		// Example: left side with index 2 gives the key "L_Grid2".
-		string curveKey = ((side == enumBSide.left) ? "L_Grid" : "R_Grid") + index.ToString();
+		string curveKey = ((side == enumBSide.B_Left) ? "L_Grid" : "R_Grid") + index.ToString();
 
 		if(this.layoutPointDic.ContainsKey(curveKey))
 		{
@@ -229,7 +229,7 @@ public class SBattleLayoutView:MonoBehaviour
 
 	private Vector3 GetWorldPosByIndex(enumBSide side, int index)
 	{
-		string curveKey = ((side == enumBSide.left) ? "L_Grid" : "R_Grid") + index.ToString();
+		string curveKey = ((side == enumBSide.B_Left) ? "L_Grid" : "R_Grid") + index.ToString();
 
 		if(this.layoutPointDic.ContainsKey(curveKey))
 		{
@@ -277,6 +277,6 @@ public class SBattleLayoutView:MonoBehaviour
 	private Vector3 GetGridByPlayerSide(enumBSide side)
 	{
 		// Throws if Init did not find L_Player or R_Player.
-		return (side == enumBSide.left) ? this.leftPlayerPoint.localPosition : this.rightPlayerPoint.localPosition;
+		return (side == enumBSide.B_Left) ? this.leftPlayerPoint.localPosition : this.rightPlayerPoint.localPosition;
 	}
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using LitJson;
 /// <summary>
 /// 默认数据中心,单例模式
 /// 拉取不同的默认数据,以字典形式存储

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Data;
 
 public class SEffect : MonoBehaviour {
 	
@@ -38,7 +37,7 @@ public class SEffect : MonoBehaviour {
 	/// The effect starts inactive. The duration is measured after the component arrays are filled,
 	/// because it reads the particle systems and animators.
 	/// </summary>
-	public void Init(string name,  bool bloop,Vector3 pos,CallBack callback)   
+	public void Init(string name,  bool bloop,Vector3 pos,CallBack callback = null)   
 	{   
 
 		this.transform.position = pos;

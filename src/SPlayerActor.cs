@@ -288,7 +288,7 @@ public class SPlayerActor : SBattleActor
 		var role = GetSpineRole();
 		role.SetDefaultRenderDepth(3100);
 
-		SetToBattle();
+		SetToBattle(0);
 	}
 	private void On_PlayerHPChange(SBattleBuff buff)
 	{

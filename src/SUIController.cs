@@ -104,7 +104,7 @@ public class SUIController : State<ControllerManager>
         UnityEngine.Debug.Log(this.GetType() + "change to page:" +pagectrl.GetType().ToString());
         // An unknown id returns false without touching the state machine. Otherwise the machine
         // decides the result.
-        return uiCtrlStateMachine.ChangeState(pagectrl);
+        return uiCtrlStateMachine.ChangeState(pagectrl, true);
     }
 
     public void ClearPages()

@@ -241,7 +241,7 @@ public class SectionBoxView : MonoBehaviour
         SUserSectionData section = SectionDataFastIndex.GetUserSection(sectionID);
         SSectionDefaultData defaultData = SectionDataFastIndex.GetDefaultSection(sectionID);
 
-        SectionController controller = ControllerManager.GetInstance().GetStateUIController((int)UIState.INSTANCE_DETAILED) as SectionController;
+        SectionController controller = ControllerManager.GetInstance().GetStateUIController((int)TabName.PASS_LEVEL) as SectionController;
 
 
         GameObject boxObj = ResourceSystem.AddLoadLocalToParent(
@@ -358,7 +358,7 @@ public class SectionBoxView : MonoBehaviour
                         if (tdata.userDemonID > 0)
                         {
                             windowTest.ShowDemonWarning();
-                            MainPageController mainPageController = ControllerManager.GetInstance().GetStateUIController((int)UIState.MAIN_UI) as MainPageController;
+                            MainPageController mainPageController = ControllerManager.GetInstance().GetStateUIController((int)TabName.LOGIN) as MainPageController;
                             if (mainPageController != null)
                                 mainPageController.showMoShen(true);
                         }

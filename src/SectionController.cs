@@ -1,8 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameItemKeys;
-using kqframework.Common;
+using static GameItemKeys;
 using LitJson;
 using UnityEngine;
 
@@ -181,7 +180,7 @@ public class SectionController : SUIController
 
             if (tipMsg.tipType == MsgTipType.ITT_Refresh)
             {
-                MainPageController mainController = ControllerManager.GetInstance().GetStateUIController((int)UIControllerKeys.UIC_MAIN_PAGE) as MainPageController;
+                MainPageController mainController = ControllerManager.GetInstance().GetStateUIController((int)TabName.LOGIN) as MainPageController;
 
                 // For example, opened section 12 against furthest 10 gives true and shows the
                 // marker; equal values hide it.
@@ -193,9 +192,9 @@ public class SectionController : SUIController
 
     public override void InitPageControllers()
     {
-        ChapterPageController chapter = new ChapterPageController((int)UIPageKeys.PC_MainPage_Chapter);
+        ChapterPageController chapter = new ChapterPageController((int)UIPageKeys.PC_Instance_Chapter);
         RegistPageController(chapter);
-        SectionPageController section = new SectionPageController((int)UIPageKeys.PC_MainPage_Section);
+        SectionPageController section = new SectionPageController((int)UIPageKeys.PC_Instance_Section);
         RegistPageController(section);
     }
 	
@@ -304,7 +303,7 @@ public class SectionController : SUIController
                             EndThisGuide();
 
                             ControllerManager.GetInstance().ClearUICommand();
-                            ControllerManager.GetInstance().ChangeToViewController((int)UIControllerKeys.UIC_MAIN_PAGE);
+                            ControllerManager.GetInstance().ChangeToViewController((int)TabName.LOGIN);
                         }));
                     break;
             }
@@ -335,7 +334,7 @@ public class SectionController : SUIController
                     tc.finishTutorial(8, new CallBack(() =>
                         {
                             ControllerManager.GetInstance().ClearUICommand();
-                            ControllerManager.GetInstance().ChangeToViewController((int)UIControllerKeys.UIC_MAIN_PAGE);
+                            ControllerManager.GetInstance().ChangeToViewController((int)TabName.LOGIN);
                         }));
                     break;
             }
@@ -349,7 +348,7 @@ public class SectionController : SUIController
                 {
                     gl.ClearGuider();
                     ControllerManager.GetInstance().ClearUICommand();
-                    ControllerManager.GetInstance().ChangeToViewController((int)UIControllerKeys.UIC_MAIN_PAGE);
+                    ControllerManager.GetInstance().ChangeToViewController((int)TabName.LOGIN);
                 }));
         }
     }
@@ -429,7 +428,7 @@ public class SectionController : SUIController
                         this.farestSectionID = section.sectionId;
                     }
                 }
-                MainPageController mainController = ControllerManager.GetInstance().GetStateUIController((int)UIControllerKeys.UIC_MAIN_PAGE) as MainPageController;
+                MainPageController mainController = ControllerManager.GetInstance().GetStateUIController((int)TabName.LOGIN) as MainPageController;
                 mainController.changeRedPointForButton(UIButtonKey.BTN_Instance_Section, this.farestOpenedSectionID > this.farestSectionID);
                 callback();
 		    }
@@ -498,7 +497,7 @@ public class SectionController : SUIController
                         sectionMapList.Add(uMap);
                     }
                     uMap.chapters.Add(uChapter);
-					MainPageController mainController = ControllerManager.GetInstance().GetStateUIController((int)UIControllerKeys.UIC_MAIN_PAGE) as MainPageController;
+					MainPageController mainController = ControllerManager.GetInstance().GetStateUIController((int)TabName.LOGIN) as MainPageController;
 	                farestOpenedChapterID = uChapter.chapterId;
 					mainController.changeRedPointForButton(UIButtonKey.BTN_MainPage_Elite, true);
                 }
@@ -562,7 +561,7 @@ public class SectionController : SUIController
                 if (sectionID > this.farestSectionID)
                 {
                     this.farestSectionID = sectionID;
-					MainPageController mainController = ControllerManager.GetInstance().GetStateUIController((int)UIControllerKeys.UIC_MAIN_PAGE) as MainPageController;
+					MainPageController mainController = ControllerManager.GetInstance().GetStateUIController((int)TabName.LOGIN) as MainPageController;
 					mainController.changeRedPointForButton(UIButtonKey.BTN_MainPage_Section, this.farestOpenedSectionID > this.farestSectionID);
                 }
 		        JsonData data = response.DetailData;
@@ -611,7 +610,7 @@ public class SectionController : SUIController
                 if (chapterID > this.farestChapterID)
                 {
                     this.farestChapterID = chapterID;
-					MainPageController mainController = ControllerManager.GetInstance().GetStateUIController((int)UIControllerKeys.UIC_MAIN_PAGE) as MainPageController;
+					MainPageController mainController = ControllerManager.GetInstance().GetStateUIController((int)TabName.LOGIN) as MainPageController;
                     mainController.changeRedPointForButton(UIButtonKey.BTN_MainPage_Elite, this.farestOpenedChapterID > this.farestChapterID);
                 }
 
@@ -653,12 +652,12 @@ public class SectionController : SUIController
 
         if (returnData.tipCode == 1)
         {
-            ControllerManager.GetInstance().AddUICommand((int)UIControllerKeys.UIC_MOSHEN);
-            ControllerManager.GetInstance().ChangeToPageController((int)UIPageKeys.PC_MoShenPage_0);
+            ControllerManager.GetInstance().AddUICommand((int)UIPageKeys.PC_Instance_Demon);
+            ControllerManager.GetInstance().ChangeToPageController((int)UIPageKeys.PC_Instance_Demon);
         }
         else if (returnData.tipCode == 2)
         {
-            ControllerManager.GetInstance().AddUICommand((int) UIControllerKeys.UIC_STORE_PAGE);
+            ControllerManager.GetInstance().AddUICommand((int) UIPageKeys.PC_StorePage_0);
             ControllerManager.GetInstance().ChangeToPageController((int) UIPageKeys.PC_StorePage_0);
         }
         else

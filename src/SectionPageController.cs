@@ -139,7 +139,7 @@ public class SectionPageController : SPageController
                 //先不做重新拉取数据，通过修改storage里面的userdata，做一次刷新
                 if (stageChanged)
                 {
-                    controller.ChangeToPage((int)SUIState.MAIN_PAGE);//change to main
+                    controller.ChangeToPage((int)GameItemKeys.UIPageKeys.PC_Instance_Chapter);//change to main
                     ControllerManager.GetInstance().PopUICommand();//clear instance command
                 }
                 else
@@ -205,7 +205,7 @@ public class SectionPageController : SPageController
         if (dataT.userDemonID > 0)
         {
             window.ShowDemonWarning();
-            MainPageController mainPageController = ControllerManager.GetInstance().GetStateUIController((int)UIState.MAIN_UI) as MainPageController;
+            MainPageController mainPageController = ControllerManager.GetInstance().GetStateUIController((int)TabName.LOGIN) as MainPageController;
             if (mainPageController != null)
                 mainPageController.showMoShen(true);
         }
@@ -256,7 +256,7 @@ public class SectionPageController : SPageController
         int btnID = int.Parse(btnName.Substring("Button".Length));
         switch (btnID)
         {
-            case (int)SPageController.SButtonID.btn_return:
+            case (int)GameItemKeys.UIButtonKey.BTN_Instance_Return:
                 SUICommand command = ControllerManager.GetInstance().PopUICommand();
                 if (command != null)
                     ControllerManager.GetInstance().ChangeToPageController(command.GetCommandPageID());

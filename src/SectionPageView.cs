@@ -69,7 +69,7 @@ public class SectionPageView : MonoBehaviour
             scroll.AddCustomContent(chaperReward);
         }
         scroll.TitleLabel.text = title;
-        scroll.ButtonReturn.gameObject.name = "Button" + (int)SPageController.SButtonID.btn_return;
+        scroll.ButtonReturn.gameObject.name = "Button" + (int)GameItemKeys.UIButtonKey.BTN_Instance_Return;
         UIButton returnBtn = scroll.ButtonReturn.GetComponent<UIButton>();
         List<EventDelegate> returncallbacklist = new List<EventDelegate>();
         returncallbacklist.Add(new EventDelegate(() => { controller.OnBtnClick(returnBtn.gameObject); }));

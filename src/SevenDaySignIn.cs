@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using Britenia.SanGuoCard.Protocols;
 using System.Collections.Generic;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 
 using System;
-using Britenia.SanGuoCard.Protocols;
 using System.Collections.Generic;
 
 /// <summary>

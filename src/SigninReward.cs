@@ -30,6 +30,6 @@ public class Rewardxx
 public class Rewardxxs
 {
     public Rewardxxs() { }
-    public List<Reward> rewardinfos = new List<Reward>();
+    public List<Rewardxx> rewardinfos = new List<Rewardxx>();
     public int day { get; set; }
 }

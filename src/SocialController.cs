@@ -1,5 +1,4 @@
 using UnityEngine;
-using kqframework.Common;
 using LitJson;
 
 /// <summary>
@@ -15,9 +14,9 @@ public class SocialController : SUIController {
 	
 	public override void InitPageControllers()
 	{
-        Social_Page0 page  = new Social_Page0((int)GameItemKeys.UIPageKeys.PC_Social_Page0);
+        Social_Page0 page  = new Social_Page0((int)GameItemKeys.UIPageKeys.PC_SocialPage_0);
 		RegistPageController(page);
-        Social_Page1 page1 = new Social_Page1((int)GameItemKeys.UIPageKeys.PC_Social_Page1);
+        Social_Page1 page1 = new Social_Page1((int)GameItemKeys.UIPageKeys.PC_SocialPage_1);
         RegistPageController(page1);
 	}
     

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Com.Game.UI;
-using Britenia.SGCard.UI;
 using Britenia.SGCard.Models.Chatting;
 
 /// <summary>

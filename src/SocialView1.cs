@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Com.Game.UI;
-using Britenia.SGCard.UI;
 
 /// <summary>
 /// Friends list view: builds friend, stranger and request rows from a template and clears them for

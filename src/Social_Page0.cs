@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Britenia.SGCard.Models.Chatting;
-using PelviZa;
 
 public class Social_Page0 : SPageController
 { private SocialView0 ChatView;
@@ -209,7 +208,7 @@ public class Social_Page0 : SPageController
             // currPerson may still be null if the popup name matched no friend, and this line
             // dereferences it.
             Person _person = GetCurrPerson();
-            ChatModel.Instance.SendWhisper(Uid: _person.Uid.ToString(), text: msg);            //这里上传私聊信息
+            ChatModel.Instance.SendWhisper(_person.Uid.ToString(), msg);            //这里上传私聊信息
         }
 
     }

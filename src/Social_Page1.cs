@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Social screen page that shows the friend list, player search results and incoming friend
@@ -117,7 +116,7 @@ public class Social_Page1 : SPageController
     }
 
     /// <summary>
-    /// Button names are expected to be "Button" followed by an integer matching an FdlistSkipID
+    /// Button names are expected to be "Button" followed by an integer matching a UIButtonKey
     /// value, for example "Button3" gives id 3. Any other name makes int.Parse throw.
     /// </summary>
     public override void OnBtnClick(object data)
@@ -127,7 +126,7 @@ public class Social_Page1 : SPageController
 
         switch (id)
         {
-            case (int)FdlistSkipID.SkipSearch:
+            case (int)GameItemKeys.UIButtonKey.BTN_Social_Search:
 
                 Debug.Log("it's Search!");
                 UIInput input = FdlistView.SearchInput;
@@ -158,7 +157,7 @@ public class Social_Page1 : SPageController
 
                 break;
 
-            case (int)FdlistSkipID.SkipBack:
+            case (int)GameItemKeys.UIButtonKey.BTN_Social_ReturnToSM:
                 // Back returns to the page of the last queued UI command. If the queue is empty,
                 // nothing happens.
                 SUICommand suicmd =ControllerManager.GetInstance().PopUICommand();
@@ -167,30 +166,30 @@ public class Social_Page1 : SPageController
 					ControllerManager.GetInstance().ChangeToPageController(suicmd.GetCommandPageID());
 				}
                 break;
-            case (int)FdlistSkipID.SkipDel:
+            case (int)GameItemKeys.UIButtonKey.BTN_Social_Delet:
             
                 
                 break;
 
-            case (int)FdlistSkipID.SkipWsp:
+            case (int)GameItemKeys.UIButtonKey.BTN_Social_Chat:
 
               break;
-            case (int)FdlistSkipID.SkipBut:
+            case (int)GameItemKeys.UIButtonKey.BTN_Social_Cancel:
               
 
                 break;
 
-            case (int)FdlistSkipID.SkipAdd:
+            case (int)GameItemKeys.UIButtonKey.BTN_Social_AddFriend:
 
                 Debug.Log("It's AddFriend");
 
                 break;
 
-            case (int)FdlistSkipID.SkipAgr:
+            case (int)GameItemKeys.UIButtonKey.BTN_Social_Agree:
 
                 break;
 
-            case (int)FdlistSkipID.SkipRct:
+            case (int)GameItemKeys.UIButtonKey.BTN_Social_Reject:
 
                 break;
         }
@@ -225,7 +224,7 @@ public class Social_Page1 : SPageController
         SUIController suictrl = ControllerManager.GetInstance().GetCurrentUIController();
         if (suictrl != null)
         {
-            SPageController page = suictrl.GetPageController((int)ModuleID.SocialPage0ID);
+            SPageController page = suictrl.GetPageController((int)GameItemKeys.UIPageKeys.PC_SocialPage_0);
             if (page != null)
             {
                 Social_Page0 spg0 = page as Social_Page0;

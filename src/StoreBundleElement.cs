@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using js.info.tank.protocol.beans;
 using LitJson;
-using js.info.tank.protocol;
 
 /// <summary>
 /// Holds one downloaded asset bundle along with its name and version.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using kqframework.Common;
 using LitJson;
 
 /// <summary>
@@ -19,7 +18,7 @@ public class StoreController : SUIController {
         StorePage_Common commonStorePage = new StorePage_Common((int)GameItemKeys.UIPageKeys.PC_StorePage_Common);
         RegistPageController(commonStorePage);
 
-        StorePage_Recharge rechargePage = new StorePage_Recharge((int)GameItemKeys.UIPageKeys.PC_StorePage_3);
+        StorePage_Recharge rechargePage = new StorePage_Recharge((int)GameItemKeys.UIPageKeys.PC_StorePage_Recharge);
         RegistPageController(rechargePage);
     }
 	

@@ -96,7 +96,7 @@ public class StoreGuiderCtrl
                             {
                                 SoundManager.Instance.playEffect("Audio/Effect27", 1);
                                 ControllerManager.GetInstance().ClearUICommand();
-                                ControllerManager.GetInstance().ChangeToViewController((int)ViewID.CoreView);
+                                ControllerManager.GetInstance().ChangeToViewController((int)TabName.LOGIN);
                             });
                         });
                         break;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using LitJson;
 using UnityEngine;
-using RXXUIFrame;
-using RXXCommon.Math;
 /// <summary>
 /// Store card-pack page: sends the buy request, drives the ChoukaAnim draw sequence, then hands the
 /// won cards to storeView0 on StorePage_page0. Its view objects are rebuilt by InitView and

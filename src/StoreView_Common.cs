@@ -1,5 +1,4 @@
 using UnityEngine;
-using FastBuf;
 
 public class StoreView_Common : SUIView
 {
@@ -32,7 +31,7 @@ public class StoreView_Common : SUIView
     public void InitView()
     {
         storePageCommon = ((ControllerManager.GetInstance().GetCurrentUIController()
-            .GetPageController(PAGE.STORE_COMMON) as StorePage_Common));
+            .GetPageController((int)GameItemKeys.UIPageKeys.PC_StorePage_Common) as StorePage_Common));
 
         buyBtn = UTTools.DeepChildSearch(transform, "BuyBtn");
         returnBtn = UTTools.DeepChildSearch(transform, "ReturnBtn");

@@ -66,7 +66,7 @@ public class TowerPageController : SPageController
 			}
 			else
 			{
-				ControllerManager.GetInstance().ChangeToViewController((int)UIConst.MAIN_VIEW);
+				ControllerManager.GetInstance().ChangeToViewController((int)TabName.LOGIN);
 			}
 			break;
 		}
@@ -130,7 +130,7 @@ public class TowerPageController : SPageController
 	private void OnBattleResult(object obj)
 	{
 		SBattleData battleData = obj as SBattleData;
-		if (battleData.BattleResult == (int)BattleResult.WIN)
+		if (battleData.BattleResult == SBattleResult.WIN)
 		{
 			if (onTowerFightWin != null)
 			{

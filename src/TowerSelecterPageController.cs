@@ -118,8 +118,8 @@ public class TowerSelecterPageController : SPageController
 	{
 		bAnimExit = false;
 		// Pushes the tower page as a command so that Back on the tower page can return to it.
-		ControllerManager.GetInstance().AddUICommand((int)UIConst.TOWER_PAGE, null);
-		ControllerManager.GetInstance().ChangeToPageController((int)UIConst.TOWER_PAGE);
+		ControllerManager.GetInstance().AddUICommand((int)GameItemKeys.UIPageKeys.PC_Instance_Tower, null);
+		ControllerManager.GetInstance().ChangeToPageController((int)GameItemKeys.UIPageKeys.PC_Instance_Tower);
 	}
 
 	public void ResetTower(int towerID, CallBack callback)

@@ -10,6 +10,9 @@ public class UIList : UIScrollView
 	public UIListGrid dataGrid;
 	private List<System.Object> _data = new List<System.Object>();
 	public List<CallBackWithObj> onRenderSelected = new List<CallBackWithObj>();
+	// Whether the view sits at that edge of the content; updated when the list scrolls.
+	public bool m_isTop, m_isBottom, m_isLeft, m_isRight;
+	private Vector2 lastClipOff;
 	public List<System.Object> data
 	{
 		get{ return _data; }
@@ -112,6 +115,12 @@ public class UIList : UIScrollView
 		if( lastClipOff != panel.clipOffset )
 		{
 			lastClipOff = panel.clipOffset;
+			Vector4 clip = panel.finalClipRegion;
+			Bounds b = bounds;
+			m_isTop = clip.y + clip.w / 2 >= b.max.y - 1f;
+			m_isBottom = clip.y - clip.w / 2 <= b.min.y + 1f;
+			m_isLeft = clip.x - clip.z / 2 <= b.min.x + 1f;
+			m_isRight = clip.x + clip.z / 2 >= b.max.x - 1f;
 		}else{
 			return;
 		}

@@ -1,0 +1,5 @@
+// SBattleData.BattleResult (reply field "win"): 1 is a win (SBattleResultView.cs:184).
+public static class SBattleResult
+{
+	public const int WIN = 1;
+}

@@ -1,0 +1,8 @@
+public class TopViewPanel
+{
+	// Used as a panel start depth: the EquipCompound view's depth (EquipCompoundControl.EquipCompoundEnter).
+	public enum ViewActionType
+	{
+		GoEquipCompoundView = 50,
+	}
+}

@@ -1,0 +1,12 @@
+// Tower map tile digits: 2-5 end a path (TowerPageController.cs:375), Empty and Start do not;
+// UpStairClear is only set by the client (TowerPageController.cs:110).
+public enum TowerGridType
+{
+	Empty = 0,
+	Start,
+	Monster,
+	Treasure,
+	DownStair,
+	UpStair,
+	UpStairClear,
+}

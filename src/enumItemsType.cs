@@ -1,0 +1,7 @@
+public enum enumItemsType
+{
+	card,
+	equipment,
+	summons,
+	summonskill,
+}

@@ -1,0 +1,94 @@
+// The start's scene table: what the "Login" and "UIScene1" scenes held beyond blank placeholders (scenes are not here; see README).
+using UnityEngine;
+
+public static class SceneTable
+{
+	public static void Register()
+	{
+		Engine.Scenes["Login"] = BuildLogin;
+		Engine.Scenes["UIScene1"] = BuildGame;
+	}
+
+	static Transform BuildRoot()
+	{
+		Engine.Placeholder("Main Camera").AddComponent<Camera>().gameObject.AddComponent<AudioListener>();
+		Transform root = Engine.Placeholder("UIRoot").AddComponent<UIRoot>().transform;
+		root.FindChild("Anchor_Message");
+		return root;
+	}
+
+	static void BuildLogin()
+	{
+		Transform root = BuildRoot();
+		GameObject loginObject = root.FindChild("UILogin").gameObject;
+		loginObject.SetActive(false);
+		UILogin login = loginObject.AddComponent<UILogin>();
+		login.enabled = false;
+		login.loading = root.FindChild("PageLoading").gameObject.AddComponent<PageLoadingView>();
+		UISplash splash = root.FindChild("Splash").gameObject.AddComponent<UISplash>();
+		splash.gameObject.AddComponent<UIAnchor>();
+		splash.uiLogin = login;
+
+		login.platformLoginButtons.parent = login.firstInterface;
+		login.loginAllButtons.parent = login.firstInterface;
+		login.loginAllButtons.gameObject.SetActive(false);
+		login.currentServerName.transform.parent = Button(login.loginAllButtons, "btn_server", login, "OpenServerSelecter");
+		Button(login.loginAllButtons, "btn_enter", login, "DoDirectLogin");
+		login.AccounttLoginButton.parent = login.loginAllButtons;
+		Button(login.loginAllButtons, login.AccounttLoginButton.name, login, "ToAccountLogin");
+
+		Transform view = login.accountLogin;
+		login.accountLoginAccount.transform.parent = view;
+		login.accountLoginPassword.transform.parent = view;
+		Button(view, "btn_login", login, "DoAccountLogin");
+		Button(view, "btn_newUser", login, "ToNewUser");
+		Button(view, "btn_back", login, "ToFirstInterface");
+
+		view = login.newUser;
+		login.newUserAccount.transform.parent = view;
+		login.newUserPassword.transform.parent = view;
+		login.newUserConfirmPassword.transform.parent = view;
+		Button(view, "btn_register", login, "DoCreateNewUser");
+		Button(view, "btn_back", login, "ToAccountLogin");
+
+		view = login.selectCharacter;
+		CreateCharacterController character = view.FindChild("currentCharacter").gameObject.AddComponent<CreateCharacterController>();
+		login.currentCharacter = character;
+		character.maleName = Resources.Load("Names/maleName") as TextAsset;
+		character.femaleName = Resources.Load("Names/femaleName") as TextAsset;
+		character.lastName = Resources.Load("Names/lastName") as TextAsset;
+		character.races = new UIToggle[3];
+		for (int i = 0; i < character.races.Length; i++)
+		{
+			character.races[i] = view.FindChild("race" + i).gameObject.AddComponent<UIToggle>();
+			character.races[i].group = 1;
+		}
+		character.characterName = login.characterName;
+		login.characterName.transform.parent = view;
+		login.inviteCodeObj.transform.parent = view;
+		login.inviteCode.transform.parent = login.inviteCodeObj.transform;
+		login.inviteCodeObj.SetActive(false);
+		Button(view, "btn_random", character, "RefreshName");
+		Button(view, "btn_create", login, "DoSelectCharacter");
+
+		login.accountLogin.gameObject.SetActive(false);
+		login.newUser.gameObject.SetActive(false);
+		login.selectCharacter.gameObject.SetActive(false);
+		loginObject.SetActive(true);
+	}
+
+	static Transform Button(Transform parent, string name, MonoBehaviour target, string method)
+	{
+		Transform button = parent.FindChild(name);
+		EventDelegate.Add(button.gameObject.AddComponent<UIButton>().onClick, new EventDelegate(target, method));
+		return button;
+	}
+
+	static void BuildGame()
+	{
+		Transform root = BuildRoot();
+		foreach (string name in new string[] { "CoreMenuView", "BackGroundView", "FirstLoading_Board", "MainPage_Board", "PageLoading_View" })
+			root.FindChild(name);
+		root.FindChild("GameStart").gameObject.AddComponent<SGameStart>();
+	}
+}
