@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// One run of the game for a test: its own AppDomain (the game's singletons and the engine start clean), the server
+// stand-in in-process on a free loopback port, a fresh persistent data folder, and the console's routes.
+public class Play : IDisposable
+{
+	public readonly GameServer.Server Server = new GameServer.Server();
+	public readonly StringWriter Log = new StringWriter();
+	public readonly string DataPath;
+
+	// Runs the body in a fresh AppDomain; the body is a static method so that it crosses domains by name.
+	public static void Run(CrossAppDomainDelegate body)
+	{
+		AppDomainSetup setup = new AppDomainSetup();
+		setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
+		AppDomain domain = AppDomain.CreateDomain("game", null, setup);
+		try { domain.DoCallBack(new Body(body).Call); }
+		finally { AppDomain.Unload(domain); }
+	}
+	// Carries the body over and brings its failure back as a plain exception (xunit's own are not serializable).
+	[Serializable]
+	class Body
+	{
+		CrossAppDomainDelegate body;
+		public Body(CrossAppDomainDelegate body) { this.body = body; }
+		public void Call()
+		{
+			try { body(); }
+			catch (Exception e) { throw new Exception(e.Message + "\n" + e.StackTrace); }
+		}
+	}
+
+	public Play() : this(null) { }
+	public Play(string dataPath)
+	{
+		DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "cardgame-test-" + Guid.NewGuid().ToString("N"));
+		Server.Start(0);
+		Engine.Output = Log;
+		Engine.PersistentDataPath = DataPath;
+		SceneTable.Register();
+		Program.Configure(Server.Root, Server.Root, Server.Root + "cdn/");
+	}
+
+	// Loads a scene of the start's table, as the start and Application.LoadLevel do.
+	public Play Load(string scene)
+	{
+		Engine.LoadScene(scene);
+		return this;
+	}
+
+	public string Do(string command) { return Engine.Execute(command); }
+
+	// Runs frames until the condition holds; fails with the end of the log when it does not within the time.
+	public void Until(Func<bool> done, float seconds, string what)
+	{
+		if (!Engine.RunUntil(done, seconds))
+			Assert.Fail("not reached within " + seconds + " s: " + what + "\n--- log tail ---\n" + Tail());
+	}
+
+	public void UntilShown(string name, float seconds)
+	{
+		Until(delegate() { return Engine.FindActive(name) != null; }, seconds, name + " shown");
+	}
+
+	public GameObject Shown(string name)
+	{
+		GameObject go = Engine.FindActive(name);
+		Assert.True(go != null, name + " is not shown\n" + Tail());
+		return go;
+	}
+
+	public string Text(string name) { return Shown(name).GetComponent<UILabel>().text; }
+
+	public string Tail()
+	{
+		string s = Log.ToString();
+		return s.Length > 4000 ? s.Substring(s.Length - 4000) : s;
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		Server.Stop();
+	}
+}
