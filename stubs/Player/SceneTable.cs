@@ -1,4 +1,5 @@
-// The start's scene table: what the "Login" and "UIScene1" scenes held beyond blank placeholders (scenes are not here; see README).
+// The start's scene table: what the "Login" and "UIScene1" scenes and some prefabs held beyond blank placeholders
+// (scenes and prefabs are not here; see README).
 using UnityEngine;
 
 public static class SceneTable
@@ -7,6 +8,18 @@ public static class SceneTable
 	{
 		Engine.Scenes["Login"] = BuildLogin;
 		Engine.Scenes["UIScene1"] = BuildGame;
+		// Prefabs whose script the code asks for by its base class SUIView.
+		Prefab<FirstLoadingView>("FirstLoading/FirstLoading");
+		Prefab<Combine_View1>("Combine/CombinePage/Combine_View1");
+		Prefab<Combine_View5>("Combine/CombinePage/Combine_View5");
+		Prefab<SocialView0>("SocialPage/SocialView0");
+		Prefab<SocialView1>("SocialPage/SocialView1");
+		Prefab<Store_View0_main>("Store_Views/StoreMain");
+	}
+
+	static void Prefab<T>(string path) where T : Component
+	{
+		Engine.Prefabs[path] = delegate(GameObject prefab) { prefab.AddComponent<T>(); };
 	}
 
 	static Transform BuildRoot()

@@ -102,7 +102,10 @@ namespace UnityEngine
 		static GameObject Prefab(string path, string name)
 		{
 			GameObject go;
-			if (!prefabs.TryGetValue(path, out go) || go == null) prefabs[path] = go = new GameObject(name, true, true);
+			if (prefabs.TryGetValue(path, out go) && go != null) return go;
+			prefabs[path] = go = new GameObject(name, true, true);
+			Action<GameObject> build;
+			if (Engine.Prefabs.TryGetValue(path, out build)) build(go);
 			return go;
 		}
 		internal static Object Blank(Type type, string name)

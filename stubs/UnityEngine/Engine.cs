@@ -13,6 +13,8 @@ namespace UnityEngine
 	public static class Engine
 	{
 		public static Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
+		// The start's prefab table: what a prefab held beyond a blank placeholder, applied when Resources.Load first makes it.
+		public static Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
 		public static string ResourcesFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
 		static string persistentPath;
 		public static string PersistentDataPath
