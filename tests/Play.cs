@@ -51,6 +51,14 @@ public class Play : IDisposable
 		return this;
 	}
 
+	// The game scene straight away, for the server's existing character (past the tutorial): its main page.
+	public Play MainPage()
+	{
+		Load("UIScene1");
+		UntilShown("Button801", 30);
+		return this;
+	}
+
 	public string Do(string command) { return Engine.Execute(command); }
 
 	// Runs frames until the condition holds; fails with the end of the log when it does not within the time.

@@ -5,10 +5,23 @@ using LitJson;
 
 namespace GameServer
 {
-	public static class Ops
+	public static partial class Ops
 	{
+		// Each area's operations live in a file of their own (Ops<Area>.cs).
+		static partial void RegisterBattle(Server s);
+		static partial void RegisterSections(Server s);
+		static partial void RegisterModes(Server s);
+		static partial void RegisterDungeon(Server s);
+		static partial void RegisterLadder(Server s);
+		static partial void RegisterTeam(Server s);
+		static partial void RegisterStore(Server s);
+		static partial void RegisterSocial(Server s);
+		static partial void RegisterOptions(Server s);
+
 		public static void Register(Server s)
 		{
+			RegisterBattle(s); RegisterSections(s); RegisterModes(s); RegisterDungeon(s); RegisterLadder(s);
+			RegisterTeam(s); RegisterStore(s); RegisterSocial(s); RegisterOptions(s);
 			// login server (spp.php): accounts
 			s.Operations["spp/reg"] = delegate(Call c)
 			{

@@ -26,6 +26,15 @@ namespace GameServer
 			get { return Account == null ? null : Account.Character; }
 		}
 
+		// The character's own copy of an operation's data ("card/GetCardPack"), made from its reply file on first use:
+		// operations that change the player's data change it here, and that operation then answers from it.
+		public JsonData Kept(string op)
+		{
+			if (Character == null) return Server.Template(op)["data"];
+			if (!Character.Kept.ContainsKey(op)) Character.Kept[op] = Server.Template(op, Character.Uid)["data"];
+			return Character.Kept[op];
+		}
+
 		public string Posted(string key)
 		{
 			string v;
@@ -198,6 +207,7 @@ namespace GameServer
 			}
 
 			c.Reply = Template(name + "/" + op, c.Character == null ? 0 : c.Character.Uid);
+			if (c.Character != null && c.Character.Kept.ContainsKey(name + "/" + op)) c.Reply["data"] = c.Kept(name + "/" + op);
 			if (c.Reply.ContainsKey("data") && c.Reply["data"] != null && c.Reply["data"].IsObject)
 			{
 				c.Data = c.Reply["data"];

@@ -31,6 +31,7 @@ namespace GameServer
 		public int NewNotice;  // Heartbeat's cache_status.newnotice
 		public int SignDays;   // days signed in (user.php?do=SignIn)
 		public bool SignedToday;
+		public Dictionary<string, JsonData> Kept = new Dictionary<string, JsonData>();  // see Call.Kept
 
 		// Reads the fields from a GetUser-shaped object (missing keys keep 0 / null).
 		public static Character From(JsonData j)
