@@ -65,7 +65,9 @@ public static class SceneTable
 		Button(view, "btn_back", login, "ToAccountLogin");
 
 		view = login.selectCharacter;
-		CreateCharacterController character = view.FindChild("currentCharacter").gameObject.AddComponent<CreateCharacterController>();
+		Transform characterObject = view.FindChild("currentCharacter");
+		login.characterName.transform.parent = characterObject;
+		CreateCharacterController character = characterObject.gameObject.AddComponent<CreateCharacterController>();
 		login.currentCharacter = character;
 		character.maleName = Resources.Load("Names/maleName") as TextAsset;
 		character.femaleName = Resources.Load("Names/femaleName") as TextAsset;
@@ -76,8 +78,6 @@ public static class SceneTable
 			character.races[i] = view.FindChild("race" + i).gameObject.AddComponent<UIToggle>();
 			character.races[i].group = 1;
 		}
-		character.characterName = login.characterName;
-		login.characterName.transform.parent = view;
 		login.inviteCodeObj.transform.parent = view;
 		login.inviteCode.transform.parent = login.inviteCodeObj.transform;
 		login.inviteCodeObj.SetActive(false);
