@@ -57,7 +57,8 @@ namespace GameServer
 	public class Server
 	{
 		public string RepliesFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Replies");
-		public int ChatPort;  // what the server list gives as ServerChatPort (the chat listener comes later)
+		public int ChatPort;  // what the server list gives as ServerChatPort: Start opens the chat there (0 = a free port)
+		public Chat Chat = new Chat();
 		public State State = new State();
 		// Coded operations by "<name>/<op>" (for <name>.php?do=<op>); the others answer their reply file as it is.
 		public Dictionary<string, Operation> Operations = new Dictionary<string, Operation>();
@@ -100,6 +101,7 @@ namespace GameServer
 			}
 			this.port = port;
 			if (State.Accounts.Count == 0) State.Load(Template("data"));
+			ChatPort = Chat.Start(ChatPort);
 			listener = new HttpListener();
 			listener.Prefixes.Add(Root);
 			listener.Start();
@@ -112,6 +114,7 @@ namespace GameServer
 		{
 			if (listener != null) listener.Close();
 			listener = null;
+			Chat.Stop();
 		}
 
 		// A reply file (Replies/<path>.json, comments allowed) with {ROOT}, {CHAT_PORT} and {UID} filled in.

@@ -401,7 +401,8 @@ namespace UnityEngine
 						Frame();
 						break;
 					case "type":
-						sp = rest.IndexOf(' ');
+						sp = rest.IndexOf(' ');  // a name may hold spaces: the fewest words naming an active object
+						while (sp > 0 && rest.IndexOf(' ', sp + 1) > 0 && FindActive(rest.Substring(0, sp)) == null) sp = rest.IndexOf(' ', sp + 1);
 						if ((go = Target(sp < 0 ? rest : rest.Substring(0, sp))) == null) break;
 						string text = sp < 0 ? "" : rest.Substring(sp + 1);
 						bool took = false;

@@ -272,8 +272,8 @@ namespace Britenia.SGCard.Models.Chatting {
 		/// entry would otherwise make Update reconnect again.
 		/// </summary>
 		void connect() {
-			var host = "203.0.113.10";
-			var port = 8000;
+			var host = ConfigStrings.CHAT_SERVER_ROOT;
+			int port; int.TryParse(ConfigStrings.CHAT_SERVER_PORT, out port);
 			if (string.IsNullOrEmpty(host) || port == 0) {
 				Debug.LogError("[Chat]Chat server's host and port are both required.");
 				return;
