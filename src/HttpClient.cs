@@ -205,6 +205,8 @@ public class HttpClient : MonoBehaviour
                         // A fresh copy is started so its bDelay flag is clear; the old order keeps
                         // bDelay set and its late reply is ignored.
                         SRequestOrder tmpR = new SRequestOrder(request);
+                        tmpR.requestTime = Time.realtimeSinceStartup;
+                        srequestOrderList.Add(tmpR);
                         if (tmpR.bUseCookie)
                             StartCoroutine(UseCookiePost(tmpR, tmpR.response));
                         else StartCoroutine(UseNoCookiePost(tmpR, tmpR.response));

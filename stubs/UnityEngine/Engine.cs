@@ -45,6 +45,7 @@ namespace UnityEngine
 		internal static Stopwatch clock = Stopwatch.StartNew();
 		internal static float time, deltaTime, timeScale = 1f;
 		internal static int frameCount;
+		internal static double away;
 		static double lastFrame = -1;
 
 		class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
@@ -330,6 +331,8 @@ namespace UnityEngine
 				Frame();
 			}
 		}
+		// The player was away (the app paused): the real clock moves on by that much while no frame runs.
+		public static void Away(float seconds) { away += seconds; }
 		public static void RunFor(float seconds)
 		{
 			double end = clock.Elapsed.TotalSeconds + seconds;
@@ -347,7 +350,7 @@ namespace UnityEngine
 			pendingLevel = null; loadedLevel = ""; tableScene = false; quit = false;
 			Resources.prefabs.Clear();
 			PlayerPrefs.Forget();
-			time = deltaTime = 0f; timeScale = 1f; frameCount = 0; lastFrame = -1;
+			time = deltaTime = 0f; timeScale = 1f; frameCount = 0; lastFrame = -1; away = 0;
 			clock = Stopwatch.StartNew();
 		}
 

@@ -13,7 +13,7 @@ namespace UnityEngine
 		public static float time { get { return Engine.time; } }
 		public static float deltaTime { get { return Engine.deltaTime; } }
 		public static float unscaledDeltaTime { get { return Engine.timeScale == 0f ? 0f : Engine.deltaTime / Engine.timeScale; } }
-		public static float realtimeSinceStartup { get { return (float)Engine.clock.Elapsed.TotalSeconds; } }
+		public static float realtimeSinceStartup { get { return (float)(Engine.clock.Elapsed.TotalSeconds + Engine.away); } }
 		public static float timeScale { get { return Engine.timeScale; } set { Engine.timeScale = value; } }
 		public static int frameCount { get { return Engine.frameCount; } }
 	}
