@@ -59,7 +59,11 @@ public class UIWidget : UIRect
 			return new Vector4(x0, y0, x0 + mWidth, y0 + mHeight);
 		}
 	}
-	public override Vector3[] localCorners { get { Vector4 d = drawingDimensions; return Corners(d.x, d.y, d.z, d.w); } }
+	// The widget's rectangle (not the drawn region a subclass may trim, which can need its atlas).
+	public override Vector3[] localCorners
+	{
+		get { Vector2 o = pivotOffset; float x0 = -o.x * mWidth, y0 = -o.y * mHeight; return Corners(x0, y0, x0 + mWidth, y0 + mHeight); }
+	}
 	public virtual Material material { get { return mMat; } set { mMat = value; mChanged = true; } }
 	public virtual Texture mainTexture
 	{

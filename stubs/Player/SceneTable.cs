@@ -15,6 +15,23 @@ public static class SceneTable
 		Prefab<SocialView0>("SocialPage/SocialView0");
 		Prefab<SocialView1>("SocialPage/SocialView1");
 		Prefab<Store_View0_main>("Store_Views/StoreMain");
+		// The options board's buttons, which its script walks as the children of "Buttons".
+		Engine.Prefabs["CoreMenu/CenterOption_Board"] = delegate(GameObject prefab)
+		{
+			foreach (string id in new string[] { "700", "702", "703", "705", "706" }) prefab.transform.FindChild("Buttons/Button" + id);
+		};
+		// The missions panel: its list and the list's grid, a row template with two reward slots, the two tabs.
+		Engine.Prefabs["Missions/MissionsAnchor"] = delegate(GameObject prefab)
+		{
+			UIList list = prefab.transform.FindChild("List").gameObject.AddComponent<UIList>();
+			Object.DestroyImmediate(list.dataGrid.gameObject);  // a placeholder for the field: the grid is ListGrid
+			list.dataGrid = prefab.transform.FindChild("List/ListGrid").gameObject.AddComponent<UIListGrid>();
+			Transform rewards = prefab.transform.FindChild("List/ListGrid/MissionItem/RewardsGrid");
+			rewards.FindChild("Reward1");
+			rewards.FindChild("Reward2");
+			prefab.transform.FindChild("TagGrid/dailyMission");
+			prefab.transform.FindChild("TagGrid/mainMission");
+		};
 	}
 
 	static void Prefab<T>(string path) where T : Component
