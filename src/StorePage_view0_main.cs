@@ -269,6 +269,7 @@ public class Store_View0_main : SUIView
     }
     public void Exit(CallBack callback)
     {
+        EnterAndExitAnim.onFinished.Clear();
         EnterAndExitAnim.onFinished.Add(new EventDelegate(() =>
         {
             callback.Invoke();

@@ -10,16 +10,63 @@ public static class SceneTable
 		Engine.Scenes["UIScene1"] = BuildGame;
 		// Prefabs whose script the code asks for by its base class SUIView.
 		Prefab<FirstLoadingView>("FirstLoading/FirstLoading");
-		Prefab<Combine_View1>("Combine/CombinePage/Combine_View1");
-		Prefab<Combine_View5>("Combine/CombinePage/Combine_View5");
+		Engine.Prefabs["Combine/CombinePage/Combine_View1"] = BuildEnhanceView;
+		Engine.Prefabs["Combine/CombinePage/Combine_View5"] = BuildChipView;
 		Prefab<SocialView0>("SocialPage/SocialView0");
 		Prefab<SocialView1>("SocialPage/SocialView1");
 		Prefab<Store_View0_main>("Store_Views/StoreMain");
+		// ... by its base class UIListRender.
+		Prefab<EachCardRender>("Combine/CombineIcon/EnhanceIconPfb");
+		// The item icons' frame sprite ("icon_<size>_<0: 76, 1: 104>_<colour>"), which ItemIconViewLogic.setPicGray edits.
+		Engine.Prefabs["Templates/itemIcons/ItemIcon76x76"] = delegate(GameObject prefab) { prefab.GetComponent<UISprite>().spriteName = "icon_76_0_1"; };
+		Engine.Prefabs["Templates/itemIcons/ItemIcon104x104"] = delegate(GameObject prefab) { prefab.GetComponent<UISprite>().spriteName = "icon_104_1_1"; };
+		// The store draw's carousel (ChoukaAnim): its four role roots and its burst effects for one and for ten cards.
+		Engine.Prefabs["Store_Views/ChoujiangAnim"] = delegate(GameObject prefab)
+		{
+			ChoukaAnim anim = prefab.AddComponent<ChoukaAnim>();
+			anim.displayRoleRoots = new GameObject[4];
+			for (int i = 0; i < 4; i++) anim.displayRoleRoots[i] = prefab.transform.Find("Roles/Role" + i).gameObject;
+			anim.choujiangEfts = new GameObject[] { Resources.Load("Store_Views/RMBSummon") as GameObject, Resources.Load("Store_Views/RMBSummon10") as GameObject };
+		};
+		// The draw page's five stars (read by index).
+		Engine.Prefabs["Store_Views/Store_View_Bag"] = delegate(GameObject prefab) { for (int i = 0; i < 5; i++) prefab.transform.Find("Belt/StarGrid/Star" + i); };
 	}
 
 	static void Prefab<T>(string path) where T : Component
 	{
 		Engine.Prefabs[path] = delegate(GameObject prefab) { prefab.AddComponent<T>(); };
+	}
+
+	// A list (UIList) and its grid (UIListGrid), which a prefab points at each other.
+	static UIListGrid List(GameObject prefab, string list, string grid)
+	{
+		UIList l = prefab.transform.Find(list).gameObject.AddComponent<UIList>();
+		UIListGrid g = prefab.transform.Find(list + "/" + grid).gameObject.AddComponent<UIListGrid>();
+		l.dataGrid = g;
+		g.list = l;
+		return g;
+	}
+
+	// The enhance page: its return and enhance buttons (wired at Init), and its card list: two rows, five columns shown.
+	static void BuildEnhanceView(GameObject prefab)
+	{
+		prefab.transform.Find("buttons/button410");
+		prefab.transform.Find("buttons/button411");
+		UIListGrid grid = List(prefab, "ScrollPanel", "CardContainer");
+		grid.arrangement = UIGrid.Arrangement.Vertical;
+		grid.maxPerLine = Combine_View1.rows;
+		UIPanel panel = grid.list.GetComponent<UIPanel>();
+		panel.clipping = UIDrawCall.Clipping.SoftClip;
+		float w = grid.cellWidth * Combine_View1.columns, h = grid.cellHeight * Combine_View1.rows;
+		panel.baseClipRegion = new Vector4(w / 2f, -h / 2f, w, h);
+		prefab.AddComponent<Combine_View1>();
+	}
+
+	// The chip exchange page and its chip list.
+	static void BuildChipView(GameObject prefab)
+	{
+		List(prefab, "CardChipPanel", "CardChipContainer");
+		prefab.AddComponent<Combine_View5>();
 	}
 
 	static Transform BuildRoot()

@@ -45,6 +45,7 @@ namespace UnityEngine
 		{
 			GameObject o = src.mGameObject, c = new GameObject(o.name, o.mPlaceholder, false);
 			c.mPrefab = o.mPrefab;
+			c.mGuess = o.mGuess;
 			c.mActive = o.mActive;
 			c.layer = o.layer;
 			Transform t = c.transform;
@@ -118,7 +119,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		// A script added to a placeholder gets a placeholder in each null serialized UnityEngine.Object field.
+		// A script added to a placeholder gets a placeholder in each null serialized UnityEngine.Object field (and a curve in each null curve field).
 		static List<Type> filling = new List<Type>();
 		internal static void Fill(MonoBehaviour mb)
 		{
@@ -130,6 +131,8 @@ namespace UnityEngine
 					foreach (FieldInfo f in t.GetFields(Fields))
 					{
 						Type ft = f.FieldType;
+						// Unity gives a serialized curve an (empty) curve rather than null.
+						if (ft == typeof(AnimationCurve) && Serialized(f) && f.GetValue(mb) == null) { f.SetValue(mb, new AnimationCurve()); continue; }
 						if (!Serialized(f) || !typeof(Object).IsAssignableFrom(ft) || filling.Contains(ft)) continue;
 						if (!Object.IsNull((Object)f.GetValue(mb)) || mb.IsDead) continue;
 						object v = null;

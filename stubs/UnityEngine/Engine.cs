@@ -61,6 +61,7 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(name, true, parent.mGameObject.mAsset);
 			go.mPrefab = parent.mGameObject.mPrefab;
+			go.mGuess = !parent.mGameObject.mAsset;
 			go.layer = parent.mGameObject.layer;
 			go.transform.SetParent(parent, false);
 			return go;

@@ -14,6 +14,7 @@ namespace UnityEngine
 		// A placeholder stands in for an object of an unwritten scene or prefab (see Engine); an asset is a prefab, outside the scene;
 		// mPrefab marks a prefab's objects and their copies.
 		internal bool mPlaceholder, mAsset, mPrefab;
+		internal bool mGuess;  // a placeholder child made when the running code looked it up (not one a prefab held)
 		int mLayer;
 
 		public GameObject() : this("New Game Object") { }

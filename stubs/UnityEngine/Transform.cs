@@ -99,6 +99,9 @@ namespace UnityEngine
 				if (found == null)
 				{
 					if (!t.mGameObject.mPlaceholder) return null;
+					// In a prefab's copy, an object of that name further down (held by the prefab or put there by the
+					// code, not a guess) is no child: Find misses it as Unity's does, and a deeper search finds it.
+					if (t.mGameObject.mPrefab && Held(t, seg)) return null;
 					found = Engine.PlaceholderChild(t, seg).transform;
 				}
 				t = found;
@@ -106,6 +109,17 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string name) { return Find(name); }
+		static bool Held(Transform t, string name)
+		{
+			while (t.mParent != null && t.mParent.mGameObject.mPrefab) t = t.mParent;
+			return HeldBelow(t, name);
+		}
+		static bool HeldBelow(Transform t, string name)
+		{
+			foreach (Transform c in t.mChildren)
+				if (!c.IsDead && ((c.mGameObject.name == name && !c.mGameObject.mGuess) || HeldBelow(c, name))) return true;
+			return false;
+		}
 	}
 
 	public enum Space { World, Self }
