@@ -8,6 +8,7 @@ public static class SceneTable
 	{
 		Engine.Scenes["Login"] = BuildLogin;
 		Engine.Scenes["UIScene1"] = BuildGame;
+		CombineAndStorePrefabs();
 		// Prefabs whose script the code asks for by its base class SUIView.
 		Prefab<FirstLoadingView>("FirstLoading/FirstLoading");
 		Engine.Prefabs["Combine/CombinePage/Combine_View1"] = BuildEnhanceView;
@@ -15,7 +16,17 @@ public static class SceneTable
 		Prefab<SocialView0>("SocialPage/SocialView0");
 		Prefab<SocialView1>("SocialPage/SocialView1");
 		Prefab<Store_View0_main>("Store_Views/StoreMain");
-		// ... by its base class UIListRender.
+	}
+
+	static void Prefab<T>(string path) where T : Component
+	{
+		Engine.Prefabs[path] = delegate(GameObject prefab) { prefab.AddComponent<T>(); };
+	}
+
+	// Parts of the combine and store prefabs that a blank placeholder lacks.
+	static void CombineAndStorePrefabs()
+	{
+		// A prefab whose script the code asks for by its base class UIListRender.
 		Prefab<EachCardRender>("Combine/CombineIcon/EnhanceIconPfb");
 		// The item icons' frame sprite ("icon_<size>_<0: 76, 1: 104>_<colour>"), which ItemIconViewLogic.setPicGray edits.
 		Engine.Prefabs["Templates/itemIcons/ItemIcon76x76"] = delegate(GameObject prefab) { prefab.GetComponent<UISprite>().spriteName = "icon_76_0_1"; };
@@ -30,11 +41,6 @@ public static class SceneTable
 		};
 		// The draw page's five stars (read by index).
 		Engine.Prefabs["Store_Views/Store_View_Bag"] = delegate(GameObject prefab) { for (int i = 0; i < 5; i++) prefab.transform.Find("Belt/StarGrid/Star" + i); };
-	}
-
-	static void Prefab<T>(string path) where T : Component
-	{
-		Engine.Prefabs[path] = delegate(GameObject prefab) { prefab.AddComponent<T>(); };
 	}
 
 	// A list (UIList) and its grid (UIListGrid), which a prefab points at each other.
