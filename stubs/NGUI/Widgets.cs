@@ -215,7 +215,8 @@ public class UISpriteData
 	public int paddingLeft, paddingRight, paddingTop, paddingBottom;
 }
 
-// An atlas holds the sprites listed in spriteList; a blank one holds none, and GetSprite answers null for a name it lacks.
+// An atlas holds the sprites listed in spriteList, and GetSprite answers null for a name it lacks; a blank one (blank
+// art: on a placeholder, listing none) stands for the missing atlas and holds whatever sprite is asked of it.
 public class UIAtlas : MonoBehaviour
 {
 	[SerializeField] Material material;
@@ -229,7 +230,10 @@ public class UIAtlas : MonoBehaviour
 	public UISpriteData GetSprite(string name)
 	{
 		foreach (UISpriteData sp in mSprites) if (sp != null && sp.name == name) return sp;
-		return null;
+		if (mSprites.Count > 0 || !gameObject.mPlaceholder) return null;
+		UISpriteData blank = new UISpriteData();
+		blank.name = name;
+		return blank;
 	}
 }
 

@@ -15,11 +15,68 @@ public static class SceneTable
 		Prefab<SocialView0>("SocialPage/SocialView0");
 		Prefab<SocialView1>("SocialPage/SocialView1");
 		Prefab<Store_View0_main>("Store_Views/StoreMain");
+		// Team and bag prefabs: the arrays their scripts hold (a placeholder has no array items).
+		Engine.Prefabs["Team/CardPackUptp"] = delegate(GameObject p) {
+			GameObject[] tabs = Items(p, "PackTab", 3);
+			foreach (GameObject tab in tabs) tab.AddComponent<UIToggle>().group = 1;
+			p.AddComponent<CardPackUpView>().toggleObjects = tabs;
+		};
+		Engine.Prefabs["Team/CardPackDowntp"] = delegate(GameObject p) {
+			p.AddComponent<CardPackDownView>().cardSortModeButton = System.Array.ConvertAll(Items(p, "SortButton", 4),
+				delegate(GameObject g) { return g.AddComponent<UIButton>(); });
+		};
+		Engine.Prefabs["Templates/CardBagPageTemplate"] = delegate(GameObject p) {
+			Items<CardRender>(p.AddComponent<TeamCardList>().list, 5);
+		};
+		Engine.Prefabs["Templates/KnapsackImageTplteNewList"] = delegate(GameObject p) {
+			Grid(p.AddComponent<knapsackImageTpletNewListLogic>().list, 5);
+		};
+		// The card panel's skill side and buttons are left empty: the panel finds or makes them itself.
+		Engine.Prefabs["CardInfo/CardInfo"] = delegate(GameObject p) {
+			Unset(p.AddComponent<CardInfoView>(), "currentSkillView", "backButton", "switchButton", "upgradeButton", "strengthButton", "skillButton", "sellButton");
+			// the advance animation takes the icons of the three equipment slots
+			p.AddComponent<CardUpgradeAnimation>().equipTs = System.Array.ConvertAll(new string[] { "1", "2", "3" },
+				delegate(string i) { return p.transform.Find("EquipIcons/Equip" + i + "/EquipRoot"); });
+		};
 	}
 
 	static void Prefab<T>(string path) where T : Component
 	{
 		Engine.Prefabs[path] = delegate(GameObject prefab) { prefab.AddComponent<T>(); };
+	}
+
+	// Children prefix0..prefix<n-1> of a prefab.
+	static GameObject[] Items(GameObject prefab, string prefix, int n)
+	{
+		GameObject[] items = new GameObject[n];
+		for (int i = 0; i < n; i++) items[i] = prefab.transform.FindChild(prefix + i).gameObject;
+		return items;
+	}
+
+	// Empties fields of a script that the prefab left empty (a placeholder fills them).
+	static void Unset(Component script, params string[] fields)
+	{
+		foreach (string f in fields)
+		{
+			System.Reflection.FieldInfo field = script.GetType().GetField(f);
+			Object.DestroyImmediate(((Component)field.GetValue(script)).gameObject);
+			field.SetValue(script, null);
+		}
+	}
+
+	// A list (UIList) of perLine 100x100 cells a row, whose grid knows the list; Items: copying an inactive template child T.
+	static void Grid(UIList list, int perLine)
+	{
+		list.dataGrid.list = list;
+		list.dataGrid.maxPerLine = perLine;
+		list.dataGrid.cellWidth = list.dataGrid.cellHeight = 100f;
+	}
+	static void Items<T>(UIList list, int perLine) where T : UIListRender
+	{
+		Grid(list, perLine);
+		GameObject render = list.transform.FindChild(typeof(T).Name).gameObject;
+		render.SetActive(false);
+		list.dataGrid.render = render.AddComponent<T>();
 	}
 
 	static Transform BuildRoot()

@@ -364,9 +364,22 @@ namespace UnityEngine
 			if (h != null) h(line);
 		}
 
-		// The console's lookup: the last-created active object whose name is the given one or whose path ends with the given a/b path.
+		// The console's lookup: the last-created active object whose name is the given one or whose path ends with the given a/b path
+		// ("X#n": the n-th such object on the screen, rows top to bottom, each left to right: one of a list's equal items).
 		public static GameObject FindActive(string nameOrPath)
 		{
+			int hash = nameOrPath.LastIndexOf('#'), n;
+			if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out n))
+			{
+				List<GameObject> all = new List<GameObject>();
+				foreach (GameObject r in SceneObjects()) if (r.transform.mParent == null) Collect(r.transform, nameOrPath.Substring(0, hash).Trim().Trim('/'), all);
+				for (int i = 1; i < all.Count; i++)
+					for (int j = i; j > 0 && Before(all[j].transform.position, all[j - 1].transform.position); j--)
+					{
+						GameObject t = all[j]; all[j] = all[j - 1]; all[j - 1] = t;
+					}
+				return n >= 1 && n <= all.Count ? all[n - 1] : null;
+			}
 			string p = nameOrPath.Trim().Trim('/'), last = p.Substring(p.LastIndexOf('/') + 1);
 			for (int i = objects.Count - 1; i >= 0; i--)
 			{
@@ -376,6 +389,15 @@ namespace UnityEngine
 				if (path == p || path.EndsWith("/" + p)) return go;
 			}
 			return null;
+		}
+
+		static bool Before(Vector3 a, Vector3 b) { return a.y > b.y || (a.y == b.y && a.x < b.x); }
+		static void Collect(Transform t, string p, List<GameObject> found)
+		{
+			if (!t.mGameObject.activeInHierarchy) return;
+			string path = PathOf(t);
+			if (path == p || path.EndsWith("/" + p)) found.Add(t.mGameObject);
+			foreach (Transform ch in t.mChildren) Collect(ch, p, found);
 		}
 
 		public static string Execute(string command)
