@@ -99,6 +99,7 @@ public class TeamTests
 			Assert.Equal("[00ff00]1", play.Text("Content0/HaveCount"));
 			Assert.Equal("306:1", Equips(play));
 			Assert.Equal(coins - 200, play.Server.DefaultAccount.Character.Coins);
+			play.Until(delegate() { return play.Text("CoinLabel") == (coins - 200).ToString(); }, 5, "coins shown");
 			play.Do("click CloseBtn");
 			play.Do("click CardInfo(Clone)/BackButton");
 			// card 2 needs 301 in slot 1: not owned, no parts, dropped by section 101

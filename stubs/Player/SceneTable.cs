@@ -15,7 +15,8 @@ public static class SceneTable
 		Prefab<SocialView0>("SocialPage/SocialView0");
 		Prefab<SocialView1>("SocialPage/SocialView1");
 		Prefab<Store_View0_main>("Store_Views/StoreMain");
-		// Team and bag prefabs: the arrays their scripts hold (a placeholder has no array items).
+		// Team and bag prefabs: what a placeholder cannot give: the arrays their scripts hold (3 deck tabs: the most
+		// decks of GetCardPackLimit), a list's grid that knows its list and its item template.
 		Engine.Prefabs["Team/CardPackUptp"] = delegate(GameObject p) {
 			GameObject[] tabs = Items(p, "PackTab", 3);
 			foreach (GameObject tab in tabs) tab.AddComponent<UIToggle>().group = 1;
@@ -64,7 +65,8 @@ public static class SceneTable
 		}
 	}
 
-	// A list (UIList) of perLine 100x100 cells a row, whose grid knows the list; Items: copying an inactive template child T.
+	// A list (UIList) of perLine 100x100 cells a row whose grid knows the list (a placeholder, filling the list, leaves the
+	// grid's list empty); Items: the grid copies T, an inactive template child, for each item.
 	static void Grid(UIList list, int perLine)
 	{
 		list.dataGrid.list = list;
