@@ -152,6 +152,10 @@ namespace UnityEngine
 			}
 			finally { filling.RemoveAt(filling.Count - 1); }
 		}
-		static GameObject Child(MonoBehaviour mb, string name) { return mb.transform.Find(name).gameObject; }
+		static GameObject Child(MonoBehaviour mb, string name)
+		{
+			Transform t = mb.transform.Find(name);
+			return t != null ? t.gameObject : Engine.PlaceholderChild(mb.transform, name);
+		}
 	}
 }

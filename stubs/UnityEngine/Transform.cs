@@ -101,7 +101,7 @@ namespace UnityEngine
 					if (!t.mGameObject.mPlaceholder) return null;
 					// In a prefab's copy, an object of that name further down (held by the prefab or put there by the
 					// code, not a guess) is no child: Find misses it as Unity's does, and a deeper search finds it.
-					if (t.mGameObject.mPrefab && Held(t, seg)) return null;
+					if (t.mGameObject.mPrefab && !t.mGameObject.mAsset && Held(t, seg)) return null;
 					found = Engine.PlaceholderChild(t, seg).transform;
 				}
 				t = found;
