@@ -12,11 +12,15 @@ public class Play : IDisposable
 	public readonly string DataPath;
 
 	// Runs the body in a fresh AppDomain; the body is a static method so that it crosses domains by name.
-	public static void Run(CrossAppDomainDelegate body)
+	public static void Run(CrossAppDomainDelegate body) { Run(body, null); }
+	// With the root of a server of the calling domain, which outlives the game: the game runs against it (a restart
+	// is a second run); the body's play.Server is then not started.
+	public static void Run(CrossAppDomainDelegate body, string serverRoot)
 	{
 		AppDomainSetup setup = new AppDomainSetup();
 		setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
 		AppDomain domain = AppDomain.CreateDomain("game", null, setup);
+		domain.SetData("ServerRoot", serverRoot);
 		try { domain.DoCallBack(new Body(body).Call); }
 		finally { AppDomain.Unload(domain); }
 	}
@@ -37,11 +41,12 @@ public class Play : IDisposable
 	public Play(string dataPath)
 	{
 		DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "cardgame-test-" + Guid.NewGuid().ToString("N"));
-		Server.Start(0);
+		string root = (string)AppDomain.CurrentDomain.GetData("ServerRoot");
+		if (root == null) { Server.Start(0); root = Server.Root; }
 		Engine.Output = Log;
 		Engine.PersistentDataPath = DataPath;
 		SceneTable.Register();
-		Program.Configure(Server.Root, Server.Root, Server.Root + "cdn/");
+		Program.Configure(root, root, root + "cdn/");
 	}
 
 	// Loads a scene of the start's table, as the start and Application.LoadLevel do.

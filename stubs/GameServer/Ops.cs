@@ -93,10 +93,16 @@ namespace GameServer
 				Character ch = Need(c);
 				if (ch != null) c.Data["balance"] = ch.Cash;
 			};
+			// The client posts the tutorial step it finished and learns the next one from system.user.freshstep.
 			s.Operations["freshguide/UpdateFreshStep"] = delegate(Call c)
 			{
 				Character ch = Need(c);
-				if (ch != null) int.TryParse(c.Posted("freshstep"), out ch.FreshStep);
+				int done;
+				if (ch == null || !int.TryParse(c.Posted("freshstep"), out done)) return;
+				c.Data["freshstep"] = ch.FreshStep = done + 1;
+				c.Reply["system"] = new JsonData();
+				c.Reply["system"]["user"] = new JsonData();
+				c.Reply["system"]["user"]["freshstep"] = ch.FreshStep;
 			};
 			s.Operations["user/Heartbeat"] = delegate(Call c)
 			{

@@ -15,6 +15,15 @@ public static class SceneTable
 		Prefab<SocialView0>("SocialPage/SocialView0");
 		Prefab<SocialView1>("SocialPage/SocialView1");
 		Prefab<Store_View0_main>("Store_Views/StoreMain");
+		// Frame effects: the frame player sits on a child of the effect and shows one blank frame.
+		foreach (string path in new string[] { "Effects/BattleEffect0_UP", "Effects/BattleEffect0_Down", "Effects/Effect_Hit" })
+			Engine.Prefabs[path] = delegate(GameObject prefab) { prefab.transform.FindChild("Frame").gameObject.AddComponent<DynamicTextureFrame>().MaxFrameCount = 1; };
+		// The story's dialog takes the tap that plays the next clip (StoryView.Next).
+		Engine.Prefabs["Story/Story"] = delegate(GameObject prefab)
+		{
+			StoryView story = prefab.AddComponent<StoryView>();
+			EventDelegate.Add(story.dialogObject.AddComponent<UIButton>().onClick, new EventDelegate(story, "Next"));
+		};
 	}
 
 	static void Prefab<T>(string path) where T : Component
@@ -103,5 +112,11 @@ public static class SceneTable
 		foreach (string name in new string[] { "CoreMenuView", "BackGroundView", "FirstLoading_Board", "MainPage_Board", "PageLoading_View" })
 			root.FindChild(name);
 		root.FindChild("GameStart").gameObject.AddComponent<SGameStart>();
+		// The battle's layers sit under an NGUI root, which scales pixels to world units (the screen is 2 high):
+		// the battle times flights and moves by world distance.
+		Transform battle = Engine.Placeholder("BattleUIRoot").transform;
+		battle.localScale = Vector3.one * (2f / Screen.height);
+		battle.FindChild("BackUIInBattle");
+		battle.FindChild("FrontUIInBattle");
 	}
 }
