@@ -34,7 +34,7 @@ public class BattleTests
 			play.Do("click ClickBG");
 			play.Do("click ClickBG");
 			Say(play, "山贼被打退了，我们赢了！");
-			Assert.StartsWith("[ff0000]0[-]", play.Text("AnchorTop(Clone)/HpValue"));
+			Assert.StartsWith("[ff0000]0[-]", play.Text("AnchorTop(Clone)/Side/HpValue"));
 			play.Do("click ClickBG");
 			play.UntilShown("Story(Clone)/dialogword", 10);
 			play.Do("click dialogObject");
@@ -49,6 +49,79 @@ public class BattleTests
 		{
 			Hint(play, "欢迎来到战场");
 		}
+	}
+
+	// The first story stage's battle, won by setting a card: the result panel shows the rewards, which the server grants
+	// and the client adds; back on the stage list, a battle lost: the loss panel with its two buttons, the second of which
+	// leads to the store (the first to the demon page, the section's "moshen" page, whose data is not served yet).
+	[Fact]
+	public void SectionBattleWinAddsTheRewardsAndTheLossButtonsLeadOn() { Play.Run(SectionBattle); }
+	static void SectionBattle()
+	{
+		using (Play play = new Play().MainPage())
+		{
+			play.Do("click Button802");
+			StartSectionBattle(play);
+			GameServer.Character ch = play.Server.DefaultAccount.Character;
+			int coins = ch.Coins, exp = ch.Exp, chips = Chips401();
+			play.Do("drag atk_1/IconParent/ItemIcon104x104(Clone) LSprite1");
+			play.Do("click BottomBtns(Clone)/Button0");
+			play.UntilShown("WinPanelDown/Reward1", 20);
+			Assert.Equal("50", play.Text("WinPanelDown/Reward1"));
+			Assert.Equal("20", play.Text("WinPanelDown/Reward2"));
+			Assert.Equal(coins + 50, ch.Coins);
+			Assert.Equal(exp + 20, ch.Exp);
+			Assert.Equal(chips + 1, Chips401());
+			play.Do("click BackBG");
+			Assert.Equal((coins + 50).ToString(), play.Text("CoreMenuView/CoinLabel"));
+
+			StartSectionBattle(play);
+			play.Do("click BottomBtns(Clone)/Button0");
+			play.UntilShown("LosePanelDown/Button1", 20);
+			play.Shown("LosePanelDown/Button0");
+			play.Do("click LosePanelDown/Button1");
+			play.UntilShown("Store_View0_main", 10);
+		}
+	}
+
+	// The player's turn: the NPC skill is sent with isskill 1 and its reply replayed (the enemy's card burns), then a card
+	// set on a grid goes with auto, which sends manual 0 and lets the server set the other cards: the battle is won.
+	[Fact]
+	public void PlayerTurnSendsTheSkillThenTheSetCardWithAuto() { Play.Run(PlayerTurn); }
+	static void PlayerTurn()
+	{
+		using (Play play = new Play().MainPage())
+		{
+			play.Do("click Button802");
+			StartSectionBattle(play);
+			play.Do("click SummonSelect");
+			SBattleController battle = SNormalBattleController.GetInstance().GetBattleController();
+			play.Until(delegate() { return battle.GetCurrentActorManager().GetBattleActor("def_1").GetPackPos() == (enumPackPos)3; }, 20, "the enemy card burnt");
+			play.Until(delegate() { return battle.GetCurrentState() == SBattleState.SBS_WaitPlayerChoose; }, 10, "the next turn");
+			Assert.Contains("isskill=1&stage=&manual=1", play.Log.ToString());
+			play.Do("drag atk_1/IconParent/ItemIcon104x104(Clone) LSprite1");
+			play.Do("click BottomBtns(Clone)/Button2");
+			play.UntilShown("WinPanelDown/Reward1", 30);
+			Assert.Contains("isskill=0&stage=atk_1%7C1&manual=0", play.Log.ToString());
+			Assert.Equal(3, battle.GetCurrentActorManager().GetPlayerActor(enumBSide.B_Left).GetCardActorListByLocation(enumPackPos.PP_InBattle).Count);
+		}
+	}
+
+	// From the chapter map (or the stage list): the first stage's window, its battle, until the player's turn.
+	static void StartSectionBattle(Play play)
+	{
+		play.Until(delegate() { return Engine.FindActive("chapter_1") != null || Engine.FindActive("0000/SectionDetail_000101_3_3/Right Button") != null; }, 10, "the chapter map or the stages");
+		if (Engine.FindActive("chapter_1") != null) play.Do("click chapter_1");
+		play.UntilShown("0000/SectionDetail_000101_3_3/Right Button", 10);
+		play.Do("click 0000/SectionDetail_000101_3_3/Right Button");
+		play.Do("click BattleButton");
+		play.Until(delegate() { return Engine.FindActive("BottomBtns(Clone)/Button0") != null; }, 30, "the player's turn");
+	}
+
+	static int Chips401()
+	{
+		foreach (SUserChipData c in PlayerController.GetInstance().GetSplayer().GetPlayerChips()) if (c.chipID == 401) return c.chipNum;
+		return 0;
 	}
 
 	// A guider's describe box, whose text comes after its opening tween.

@@ -18,6 +18,16 @@ public static class SceneTable
 		// Frame effects: the frame player sits on a child of the effect and shows one blank frame.
 		foreach (string path in new string[] { "Effects/BattleEffect0_UP", "Effects/BattleEffect0_Down", "Effects/Effect_Hit" })
 			Engine.Prefabs[path] = delegate(GameObject prefab) { prefab.transform.FindChild("Frame").gameObject.AddComponent<DynamicTextureFrame>().MaxFrameCount = 1; };
+		// The battle field: the left grids' sprites (lit while a card is dragged) lie on their grids of Txt/mapPoint0.
+		Engine.Prefabs["BattleItems/AnchorCenterNew"] = delegate(GameObject prefab)
+		{
+			LitJson.JsonData stands = LitJson.JsonMapper.ToObject(((TextAsset)Resources.Load("Txt/mapPoint0")).text)["LeftStands"];
+			for (int i = 0; i < stands.Count; i++)
+				prefab.transform.Find("GridLayOut/LSprite" + i).localPosition = new Vector3((int)stands[i]["x"], 568 - (int)stands[i]["y"], 0);
+		};
+		// A battle side's panel: its controller sits on a child of the anchor (the battle's end destroys the controller's parent).
+		foreach (string path in new string[] { "BattleItems/AnchorTop", "BattleItems/AnchorBottom" })
+			Engine.Prefabs[path] = delegate(GameObject prefab) { prefab.transform.FindChild("Side").gameObject.AddComponent<SBattleSideCtrl>(); };
 		// The story's dialog takes the tap that plays the next clip (StoryView.Next).
 		Engine.Prefabs["Story/Story"] = delegate(GameObject prefab)
 		{
@@ -116,6 +126,8 @@ public static class SceneTable
 		// the battle times flights and moves by world distance.
 		Transform battle = Engine.Placeholder("BattleUIRoot").transform;
 		battle.localScale = Vector3.one * (2f / Screen.height);
+		// An NGUI camera's clip range reaches behind it, so a touch's ray meets the UI in front of it.
+		Camera.main.nearClipPlane = -10f;
 		battle.FindChild("BackUIInBattle");
 		battle.FindChild("FrontUIInBattle");
 	}

@@ -400,6 +400,11 @@ namespace UnityEngine
 						go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 						Frame();
 						break;
+					case "drag":
+						sp = rest.IndexOf(' ');
+						if (sp < 0) { Log("drag needs a target: drag X TO"); break; }
+						if ((go = Target(rest.Substring(0, sp))) != null) Drag(go, rest.Substring(sp + 1).Trim());
+						break;
 					case "type":
 						sp = rest.IndexOf(' ');
 						if ((go = Target(sp < 0 ? rest : rest.Substring(0, sp))) == null) break;
@@ -422,12 +427,41 @@ namespace UnityEngine
 						else Log("wait needs seconds: " + rest);
 						break;
 					case "quit": quit = true; break;
-					default: Log("unknown command: " + verb + " (click X | type X TEXT | show [X] | wait S | quit)"); break;
+					default: Log("unknown command: " + verb + " (click X | drag X TO | type X TEXT | show [X] | wait S | quit)"); break;
 				}
 			}
 			catch (Exception e) { Debug.LogException(e); }
 			finally { lock (logLock) Output = saved; }
 			return captured.ToString();
+		}
+		// A touch dragged from an object to where another is on screen, as NGUI's event camera delivers it to the touched
+		// object: press, drag start, one move, drag end, release. The target is looked up once the drag has started (a
+		// drag may light it up); without one the touch ends where it began.
+		static void Drag(GameObject from, string to)
+		{
+			Camera cam = Camera.main;
+			Vector2 start = cam.WorldToScreenPoint(from.transform.position);
+			Touch(start, Vector2.zero);
+			from.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			from.SendMessage("OnDragStart", null, SendMessageOptions.DontRequireReceiver);
+			GameObject target = Target(to);
+			Vector2 end = target != null ? (Vector2)cam.WorldToScreenPoint(target.transform.position) : start;
+			Touch(end, end - start);
+			from.SendMessage("OnDrag", end - start, SendMessageOptions.DontRequireReceiver);
+			Frame();
+			from.SendMessage("OnDragEnd", null, SendMessageOptions.DontRequireReceiver);
+			from.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			Frame();
+		}
+		// NGUI's touch state (UICamera, in the NGUI assembly, which this one does not see): where the touch is and has moved.
+		static void Touch(Vector2 pos, Vector2 moved)
+		{
+			Type camera = Type.GetType("UICamera, NGUI");
+			if (camera == null) return;
+			camera.GetField("lastTouchPosition").SetValue(null, pos);
+			object touch = camera.GetField("currentTouch").GetValue(null);
+			touch.GetType().GetField("pos").SetValue(touch, pos);
+			touch.GetType().GetField("totalDelta").SetValue(touch, moved);
 		}
 		static GameObject Target(string name)
 		{
