@@ -79,12 +79,6 @@ namespace GameServer
 			return n;
 		}
 
-		static JsonData Find(JsonData list, string key, string value)
-		{
-			for (int i = 0; i < list.Count; i++) if (list[i][key].ToString() == value) return list[i];
-			return null;
-		}
-
 		// Grants a list of {type, typeid, num} (currencies only) and returns them as one reward object.
 		static JsonData Rewards(Call c, JsonData items)
 		{

@@ -17,14 +17,14 @@ namespace GameServer
 			s.Operations["card/SetCardPack"] = delegate(Call c)
 			{
 				if (Need(c) == null) return;
-				JsonData pack = TeamData.Find(c.Kept("card/GetCardPack")["cardpacks"], "packid", c.Posted("packid"));
-				JsonData npc = TeamData.Find(c.Kept("card/GetAllUserNpcSkill")["usernpcskills"], "usernpcskillid", c.Posted("npcskillid"));
+				JsonData pack = Find(c.Kept("card/GetCardPack")["cardpacks"], "packid", c.Posted("packid"));
+				JsonData npc = Find(c.Kept("card/GetAllUserNpcSkill")["usernpcskills"], "usernpcskillid", c.Posted("npcskillid"));
 				if (pack == null || npc == null) { c.Refuse(1, "卡组不存在"); return; }
 				JsonData cards = TeamData.List();
 				foreach (string id in c.Posted("cards").Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries))
 				{
-					JsonData card = TeamData.Find(c.Kept("card/GetAllUserCards")["usercards"], "usercardid", id);
-					if (card == null || TeamData.Find(cards, "usercardid", id) != null) { c.Refuse(1, "卡牌不存在"); return; }
+					JsonData card = Find(c.Kept("card/GetAllUserCards")["usercards"], "usercardid", id);
+					if (card == null || Find(cards, "usercardid", id) != null) { c.Refuse(1, "卡牌不存在"); return; }
 					cards.Add(card);
 				}
 				if (cards.Count > TeamData.PackLimit(c)) { c.Refuse(1, "卡组已满"); return; }
@@ -34,7 +34,7 @@ namespace GameServer
 			s.Operations["card/SetDefaultPack"] = delegate(Call c)
 			{
 				JsonData packs = c.Kept("card/GetCardPack");
-				if (TeamData.Find(packs["cardpacks"], "packid", c.Posted("packid")) == null) { c.Refuse(1, "卡组不存在"); return; }
+				if (Find(packs["cardpacks"], "packid", c.Posted("packid")) == null) { c.Refuse(1, "卡组不存在"); return; }
 				packs["defaultpackid"] = int.Parse(c.Posted("packid"));
 			};
 			// Advance: all three slots filled; the equipment goes into the card, which gains quality and the tier's stats.
@@ -60,13 +60,13 @@ namespace GameServer
 				if (card == null) return;
 				string slot = "skill" + c.Posted("seq");
 				JsonData skills = c.Server.Template("card/GetAllSkill")["data"]["skills"];
-				JsonData skill = card.ContainsKey(slot) ? TeamData.Find(skills, "skillid", card[slot].ToString()) : null;
+				JsonData skill = card.ContainsKey(slot) ? Find(skills, "skillid", card[slot].ToString()) : null;
 				if (skill == null) { c.Refuse(1, "技能未解锁"); return; }
 				int level = (int)skill["level"];
-				JsonData next = TeamData.Find(skills, "skillid", ((int)skill["skillid"] + 100).ToString());
+				JsonData next = Find(skills, "skillid", ((int)skill["skillid"] + 100).ToString());
 				if (next == null || level >= SkillCap[(int)card["quality"]]) { c.Refuse(1, "技能已达当前最高等级"); return; }
 				JsonData props = c.Kept("prop/GetUserPropList")["userprops"];
-				JsonData book = TeamData.Find(props, "propid", c.Posted("seq"));
+				JsonData book = Find(props, "propid", c.Posted("seq"));
 				if (book == null || (int)book["num"] < SkillBooks[level]) { c.Refuse(1, "技能书不足"); return; }
 				book["num"] = (int)book["num"] - SkillBooks[level];
 				card[slot] = next["skillid"];
@@ -85,7 +85,7 @@ namespace GameServer
 				{
 					c.Refuse(1, "不能装备到这个位置"); return;
 				}
-				JsonData def = TeamData.Find(c.Server.Template("card/GetAllEquipment")["data"]["equipments"], "equipmentid", c.Posted("equipmentid"));
+				JsonData def = Find(c.Server.Template("card/GetAllEquipment")["data"]["equipments"], "equipmentid", c.Posted("equipmentid"));
 				if ((int)card["level"] < (int)def["needlevel"]) { c.Refuse(1, "卡牌等级不足"); return; }
 				if (!TeamData.Take(c, c.Posted("equipmentid"), 1)) { c.Refuse(1, "装备不足"); return; }
 				card["equipment" + pos] = def["equipmentid"];
@@ -98,13 +98,13 @@ namespace GameServer
 			{
 				Character ch = Need(c);
 				if (ch == null) return;
-				JsonData def = TeamData.Find(c.Server.Template("card/GetAllEquipment")["data"]["equipments"], "equipmentid", c.Posted("equipmentid"));
+				JsonData def = Find(c.Server.Template("card/GetAllEquipment")["data"]["equipments"], "equipmentid", c.Posted("equipmentid"));
 				if (def == null || def["combinetarget"].Count == 0) { c.Refuse(1, "该装备不能合成"); return; }
 				if (ch.Coins < (int)def["gold"]) { c.Refuse(1, "金币不足"); return; }
 				JsonData owned = c.Kept("card/GetAllUserEquipments")["userequipments"];
 				foreach (string part in def["combinetarget"].Keys)
 				{
-					JsonData have = TeamData.Find(owned, "equipmentid", part);
+					JsonData have = Find(owned, "equipmentid", part);
 					if (have == null || (int)have["num"] < (int)def["combinetarget"][part]) { c.Refuse(1, "材料不足"); return; }
 				}
 				foreach (string part in def["combinetarget"].Keys) TeamData.Take(c, part, (int)def["combinetarget"][part]);
@@ -168,12 +168,6 @@ namespace GameServer
 				int best = 0, size = 0;
 				foreach (string lv in limits.Keys) if (int.Parse(lv) <= c.Character.Level && int.Parse(lv) >= best) { best = int.Parse(lv); size = (int)limits[lv]; }
 				return size;
-			}
-
-			internal static JsonData Find(JsonData list, string key, string value)
-			{
-				for (int i = 0; i < list.Count; i++) if (list[i][key] != null && list[i][key].ToString() == value) return list[i];
-				return null;
 			}
 
 			internal static JsonData List()

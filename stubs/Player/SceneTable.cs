@@ -57,6 +57,25 @@ public static class SceneTable
 			p.AddComponent<CardUpgradeAnimation>().equipTs = System.Array.ConvertAll(new string[] { "1", "2", "3" },
 				delegate(string i) { return p.transform.Find("EquipIcons/Equip" + i + "/EquipRoot"); });
 		};
+		// Frame effects: the frame player sits on a child of the effect and shows one blank frame.
+		foreach (string path in new string[] { "Effects/BattleEffect0_UP", "Effects/BattleEffect0_Down", "Effects/Effect_Hit" })
+			Engine.Prefabs[path] = delegate(GameObject prefab) { prefab.transform.FindChild("Frame").gameObject.AddComponent<DynamicTextureFrame>().MaxFrameCount = 1; };
+		// The battle field: the left grids' sprites (lit while a card is dragged) lie on their grids of Txt/mapPoint0.
+		Engine.Prefabs["BattleItems/AnchorCenterNew"] = delegate(GameObject prefab)
+		{
+			LitJson.JsonData stands = LitJson.JsonMapper.ToObject(((TextAsset)Resources.Load("Txt/mapPoint0")).text)["LeftStands"];
+			for (int i = 0; i < stands.Count; i++)
+				prefab.transform.Find("GridLayOut/LSprite" + i).localPosition = new Vector3((int)stands[i]["x"], 568 - (int)stands[i]["y"], 0);
+		};
+		// A battle side's panel: its controller sits on a child of the anchor (the battle's end destroys the controller's parent).
+		foreach (string path in new string[] { "BattleItems/AnchorTop", "BattleItems/AnchorBottom" })
+			Engine.Prefabs[path] = delegate(GameObject prefab) { prefab.transform.FindChild("Side").gameObject.AddComponent<SBattleSideCtrl>(); };
+		// The story's dialog takes the tap that plays the next clip (StoryView.Next).
+		Engine.Prefabs["Story/Story"] = delegate(GameObject prefab)
+		{
+			StoryView story = prefab.AddComponent<StoryView>();
+			EventDelegate.Add(story.dialogObject.AddComponent<UIButton>().onClick, new EventDelegate(story, "Next"));
+		};
 	}
 
 	static void Prefab<T>(string path) where T : Component
@@ -232,5 +251,13 @@ public static class SceneTable
 		foreach (string name in new string[] { "CoreMenuView", "BackGroundView", "FirstLoading_Board", "MainPage_Board", "PageLoading_View" })
 			root.FindChild(name);
 		root.FindChild("GameStart").gameObject.AddComponent<SGameStart>();
+		// The battle's layers sit under an NGUI root, which scales pixels to world units (the screen is 2 high):
+		// the battle times flights and moves by world distance.
+		Transform battle = Engine.Placeholder("BattleUIRoot").transform;
+		battle.localScale = Vector3.one * (2f / Screen.height);
+		// An NGUI camera's clip range reaches behind it, so a touch's ray meets the UI in front of it.
+		Camera.main.nearClipPlane = -10f;
+		battle.FindChild("BackUIInBattle");
+		battle.FindChild("FrontUIInBattle");
 	}
 }
