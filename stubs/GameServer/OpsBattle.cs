@@ -10,6 +10,11 @@ namespace GameServer
 		const int OpCall = 1001, OpCommand = 1002, OpToCemetery = 1003, OpEnergy = 1007, OpTidy = 1009, OpAttack = 1012,
 			OpEndAttack = 1013, OpSummon = 1014, OpEndSummon = 1015, OpReduceWait = 1021, OpHeroHP = 1022, OpHit = 1030, OpCardHP = 1040;
 
+		// What a mode does on the server when one of its battles ends (win 1 or 2): by the module FirstFight was posted with;
+		// the battle holds "form", the fields FirstFight was posted with.
+		public delegate void BattleEnd(Call c, JsonData battle, int win);
+		public static Dictionary<string, BattleEnd> BattleEnds = new Dictionary<string, BattleEnd>();
+
 		static partial void RegisterBattle(Server s)
 		{
 			s.Operations["battlefight/FirstFight"] = FirstFight;
@@ -93,6 +98,8 @@ namespace GameServer
 			b["battleid"] = d["battleid"];
 			b["attackplayer"] = atk;
 			b["defendplayer"] = def;
+			b["form"] = new JsonData();
+			foreach (KeyValuePair<string, string> f in c.Form) b["form"][f.Key] = f.Value;
 			ch.Kept["battle"] = b;
 		}
 
@@ -173,6 +180,8 @@ namespace GameServer
 			((System.Collections.IDictionary)c.Reply).Remove("rewards");
 			if (win == 0) return;
 			ch.Kept.Remove("battle");
+			BattleEnd end;
+			if (BattleEnds.TryGetValue(b["form"].ContainsKey("module") ? b["form"]["module"].ToString() : "", out end)) end(c, b, win);
 			JsonData r = rewards[win.ToString()];
 			d["extdata"] = r;
 			foreach (string key in r.Keys)
