@@ -76,6 +76,7 @@ namespace GameServer
 				d["coins"] = ch.Coins;
 				d["cash"] = ch.Cash;
 				d["energy"] = ch.Energy;
+				d["viplevel"] = ch.VipLevel;
 				if (ch.Picture100 != null) d["picture100"] = ch.Picture100;
 				if (ch.Picture40 != null) d["picture40"] = ch.Picture40;
 			};

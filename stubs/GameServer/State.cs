@@ -26,6 +26,7 @@ namespace GameServer
 		public int Coins;
 		public int Cash;
 		public int Energy;
+		public int VipLevel;
 		public string Picture100;
 		public string Picture40;
 		public int NewNotice;  // Heartbeat's cache_status.newnotice
@@ -46,6 +47,7 @@ namespace GameServer
 			c.Coins = Int(j, "coins");
 			c.Cash = Int(j, "cash");
 			c.Energy = Int(j, "energy");
+			c.VipLevel = Int(j, "viplevel");
 			c.Picture100 = Str(j, "picture100");
 			c.Picture40 = Str(j, "picture40");
 			c.NewNotice = Int(j, "newnotice");

@@ -70,6 +70,28 @@ public static class SceneTable
 		// A battle side's panel: its controller sits on a child of the anchor (the battle's end destroys the controller's parent).
 		foreach (string path in new string[] { "BattleItems/AnchorTop", "BattleItems/AnchorBottom" })
 			Engine.Prefabs[path] = delegate(GameObject prefab) { prefab.transform.FindChild("Side").gameObject.AddComponent<SBattleSideCtrl>(); };
+		// The chapter map of map 0 (chapters 1-2): where the path lines to each chapter begin (one past the last chapter);
+		// the chapters, their red points and the lines hidden until the map shows them.
+		Engine.Prefabs["Instance/Section/0820/Map_0"] = delegate(GameObject prefab)
+		{
+			foreach (string n in new string[] { "buildings/chapter_1/RedPoint", "buildings/chapter_2/RedPoint", "buildings/chapter_1", "buildings/chapter_2", "Lines/line_0", "Lines/line_1" })
+				prefab.transform.Find(n).gameObject.SetActive(false);
+			ChapterMapView map = prefab.AddComponent<ChapterMapView>();
+			map.lineBegins = new int[] { 0, 1, 2 };
+			map.LastChapterID = 2;
+		};
+		// A chapter's star reward chests (a chapter has three star steps), their reward tips hidden until pressed.
+		Engine.Prefabs["Instance/Section/ChapterReward"] = delegate(GameObject p)
+		{
+			GameObject[] chests = p.AddComponent<ChapterRewardView>().boxes = Items(p, "Chest", 3);
+			foreach (GameObject c in chests) c.transform.FindChild("RewardInfo").gameObject.SetActive(false);
+		};
+		// A sweep's rewards: the slots of the kinds it did not give and the demon warning stay hidden.
+		Engine.Prefabs["Instance/Section/SearchRewardBox"] = delegate(GameObject p)
+		{
+			foreach (string n in new string[] { "0_RewardLabel", "1_0_Cash", "1_1_Coin", "1_2_Exp", "1_3_Act", "1_4_CardTicket", "1_5_Ticket", "2_LootLabel", "DemonWarning" })
+				p.transform.FindChild(n).gameObject.SetActive(false);
+		};
 		// The story's dialog takes the tap that plays the next clip (StoryView.Next).
 		Engine.Prefabs["Story/Story"] = delegate(GameObject prefab)
 		{

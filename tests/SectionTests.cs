@@ -1,0 +1,265 @@
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+public class SectionTests
+{
+	// The chapter map shows each open chapter with its stars; a chapter's stages show theirs; a stage opens its window.
+	[Fact]
+	public void ChapterMapShowsTheStarsAndAStageOpensItsWindow() { Play.Run(ChapterMap); }
+	static void ChapterMap()
+	{
+		using (Play play = new Play().MainPage())
+		{
+			play.Do("click Button802");
+			play.UntilShown("chapter_2/labelStar", 10);
+			Assert.Equal("9/9", play.Text("chapter_1/labelStar"));
+			Assert.Equal("3/9", play.Text("chapter_2/labelStar"));
+			Assert.Equal("烈焰谷", play.Text("chapter_2/labelChapterName"));
+			Chapter(play, "chapter_2");
+			play.Shown("SectionDetail_000201_3_3/Stars/Star_3");
+			play.Shown("SectionDetail_000202_1_0/New");
+			Assert.Null(Engine.FindActive("SectionDetail_000202_1_0/Stars/Star_1"));
+			play.Do("click SectionDetail_000202_1_0/Right Button");
+			Assert.Equal("熔岩河", play.Text("SectionWindow(Clone)/TitleLabel"));
+			Assert.Equal("5", play.Text("SectionWindow(Clone)/CostLabel"));
+			play.Shown("SectionWindow(Clone)/BattleButton");
+		}
+	}
+
+	// A stage not seen yet: its story, the battle, the story after; the win gives it a star in the list and opens the
+	// next stage, which the server keeps and answers on the chapter map.
+	[Fact]
+	public void StoryStageWinPlaysBothStoriesAndRaisesItsStars() { Play.Run(StoryStage); }
+	static void StoryStage()
+	{
+		using (Play play = new Play().MainPage())
+		{
+			play.Do("click Button802");
+			Chapter(play, "chapter_2");
+			play.Do("click SectionDetail_000202_1_0/Right Button");
+			play.Do("click BattleButton");
+			play.UntilShown("Story(Clone)/dialogword", 5);
+			Assert.Contains("熔岩河对岸", play.Text("Story(Clone)/dialogword"));
+			play.Do("click dialogObject");
+			Assert.Equal("那就从桥头打过去！", play.Text("Story(Clone)/dialogword"));
+			Assert.Null(Engine.FindActive("BottomBtns(Clone)"));
+			play.Do("click dialogObject");
+			Win(play);
+			play.UntilShown("Story(Clone)/dialogword", 5);
+			Assert.Equal("桥头守住了，火神殿的大门就在眼前。", play.Text("Story(Clone)/dialogword"));
+			play.Do("click dialogObject");
+			play.UntilShown("SectionDetail_000202_2_1/Stars/Star_1", 5);
+			play.Shown("SectionDetail_000203_1_0/New");
+			JsonData chapter = play.Server.DefaultAccount.Character.Kept["section/GetUserSection"]["maps"][0]["chapters"][1];
+			Assert.Equal("{\"usersectionid\":5,\"sectionid\":202,\"star\":1,\"story\":0}", chapter["sections"][1].ToJson());
+			play.Do("click Button200");
+			play.Until(delegate() { return Engine.FindActive("chapter_2/labelStar") != null && play.Text("chapter_2/labelStar") == "4/9"; }, 10, "4 stars");
+			Assert.Contains("\"sectionid\":203,\"star\":0,\"story\":0", play.Log.ToString());
+		}
+	}
+
+	// Sweeps: none for a stage without a star; one sweep of a starred stage costs its energy and adds its rewards;
+	// five need a VIP level: refused at VIP 0, five times the rewards at VIP 1.
+	[Fact]
+	public void SweepsNeedAStarAndFiveNeedTheVipLevel()
+	{
+		Play.Run(SweepOne);
+		Play.Run(SweepFive);
+	}
+	static void SweepOne()
+	{
+		using (Play play = new Play().MainPage())
+		{
+			play.Do("click Button802");
+			Chapter(play, "chapter_2");
+			play.Do("click SectionDetail_000202_1_0/Right Button");
+			Assert.Null(Engine.FindActive("Sweep1"));
+			Assert.Null(Engine.FindActive("Sweep5"));
+			play.Do("click SectionWindow(Clone)/BackButton");
+			play.Do("click SectionDetail_000201_3_3/Right Button");
+			GameServer.Character ch = play.Server.DefaultAccount.Character;
+			int coins = ch.Coins, exp = ch.Exp, energy = ch.Energy;
+			play.Do("click Sweep1");
+			play.UntilShown("SearchRewardBox(Clone)/1_1_Coin/Label", 5);
+			Assert.Equal("100", play.Text("1_1_Coin/Label"));
+			Assert.Equal("40", play.Text("1_2_Exp/Label"));
+			Assert.Null(Engine.FindActive("DemonWarning"));
+			Assert.Equal(coins + 100, ch.Coins);
+			Assert.Equal(exp + 40, ch.Exp);
+			Assert.Equal(energy - 5, ch.Energy);
+			play.Until(delegate() { return play.Text("CoinLabel") == (coins + 100).ToString(); }, 5, "coins shown");
+			Assert.Equal((energy - 5) + "/60", play.Text("BPLabel"));
+			play.Do("click Sweep5");
+			Assert.Equal("VIP等级不够,请继续努力", play.Text("Tips"));
+			Assert.Equal(coins + 100, ch.Coins);
+		}
+	}
+	static void SweepFive()
+	{
+		Play play = new Play();
+		play.Server.DefaultAccount.Character.VipLevel = 1;
+		using (play.MainPage())
+		{
+			play.Do("click Button802");
+			Chapter(play, "chapter_2");
+			play.Do("click SectionDetail_000201_3_3/Right Button");
+			GameServer.Character ch = play.Server.DefaultAccount.Character;
+			int coins = ch.Coins, energy = ch.Energy;
+			play.Do("click Sweep5");
+			play.UntilShown("SearchRewardBox(Clone)/1_1_Coin/Label", 5);
+			Assert.Equal("500", play.Text("1_1_Coin/Label"));
+			Assert.Equal(coins + 500, ch.Coins);
+			Assert.Equal(energy - 25, ch.Energy);
+		}
+	}
+
+	// The chapter's first chest (3 stars) is claimable with the chapter's 3 stars: its reward, then shown opened; the
+	// next (6 stars) is not reached.
+	[Fact]
+	public void ChapterChestIsClaimedOnceItsStarsAreReached() { Play.Run(Chest); }
+	static void Chest()
+	{
+		using (Play play = new Play().MainPage())
+		{
+			play.Do("click Button802");
+			Chapter(play, "chapter_2");
+			GameServer.Character ch = play.Server.DefaultAccount.Character;
+			int coins = ch.Coins;
+			Assert.Null(Engine.FindActive("Chest0/Opened"));
+			play.Shown("Chest1/Information");
+			play.Do("click Chest1/Box");
+			play.Do("click Chest0/Box");
+			play.UntilShown("ChapterRewardBox(Clone)/ValueLabel", 5);
+			Assert.Equal("400", play.Text("ChapterRewardBox(Clone)/ValueLabel"));
+			play.UntilShown("Chest0/Opened", 5);
+			Assert.Null(Engine.FindActive("Chest0/Box"));
+			Assert.Equal(coins + 400, ch.Coins);
+			Assert.Contains("\"rewardreceive\":{\"3\":1,\"6\":0,\"9\":0}", play.Log.ToString());
+		}
+	}
+
+	// Elite: only chapters whose elite is open show; one's box shows the tries left, its battle won uses one.
+	[Fact]
+	public void EliteChapterBattleWonAddsToTheEliteCount() { Play.Run(Elite); }
+	static void Elite()
+	{
+		using (Play play = new Play().MainPage())
+		{
+			play.Do("click Button803");
+			play.UntilShown("chapter_1/labelStar", 10);
+			Assert.Equal("0/3", play.Text("chapter_1/labelStar"));
+			Assert.Null(Engine.FindActive("chapter_2"));
+			play.Do("click chapter_1");
+			Assert.Equal("3", play.Text("EliteSectionBox(Clone)/remainLabel"));
+			play.Do("click confirmButton");
+			Win(play);
+			play.Until(delegate() { return Engine.FindActive("chapter_1/labelStar") != null && play.Text("chapter_1/labelStar") == "1/3"; }, 10, "1 elite win");
+			play.Do("click chapter_1");
+			Assert.Equal("2", play.Text("EliteSectionBox(Clone)/remainLabel"));
+			Assert.Equal(1, (int)play.Server.DefaultAccount.Character.Kept["section/GetUserSection"]["maps"][0]["chapters"][0]["elitecount"]);
+		}
+	}
+
+	// Tutorial step 6: the main page points at the sections, the map at the first chapter, the list at its third stage,
+	// whose window starts tutorial battle 6 with its hints; won, the step is done and the main page guides step 7.
+	[Fact]
+	public void TutorialStepSixGuidesASectionRunToItsBattle() { Play.Run(StepSix); }
+	static void StepSix()
+	{
+		Play play = new Play();
+		play.Server.DefaultAccount.Character.FreshStep = 6;
+		using (play.MainPage())
+		{
+			Hint(play, "新的关卡开放");
+			play.Do("click Button802");
+			play.UntilShown("chapter_1/labelStar", 10);
+			play.UntilShown("GuiderSpriteTipUp", 5);
+			play.Do("click chapter_1");
+			play.UntilShown("SectionDetail_000103_3_3/Right Button", 10);
+			play.Do("click SectionDetail_000103_3_3/Right Button");
+			Hint(play, "点击任意处");
+			play.Shown("T_0_2Circle(Clone)");
+			Next(play, "把伙伴拖到");
+			play.Do("drag atk_1/IconParent/ItemIcon104x104(Clone) LSprite0");
+			Hint(play, "点击出击");
+			play.Do("click BottomBtns(Clone)/Button0");
+			Next(play, "把伙伴拖到");
+			play.Do("drag atk_2/IconParent/ItemIcon104x104(Clone) LSprite2");
+			play.Do("click BottomBtns(Clone)/Button0");
+			Hint(play, "点击队伍，提");
+			Assert.Equal(7, play.Server.DefaultAccount.Character.FreshStep);
+		}
+	}
+
+	// Tutorial step 8: the main page points at elite, the elite map at the first chapter, its box at the confirm button;
+	// the elite battle won ends the step, and the main page guides step 9 (the team's deck).
+	[Fact]
+	public void TutorialStepEightGuidesAnEliteBattleOnToStepNine() { Play.Run(StepEight); }
+	static void StepEight()
+	{
+		Play play = new Play();
+		play.Server.DefaultAccount.Character.FreshStep = 8;
+		using (play.MainPage())
+		{
+			Hint(play, "精英关卡开放");
+			play.Do("click Button803");
+			play.UntilShown("chapter_1/labelStar", 10);
+			play.UntilShown("GuiderSpriteTipUp", 5);
+			play.Do("click chapter_1");
+			play.Do("click confirmButton");
+			Win(play);
+			Hint(play, "点击队伍，查");
+			Assert.Equal(9, play.Server.DefaultAccount.Character.FreshStep);
+		}
+	}
+
+	static void Chapter(Play play, string chapter)
+	{
+		play.UntilShown(chapter, 10);
+		play.Do("click " + chapter);
+		play.UntilShown("SectionPage(Clone)/ScrollViewtp(Clone)/TitleLabel", 10);
+	}
+
+	// From the player's turn of a stage's battle: a card set wins it; taps on the result panel (the first may only
+	// show it all) end it.
+	static void Win(Play play)
+	{
+		play.Until(delegate() { return Engine.FindActive("BottomBtns(Clone)/Button0") != null; }, 30, "the player's turn");
+		play.Do("drag atk_1/IconParent/ItemIcon104x104(Clone) LSprite1");
+		play.Do("click BottomBtns(Clone)/Button0");
+		play.UntilShown("WinPanelDown/Reward1", 20);
+		Tap(play, "BackBG", "BackBG");
+	}
+
+	// Taps X until Y is gone (a tap at a time, each after the one before has been handled).
+	static void Tap(Play play, string x, string y)
+	{
+		play.Until(delegate()
+		{
+			if (Engine.FindActive(y) == null) return true;
+			if (Engine.FindActive(x) != null) play.Do("click " + x);
+			Engine.RunFor(0.5f);
+			return false;
+		}, 30, y + " gone");
+	}
+
+	// A guider's describe box, whose text comes after its opening tween.
+	static void Hint(Play play, string start)
+	{
+		play.Until(delegate() { return Engine.FindActive("GuiderDescribe/Content") != null && play.Text("GuiderDescribe/Content").StartsWith(start); }, 30, "hint " + start);
+	}
+
+	// Taps through a describe box's pages until the next hint comes.
+	static void Next(Play play, string start)
+	{
+		play.Until(delegate()
+		{
+			if (Engine.FindActive("GuiderDescribe/Content") == null) return false;
+			if (play.Text("GuiderDescribe/Content").StartsWith(start)) return true;
+			play.Do("click DesBtn");
+			Engine.RunFor(0.5f);
+			return false;
+		}, 30, "hint " + start);
+	}
+}
