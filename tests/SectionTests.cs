@@ -139,7 +139,8 @@ public class SectionTests
 		}
 	}
 
-	// Elite: only chapters whose elite is open show; one's box shows the tries left, its battle won uses one.
+	// Elite: only chapters whose elite is open show; one's box shows the tries left, its battle won uses one; with none
+	// left the server refuses the battle.
 	[Fact]
 	public void EliteChapterBattleWonAddsToTheEliteCount() { Play.Run(Elite); }
 	static void Elite()
@@ -157,7 +158,13 @@ public class SectionTests
 			play.Until(delegate() { return Engine.FindActive("chapter_1/labelStar") != null && play.Text("chapter_1/labelStar") == "1/3"; }, 10, "1 elite win");
 			play.Do("click chapter_1");
 			Assert.Equal("2", play.Text("EliteSectionBox(Clone)/remainLabel"));
-			Assert.Equal(1, (int)play.Server.DefaultAccount.Character.Kept["section/GetUserSection"]["maps"][0]["chapters"][0]["elitecount"]);
+			JsonData chapter = play.Server.DefaultAccount.Character.Kept["section/GetUserSection"]["maps"][0]["chapters"][0];
+			Assert.Equal(1, (int)chapter["elitecount"]);
+			// the chapter's tries used up meanwhile (the box still counts the ones it saw): the server refuses the battle
+			lock (play.Server) chapter["elitecount"] = 3;
+			play.Do("click confirmButton");
+			play.Until(delegate() { return Engine.FindActive("Tips") != null && play.Text("Tips") == "今日挑战次数已用完"; }, 5, "refused");
+			play.Shown("EliteSectionBox(Clone)");
 		}
 	}
 
@@ -211,6 +218,35 @@ public class SectionTests
 			Win(play);
 			Hint(play, "点击队伍，查");
 			Assert.Equal(9, play.Server.DefaultAccount.Character.FreshStep);
+		}
+	}
+
+	// Tutorial step 9: the main page points at the team, the team at its first card, the card at its skills, a skill is
+	// raised, back: the step is done; the main page then finishes the tutorial (step 10).
+	[Fact]
+	public void TutorialStepNineGuidesTheDeckOnToTheTutorialsEnd() { Play.Run(StepNine); }
+	static void StepNine()
+	{
+		Play play = new Play();
+		GameServer.Character ch = play.Server.DefaultAccount.Character;
+		ch.FreshStep = 9;
+		using (play.MainPage())
+		{
+			Hint(play, "点击队伍，查");
+			play.Do("click Button8");
+			Hint(play, "点击第一位");
+			play.Do("click 0_card");
+			Hint(play, "点击技能");
+			play.Do("click SkillButton");
+			Hint(play, "用技能书提");
+			play.Do("click Skill1/AddButton");
+			Hint(play, "点击返回");
+			play.Do("click CardInfo(Clone)/BackButton");
+			Hint(play, "点击主页");
+			Assert.Equal(10, ch.FreshStep);
+			play.Do("click Button0");
+			Hint(play, "新手引导完");
+			play.Until(delegate() { return ch.FreshStep == 11; }, 5, "the tutorial finished");
 		}
 	}
 

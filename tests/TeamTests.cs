@@ -74,11 +74,16 @@ public class TeamTests
 	public void EquipmentIsEquippedCraftedFromPartsAndItsDropSectionOpens() { Play.Run(Equipment); }
 	static void Equipment()
 	{
-		// a device on which the story sections were opened before: the section screen keeps the farthest opened one there
-		Play play = new Play();
-		PlayerPrefs.SetInt("farest_opened_section_id_10001", 103);
-		using (play = Team(play))
+		using (Play play = new Play().MainPage())
 		{
+			// the section screen, opened once, keeps on this device the farthest stage opened, which the drop links read
+			play.Do("click Button802");
+			play.UntilShown("chapter_1", 10);
+			play.Do("click Button200");
+			play.UntilShown("Button8", 10);
+			play.Do("click Button8");
+			play.UntilShown("2_card/IconDataObject", 10);
+			play.Do("wait 1");
 			Open(play, "0_card");
 			play.Do("click Equip2");
 			play.UntilShown("EquipCompound(Clone)/Content0/EquipBtn", 5);

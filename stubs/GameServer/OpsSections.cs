@@ -28,7 +28,7 @@ namespace GameServer
 		// section table (in the next chapter, a new chapter); a chapter's stars reaching eliteopenstar open its elite.
 		static void SectionWon(Call c, JsonData battle, int win)
 		{
-			JsonData chapter, section = UserSection(c, battle["form"]["sectionid"].ToString(), out chapter);
+			JsonData own, chapter, section = UserSection(c, battle["form"]["sectionid"].ToString(), out own);
 			if (win != 1 || section == null) return;
 			JsonData all = Sections(c), def = Find(all, "sectionid", (int)section["sectionid"]);
 			section["story"] = 0;
@@ -36,20 +36,20 @@ namespace GameServer
 			while (all[i] != def) i++;
 			if ((int)section["star"] == 0 && i + 1 < all.Count && UserSection(c, all[i + 1]["sectionid"].ToString(), out chapter) == null)
 			{
-				JsonData next = all[i + 1], maps = c.Kept("section/GetUserSection")["maps"];
-				JsonData add = new JsonData();
-				add["usersectionid"] = all.Count * 10 + i + 1;
+				// the stage won first is the farthest open one: the next one follows it
+				JsonData next = all[i + 1], add = new JsonData(), nextChapter = DefaultChapter(c, (int)next["chapterid"]);
+				add["usersectionid"] = (int)section["usersectionid"] + 1;
 				add["sectionid"] = next["sectionid"];
 				add["star"] = 0;
 				add["story"] = (int)next["prestoryids"] > 0 || (int)next["poststoryids"] > 0 ? 1 : 0;
 				chapter = UserChapter(c, next["chapterid"].ToString());
 				if (chapter == null)
 				{
-					JsonData map = Find(maps, "mapid", (int)DefaultChapter(c, (int)next["chapterid"])["mapid"]);
+					JsonData maps = c.Kept("section/GetUserSection")["maps"], map = Find(maps, "mapid", (int)nextChapter["mapid"]);
 					if (map == null)
 					{
 						map = new JsonData();
-						map["mapid"] = DefaultChapter(c, (int)next["chapterid"])["mapid"];
+						map["mapid"] = nextChapter["mapid"];
 						map["chapters"] = new JsonData();
 						map["chapters"].SetJsonType(JsonType.Array);
 						maps.Add(map);
@@ -59,7 +59,7 @@ namespace GameServer
 					chapter["sections"] = new JsonData();
 					chapter["sections"].SetJsonType(JsonType.Array);
 					chapter["rewardreceive"] = new JsonData();
-					foreach (string star in DefaultChapter(c, (int)next["chapterid"])["chapterrewards"].Keys) chapter["rewardreceive"][star] = 0;
+					foreach (string star in nextChapter["chapterrewards"].Keys) chapter["rewardreceive"][star] = 0;
 					chapter["eliteopen"] = 0;
 					chapter["elitecount"] = 0;
 					map["chapters"].Add(chapter);
@@ -67,8 +67,7 @@ namespace GameServer
 				chapter["sections"].Add(add);
 			}
 			if ((int)section["star"] < (int)def["maxstar"]) section["star"] = (int)section["star"] + 1;
-			UserSection(c, section["sectionid"].ToString(), out chapter);
-			if (Stars(chapter) >= (int)DefaultChapter(c, (int)chapter["chapterid"])["eliteopenstar"]) chapter["eliteopen"] = 1;
+			if (Stars(own) >= (int)DefaultChapter(c, (int)own["chapterid"])["eliteopenstar"]) own["eliteopen"] = 1;
 		}
 
 		// A won elite battle uses one of the chapter's tries.
