@@ -11,7 +11,8 @@ namespace GameServer
 			OpEndAttack = 1013, OpSummon = 1014, OpEndSummon = 1015, OpReduceWait = 1021, OpHeroHP = 1022, OpHit = 1030, OpCardHP = 1040;
 
 		// What a mode does on the server when one of its battles ends (win 1 or 2): by the module FirstFight was posted with;
-		// the battle holds "form", the fields FirstFight was posted with.
+		// the battle holds "form", the fields FirstFight was posted with. It runs once the currencies of the reply's extdata
+		// are granted, so it may add its own.
 		public delegate void BattleEnd(Call c, JsonData battle, int win);
 		public static Dictionary<string, BattleEnd> BattleEnds = new Dictionary<string, BattleEnd>();
 
@@ -180,8 +181,6 @@ namespace GameServer
 			((System.Collections.IDictionary)c.Reply).Remove("rewards");
 			if (win == 0) return;
 			ch.Kept.Remove("battle");
-			BattleEnd end;
-			if (BattleEnds.TryGetValue(b["form"].ContainsKey("module") ? b["form"]["module"].ToString() : "", out end)) end(c, b, win);
 			JsonData r = rewards[win.ToString()];
 			d["extdata"] = r;
 			foreach (string key in r.Keys)
@@ -189,6 +188,8 @@ namespace GameServer
 				foreach (KeyValuePair<int, string> f in c.Server.State.RewardFields)
 					if (f.Value == key) Grant(c, f.Key, (int)r[key]);
 			}
+			BattleEnd end;
+			if (BattleEnds.TryGetValue(b["form"].ContainsKey("module") ? b["form"]["module"].ToString() : "", out end)) end(c, b, win);
 			if (!r.ContainsKey("chip")) return;
 			JsonData chips = c.Kept("combine/GetUserChip")["userchips"];
 			for (int i = 0; i < r["chip"].Count; i++)

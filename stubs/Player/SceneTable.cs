@@ -70,6 +70,8 @@ public static class SceneTable
 		// A battle side's panel: its controller sits on a child of the anchor (the battle's end destroys the controller's parent).
 		foreach (string path in new string[] { "BattleItems/AnchorTop", "BattleItems/AnchorBottom" })
 			Engine.Prefabs[path] = delegate(GameObject prefab) { prefab.transform.FindChild("Side").gameObject.AddComponent<SBattleSideCtrl>(); };
+		// The dungeon shop's refresh dialog, shown by its refresh button.
+		Engine.Prefabs["DungeonStore/DungeonStorePrefab"] = delegate(GameObject prefab) { prefab.transform.FindChild("BuyPage").gameObject.SetActive(false); };
 		// The story's dialog takes the tap that plays the next clip (StoryView.Next).
 		Engine.Prefabs["Story/Story"] = delegate(GameObject prefab)
 		{
