@@ -70,6 +70,15 @@ public static class SceneTable
 		// A battle side's panel: its controller sits on a child of the anchor (the battle's end destroys the controller's parent).
 		foreach (string path in new string[] { "BattleItems/AnchorTop", "BattleItems/AnchorBottom" })
 			Engine.Prefabs[path] = delegate(GameObject prefab) { prefab.transform.FindChild("Side").gameObject.AddComponent<SBattleSideCtrl>(); };
+		// The ladder panel: its list, whose grid (two levels below the panel's LadderView) holds the row template, a PeerView
+		// whose rank shows seven digit sprites; its buy panel starts hidden.
+		Engine.Prefabs["Ladder/LadderPanel"] = delegate(GameObject prefab)
+		{
+			prefab.transform.FindChild("BuyPanel").gameObject.SetActive(false);
+			Transform row = List(prefab, "PeerList", "PeerListGrid").transform.FindChild("Peer");
+			row.gameObject.AddComponent<PeerView>();
+			for (int i = 0; i < 7; i++) row.FindChild("Rank/Digit" + i);
+		};
 		// The story's dialog takes the tap that plays the next clip (StoryView.Next).
 		Engine.Prefabs["Story/Story"] = delegate(GameObject prefab)
 		{
