@@ -187,5 +187,11 @@ namespace GameServer
 			for (int i = 0; i < list.Count; i++) if (list[i][key] != null && list[i][key].ToString() == value.ToString()) return list[i];
 			return null;
 		}
+
+		// The time now in unix seconds, as the client's time fields are.
+		internal static int Now()
+		{
+			return (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
+		}
 	}
 }

@@ -248,10 +248,5 @@ namespace GameServer
 			for (int i = 0; i < list.Count; i++) if (list[i][key].ToString() == value.ToString()) return i;
 			return -1;
 		}
-
-		static int Now()
-		{
-			return (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
-		}
 	}
 }
