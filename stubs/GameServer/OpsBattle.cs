@@ -199,13 +199,16 @@ namespace GameServer
 			}
 		}
 
-		// The NPC of the posted npcid, else of the section's or elite chapter's number (npc 200 + chapter), else the first.
+		// The NPC of the posted npcid or challenge (specialid), else of the section's or elite chapter's number (npc 200 + chapter),
+		// else the first.
 		static JsonData Npc(Call c)
 		{
 			JsonData npcs = c.Server.Template("section/GetAllNpcInfo")["data"];
 			int id, n;
 			if (!int.TryParse(c.Posted("npcid"), out id))
 				id = int.TryParse(c.Posted("sectionid"), out n) ? 200 + n / 100 : int.TryParse(c.Posted("chapterid"), out n) ? 200 + n : 0;
+			JsonData specials = c.Server.Template("special/getStatic")["data"]["specialList"];
+			if (specials.ContainsKey(c.Posted("specialid"))) id = (int)specials[c.Posted("specialid")]["npcid"];
 			JsonData npc = Find(npcs, "npcid", id);
 			return npc != null ? npc : npcs[0];
 		}

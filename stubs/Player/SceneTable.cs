@@ -16,6 +16,20 @@ public static class SceneTable
 		Prefab<SocialView0>("SocialPage/SocialView0");
 		Prefab<SocialView1>("SocialPage/SocialView1");
 		Prefab<Store_View0_main>("Store_Views/StoreMain");
+		// The tower map's holder of the fog, items and walls the code makes: empty, so that a lookup of one gone misses.
+		Engine.Prefabs["Instance/Tower/TowerPage"] = delegate(GameObject p)
+		{
+			TowerView view = p.AddComponent<TowerView>();
+			Object.DestroyImmediate(view.objectsParent.gameObject);
+			view.objectsParent = new GameObject("objectsParent").transform;
+			view.objectsParent.parent = p.transform;
+		};
+		// The challenge stages' card atlases by type: 0 (the locked stages' gray backs) and the types 1-2 of special/getStatic.
+		Engine.Prefabs["Challenge/ChallengeType"] = delegate(GameObject p)
+		{
+			AtlasLib lib = p.transform.Find("AtlasLib").gameObject.AddComponent<AtlasLib>();
+			lib.atlas = System.Array.ConvertAll(Items(p, "AtlasLib/Atlas", 3), delegate(GameObject g) { return g.AddComponent<UIAtlas>(); });
+		};
 		// The options board's buttons, which its script walks as the children of "Buttons".
 		Engine.Prefabs["CoreMenu/CenterOption_Board"] = delegate(GameObject prefab)
 		{

@@ -140,10 +140,11 @@ namespace UnityEngine
 						else if (ft == typeof(Transform)) v = Child(mb, f.Name).transform;
 						else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly.GetName().Name == "Assembly-CSharp")
 						{
-							// A game script the object points at: a scene sets it (the scene table), a prefab holds it in its own tree.
+							// A game script the object points at: a scene sets it (the scene table), a prefab holds it in its own tree
+							// (one that another field of the script points at is another object: two fields, two objects).
 							if (!mb.gameObject.mPrefab || !Engine.CanAdd(ft)) continue;
-							Component[] held = mb.transform.root.GetComponentsInChildren(ft, true);
-							v = held.Length > 0 ? held[0] : Child(mb, f.Name).GetComponent(ft);
+							foreach (Component h in mb.transform.root.GetComponentsInChildren(ft, true)) if (v == null && !Points(mb, h)) v = h;
+							if (v == null) v = Child(mb, f.Name).GetComponent(ft);
 						}
 						else if (typeof(Component).IsAssignableFrom(ft)) { if (Engine.CanAdd(ft)) v = Child(mb, f.Name).GetComponent(ft); }
 						else if (!ft.IsAbstract) { Object o = (Object)New(ft); o.name = f.Name; v = o; }
@@ -151,6 +152,12 @@ namespace UnityEngine
 					}
 			}
 			finally { filling.RemoveAt(filling.Count - 1); }
+		}
+		static bool Points(MonoBehaviour mb, Component c)
+		{
+			for (Type t = mb.GetType(); t != null && t.Assembly != Mine; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(Fields)) if (ReferenceEquals(f.GetValue(mb), c)) return true;
+			return false;
 		}
 		static GameObject Child(MonoBehaviour mb, string name)
 		{
