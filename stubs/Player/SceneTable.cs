@@ -16,6 +16,20 @@ public static class SceneTable
 		Prefab<SocialView0>("SocialPage/SocialView0");
 		Prefab<SocialView1>("SocialPage/SocialView1");
 		Prefab<Store_View0_main>("Store_Views/StoreMain");
+		// The tower map's holder of the fog, items and walls the code makes: empty, so that a lookup of one gone misses.
+		Engine.Prefabs["Instance/Tower/TowerPage"] = delegate(GameObject p)
+		{
+			TowerView view = p.AddComponent<TowerView>();
+			Object.DestroyImmediate(view.objectsParent.gameObject);
+			view.objectsParent = new GameObject("objectsParent").transform;
+			view.objectsParent.parent = p.transform;
+		};
+		// The challenge stages' card atlases by type: 0 (the locked stages' gray backs) and the types 1-2 of special/getStatic.
+		Engine.Prefabs["Challenge/ChallengeType"] = delegate(GameObject p)
+		{
+			AtlasLib lib = p.transform.Find("AtlasLib").gameObject.AddComponent<AtlasLib>();
+			lib.atlas = System.Array.ConvertAll(Items(p, "AtlasLib/Atlas", 3), delegate(GameObject g) { return g.AddComponent<UIAtlas>(); });
+		};
 		// The options board's buttons, which its script walks as the children of "Buttons".
 		Engine.Prefabs["CoreMenu/CenterOption_Board"] = delegate(GameObject prefab)
 		{
@@ -91,6 +105,17 @@ public static class SceneTable
 		{
 			foreach (string n in new string[] { "0_RewardLabel", "1_0_Cash", "1_1_Coin", "1_2_Exp", "1_3_Act", "1_4_CardTicket", "1_5_Ticket", "2_LootLabel", "DemonWarning" })
 				p.transform.FindChild(n).gameObject.SetActive(false);
+		};
+		// The dungeon shop's refresh dialog, shown by its refresh button.
+		Engine.Prefabs["DungeonStore/DungeonStorePrefab"] = delegate(GameObject prefab) { prefab.transform.FindChild("BuyPage").gameObject.SetActive(false); };
+		// The ladder panel: its list, whose grid (two levels below the panel's LadderView) holds the row template, a PeerView
+		// whose rank shows seven digit sprites; its buy panel starts hidden.
+		Engine.Prefabs["Ladder/LadderPanel"] = delegate(GameObject prefab)
+		{
+			prefab.transform.FindChild("BuyPanel").gameObject.SetActive(false);
+			Transform row = List(prefab, "PeerList", "PeerListGrid").transform.FindChild("Peer");
+			row.gameObject.AddComponent<PeerView>();
+			for (int i = 0; i < 7; i++) row.FindChild("Rank/Digit" + i);
 		};
 		// The story's dialog takes the tap that plays the next clip (StoryView.Next).
 		Engine.Prefabs["Story/Story"] = delegate(GameObject prefab)
