@@ -23,17 +23,17 @@ public class BattleTests
 	{
 		using (Play play = new Play().Load("UIScene1"))
 		{
-			Say(play, "魔族的先锋冲上来了！小心！");
+			play.UntilText("TutorialDialog/Say", "魔族的先锋冲上来了！小心！", 20);
 			play.Do("click ClickBG");
 			play.Do("click ClickBG");
-			Say(play, "我的召唤兽已经蓄满能量了！");
+			play.UntilText("TutorialDialog/Say", "我的召唤兽已经蓄满能量了！", 20);
 			play.Do("click ClickBG");
-			Hint(play, "点击你的头像");
+			play.UntilText("GuiderDescribe/Content", "点击你的头像", 30, true);
 			play.Do("click SummonSelect");
-			Say(play, "区区召唤兽，能奈我何？");
+			play.UntilText("TutorialDialog/Say", "区区召唤兽，能奈我何？", 20);
 			play.Do("click ClickBG");
 			play.Do("click ClickBG");
-			Say(play, "山贼被打退了，我们赢了！");
+			play.UntilText("TutorialDialog/Say", "山贼被打退了，我们赢了！", 20);
 			Assert.StartsWith("[ff0000]0[-]", play.Text("AnchorTop(Clone)/Side/HpValue"));
 			play.Do("click ClickBG");
 			play.UntilShown("Story(Clone)/dialogword", 10);
@@ -47,7 +47,7 @@ public class BattleTests
 	{
 		using (Play play = new Play().Load("UIScene1"))
 		{
-			Hint(play, "欢迎来到战场");
+			play.UntilText("GuiderDescribe/Content", "欢迎来到战场", 30, true);
 		}
 	}
 
@@ -124,14 +124,5 @@ public class BattleTests
 		return 0;
 	}
 
-	// A guider's describe box, whose text comes after its opening tween.
-	static void Hint(Play play, string start)
-	{
-		play.Until(delegate() { return Engine.FindActive("GuiderDescribe/Content") != null && play.Text("GuiderDescribe/Content").StartsWith(start); }, 30, "hint " + start);
-	}
 
-	static void Say(Play play, string text)
-	{
-		play.Until(delegate() { return Engine.FindActive("TutorialDialog/Say") != null && play.Text("TutorialDialog/Say") == text; }, 20, "hint " + text);
-	}
 }

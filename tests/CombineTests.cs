@@ -30,7 +30,7 @@ public class CombineTests
 			Assert.Equal("材料不能多于六张", play.Text("Tips"));
 			Assert.Equal("1344", play.Text("Combine_View1/Coins"));
 			play.Do("click buttons/button411");
-			play.Until(delegate() { return Engine.FindActive("middlelv/nowlv") != null && play.Text("middlelv/nowlv") == "6"; }, 30, "success screen at level 6");
+			play.UntilText("middlelv/nowlv", "6", 30);
 			Assert.Equal("170", play.Text("middleatk/addatk"));
 			Assert.Equal("Lv.6", play.Text("CardIcon1005/HeadIcon/Level"));
 			Assert.Equal(8, Cards(play).Count);

@@ -12,21 +12,14 @@ public class DungeonTests
 	{
 		Play play = new Play();
 		play.Server.DefaultAccount.Character.Level = 8;
-		Kept(play, "user/GetUser")["dungeoncoins"] = coins;
-		Kept(play, "dungeon/GetDungeonInfo")["curr_dungeonid"] = floor;
+		play.Kept("user/GetUser")["dungeoncoins"] = coins;
+		play.Kept("dungeon/GetDungeonInfo")["curr_dungeonid"] = floor;
 		play.MainPage();
 		play.Do("click " + button);
 		play.UntilShown("Items/Icon1_3", 10);
 		return play;
 	}
 
-	// The character's data of an operation on the server (as Call.Kept).
-	static JsonData Kept(Play play, string op)
-	{
-		Character ch = play.Server.DefaultAccount.Character;
-		if (!ch.Kept.ContainsKey(op)) ch.Kept[op] = play.Server.Template(op, ch.Uid)["data"];
-		return ch.Kept[op];
-	}
 
 	static void OpenFloor(Play play, int floor)
 	{
@@ -78,9 +71,9 @@ public class DungeonTests
 			play.Shown("Dungeon_1/Icons/Pass");
 			Assert.Contains("dungeon.php?do=GetTargetList", play.Log.ToString());
 			Assert.Equal(30, PlayerController.GetInstance().GetSplayer().GetUserData().DungeonPoint);
-			Assert.Equal(30, (int)Kept(play, "user/GetUser")["dungeoncoins"]);
-			Assert.Equal(1, (int)Kept(play, "dungeon/ShowFloorInfo")["ypc_itempack"]["1"]);
-			Assert.Equal(1, (int)Kept(play, "dungeon/GetTargetList")["list"]["2"]["curr_progress"]);
+			Assert.Equal(30, (int)play.Kept("user/GetUser")["dungeoncoins"]);
+			Assert.Equal(1, (int)play.Kept("dungeon/ShowFloorInfo")["ypc_itempack"]["1"]);
+			Assert.Equal(1, (int)play.Kept("dungeon/GetTargetList")["list"]["2"]["curr_progress"]);
 		}
 	}
 
@@ -100,8 +93,8 @@ public class DungeonTests
 			play.Until(delegate() { return play.Text("CoinLeftNum") == "30"; }, 10, "bought");
 			play.Shown("DungeonStoreItem(Clone)/SeldOut");
 			play.Do("click DungeonStoreItem(Clone)/BuyBtn#4");
-			play.Until(delegate() { return Engine.FindActive("Tips") != null && play.Text("Tips") == "已售罄"; }, 10, "sold out");
-			Assert.Equal(1, (int)Kept(play, "card/GetAllUserEquipments")["userequipments"][2]["num"]);
+			play.UntilText("Tips", "已售罄", 10);
+			Assert.Equal(1, (int)play.Kept("card/GetAllUserEquipments")["userequipments"][2]["num"]);
 			play.Do("click DungeonStoreRefresh");
 			Assert.Equal("10", play.Text("BuyPage/CostNum"));
 			play.Do("click BuyPage/BuyBtn");
@@ -109,7 +102,7 @@ public class DungeonTests
 			Assert.Equal("锁子甲", play.Text("DungeonStoreItem(Clone)/Name#1"));
 			Assert.Null(Engine.FindActive("SeldOut"));
 			play.Do("click DungeonStoreItem(Clone)/BuyBtn#1");
-			play.Until(delegate() { return Engine.FindActive("Tips") != null && play.Text("Tips") == "龙币不足"; }, 10, "too few coins");
+			play.UntilText("Tips", "龙币不足", 10);
 			Assert.Equal("20", play.Text("CoinLeftNum"));
 			Assert.Null(Engine.FindActive("SeldOut"));
 		}
@@ -135,19 +128,19 @@ public class DungeonTests
 			play.Do("click MessageBox/Buttons/Button0");
 			play.Until(delegate() { return play.Text("Prefab_OneTask0/Label") == "在地下城中使用道具2次"; }, 10, "the next targets");
 			Assert.Equal("力量药剂", play.Text("Sprite_ItemIcon/Label_AwardName"));
-			Assert.Equal(30, (int)Kept(play, "user/GetUser")["dungeoncoins"]);
+			Assert.Equal(30, (int)play.Kept("user/GetUser")["dungeoncoins"]);
 
 			// the set finished, as by a player who did it
-			foreach (string k in Kept(play, "dungeon/GetTargetList")["list"].Keys)
-				Kept(play, "dungeon/GetTargetList")["list"][k]["curr_progress"] = Kept(play, "dungeon/GetTargetList")["list"][k]["full_progress"];
+			foreach (string k in play.Kept("dungeon/GetTargetList")["list"].Keys)
+				play.Kept("dungeon/GetTargetList")["list"][k]["curr_progress"] = play.Kept("dungeon/GetTargetList")["list"][k]["full_progress"];
 			play.Do("click Sprite_close");
 			page.AchieveButtonClicked();
-			play.Until(delegate() { return Engine.FindActive("Btn_Reset/Label") != null && play.Text("Btn_Reset/Label") == "领取"; }, 10, "claim");
+			play.UntilText("Btn_Reset/Label", "领取", 10);
 			play.Shown("Prefab_OneTask0/Sprite_Finished");
 			play.Do("click Btn_Reset");
-			play.Until(delegate() { return Engine.FindActive("Tips") != null && play.Text("Tips") == "力量药剂 x1"; }, 10, "the item");
+			play.UntilText("Tips", "力量药剂 x1", 10);
 			Assert.Equal("[444444]0[-][00ff00]/1[-]", play.Text("Prefab_OneTask0/Label_progress"));
-			Assert.Equal(2, (int)Kept(play, "dungeon/ShowFloorInfo")["ypc_itempack"]["2"]);
+			Assert.Equal(2, (int)play.Kept("dungeon/ShowFloorInfo")["ypc_itempack"]["2"]);
 		}
 	}
 
@@ -166,7 +159,7 @@ public class DungeonTests
 			play.Do("click Icon1_3");
 			play.UntilShown("Dungeon_1/Icons/Current", 5);
 			play.Shown("Dungeon_3/Icons/Lock");
-			Assert.Equal(1, (int)Kept(play, "dungeon/GetDungeonInfo")["curr_dungeonid"]);
+			Assert.Equal(1, (int)play.Kept("dungeon/GetDungeonInfo")["curr_dungeonid"]);
 		}
 	}
 }

@@ -42,7 +42,7 @@ public class LadderTests
 			play.UntilShown("WinPanelDown", 20);
 			play.Do("wait 2");  // an arena win's panel closes after 1.5 s
 			play.Do("click BackBG");
-			play.Until(delegate() { return Engine.FindActive("MyRank/RankNum") != null && play.Text("MyRank/RankNum") == "8"; }, 10, "the new place");
+			play.UntilText("MyRank/RankNum", "8", 10);
 			Assert.Equal("追风少年", play.Text("Peer(Clone)/Name#5"));
 			Assert.Equal("4", play.Text("TimeNum/TimeNum"));
 			Assert.NotEqual("00:00", play.Text("TimeLeft/Time"));

@@ -23,7 +23,7 @@ public class ModesTests
 			play.UntilShown("Item_0_2", 5);
 			Assert.True(Vector3.Distance(Engine.FindActive("Floor_1_0").transform.position, Engine.FindActive("TowerPage(Clone)/character").transform.position) < 0.01f);
 			play.Do("click Floor_2_0");
-			Win(play);
+			play.WinBattle();
 			play.Until(delegate() { return Engine.FindActive("Shadow_0_3") == null; }, 5, "the step onto the won tile");
 			Assert.Null(Engine.FindActive("Item_0_2"));
 			Assert.Equal("1", play.Text("monsterCurrent"));
@@ -33,7 +33,7 @@ public class ModesTests
 			play.Do("click Tower_1/Right Button");
 			play.Do("click SweepButton");
 			play.Do("click MessageBox/Buttons/Button0");
-			Tip(play, "重置完成");
+			play.UntilText("Tips", "重置完成", 5);
 			Assert.Equal("[]", Floor(play)["npc_pass"].ToJson());
 		}
 	}
@@ -54,8 +54,8 @@ public class ModesTests
 			play.Shown("Demon_002_3/KilledSign");
 			play.Do("click Demon_000_1/BattleButton");
 			play.Do("click DetailBox/BattleButton");
-			Win(play);
-			Tip(play, "奖励已发至邮箱,请查收");
+			play.WinBattle();
+			play.UntilText("Tips", "奖励已发至邮箱,请查收", 5);
 			play.UntilShown("Demon_000_1/KilledSign", 10);
 			Assert.Equal("0", play.Text("Demon_000_1/HPValue"));
 			play.Do("click Demon_001_2/AssistButton");
@@ -86,7 +86,7 @@ public class ModesTests
 			play.UntilShown("section_0601_201", 10);
 			Assert.Equal("10级解锁", play.Text("section_0602_202/LockSprite/Label"));
 			play.Do("click section_0601_201");
-			Win(play);
+			play.WinBattle();
 			play.Until(delegate() { return Engine.FindActive("ChallengeTop(Clone)/CountValue") != null && play.Text("ChallengeTop(Clone)/CountValue") == "4"; }, 10, "the types again");
 		}
 	}
@@ -136,17 +136,7 @@ public class ModesTests
 		return play.Server.DefaultAccount.Character.Kept["tower/GetTowerList"][0]["map"]["1"];
 	}
 
-	// A battle to the player's turn, then won by setting a card, or lost by setting none and left by a loss button.
-	static void Win(Play play)
-	{
-		play.UntilShown("BottomBtns(Clone)/Button0", 30);
-		play.Do("drag atk_1/IconParent/ItemIcon104x104(Clone) LSprite1");
-		play.Do("click BottomBtns(Clone)/Button0");
-		play.UntilShown("WinPanelDown/Reward1", 20);
-		play.Do("click BackBG");  // the whole result at once, then away
-		play.Do("wait 0.5");
-		play.Do("click BackBG");
-	}
+	// A battle to the player's turn, lost by setting no card and left by a loss button.
 	static void Lose(Play play, string button)
 	{
 		play.UntilShown("BottomBtns(Clone)/Button0", 30);
@@ -155,8 +145,4 @@ public class ModesTests
 		play.Do("click " + button);
 	}
 
-	static void Tip(Play play, string text)
-	{
-		play.Until(delegate() { return Engine.FindActive("Tips") != null && play.Text("Tips") == text; }, 5, "tip " + text);
-	}
 }

@@ -78,6 +78,45 @@ public class Play : IDisposable
 		Until(delegate() { return Engine.FindActive(name) != null; }, seconds, name + " shown");
 	}
 
+	// Runs frames until the label shows the text (or, with prefix, text is how it starts).
+	public void UntilText(string name, string text, float seconds, bool prefix = false)
+	{
+		Until(delegate()
+		{
+			GameObject go = Engine.FindActive(name);
+			string shown = go == null ? null : go.GetComponent<UILabel>().text;
+			return shown != null && (prefix ? shown.StartsWith(text) : shown == text);
+		}, seconds, name + " showing " + text);
+	}
+
+	// From the player's turn of a battle: a card set wins it; taps on the result panel (the first may only show it all)
+	// end it.
+	public void WinBattle()
+	{
+		UntilShown("BottomBtns(Clone)/Button0", 30);
+		Do("drag atk_1/IconParent/ItemIcon104x104(Clone) LSprite1");
+		Do("click BottomBtns(Clone)/Button0");
+		UntilShown("WinPanelDown/Reward1", 20);
+		Until(delegate()
+		{
+			if (Engine.FindActive("BackBG") == null) return true;
+			Do("click BackBG");
+			Engine.RunFor(0.5f);
+			return false;
+		}, 30, "the result panel gone");
+	}
+
+	// The server character's own data of an operation (Call.Kept), made from its reply file on first use.
+	public LitJson.JsonData Kept(string op)
+	{
+		lock (Server)
+		{
+			GameServer.Character ch = Server.DefaultAccount.Character;
+			if (!ch.Kept.ContainsKey(op)) ch.Kept[op] = Server.Template(op, ch.Uid)["data"];
+			return ch.Kept[op];
+		}
+	}
+
 	public GameObject Shown(string name)
 	{
 		GameObject go = Engine.FindActive(name);

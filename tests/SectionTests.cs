@@ -45,7 +45,7 @@ public class SectionTests
 			Assert.Equal("那就从桥头打过去！", play.Text("Story(Clone)/dialogword"));
 			Assert.Null(Engine.FindActive("BottomBtns(Clone)"));
 			play.Do("click dialogObject");
-			Win(play);
+			play.WinBattle();
 			play.UntilShown("Story(Clone)/dialogword", 5);
 			Assert.Equal("桥头守住了，火神殿的大门就在眼前。", play.Text("Story(Clone)/dialogword"));
 			play.Do("click dialogObject");
@@ -54,7 +54,7 @@ public class SectionTests
 			JsonData chapter = play.Server.DefaultAccount.Character.Kept["section/GetUserSection"]["maps"][0]["chapters"][1];
 			Assert.Equal("{\"usersectionid\":5,\"sectionid\":202,\"star\":1,\"story\":0}", chapter["sections"][1].ToJson());
 			play.Do("click Button200");
-			play.Until(delegate() { return Engine.FindActive("chapter_2/labelStar") != null && play.Text("chapter_2/labelStar") == "4/9"; }, 10, "4 stars");
+			play.UntilText("chapter_2/labelStar", "4/9", 10);
 			Assert.Contains("\"sectionid\":203,\"star\":0,\"story\":0", play.Log.ToString());
 		}
 	}
@@ -154,8 +154,8 @@ public class SectionTests
 			play.Do("click chapter_1");
 			Assert.Equal("3", play.Text("EliteSectionBox(Clone)/remainLabel"));
 			play.Do("click confirmButton");
-			Win(play);
-			play.Until(delegate() { return Engine.FindActive("chapter_1/labelStar") != null && play.Text("chapter_1/labelStar") == "1/3"; }, 10, "1 elite win");
+			play.WinBattle();
+			play.UntilText("chapter_1/labelStar", "1/3", 10);
 			play.Do("click chapter_1");
 			Assert.Equal("2", play.Text("EliteSectionBox(Clone)/remainLabel"));
 			JsonData chapter = play.Server.DefaultAccount.Character.Kept["section/GetUserSection"]["maps"][0]["chapters"][0];
@@ -163,7 +163,7 @@ public class SectionTests
 			// the chapter's tries used up meanwhile (the box still counts the ones it saw): the server refuses the battle
 			lock (play.Server) chapter["elitecount"] = 3;
 			play.Do("click confirmButton");
-			play.Until(delegate() { return Engine.FindActive("Tips") != null && play.Text("Tips") == "今日挑战次数已用完"; }, 5, "refused");
+			play.UntilText("Tips", "今日挑战次数已用完", 5);
 			play.Shown("EliteSectionBox(Clone)");
 		}
 	}
@@ -178,23 +178,23 @@ public class SectionTests
 		play.Server.DefaultAccount.Character.FreshStep = 6;
 		using (play.MainPage())
 		{
-			Hint(play, "新的关卡开放");
+			play.UntilText("GuiderDescribe/Content", "新的关卡开放", 30, true);
 			play.Do("click Button802");
 			play.UntilShown("chapter_1/labelStar", 10);
 			play.UntilShown("GuiderSpriteTipUp", 5);
 			play.Do("click chapter_1");
 			play.UntilShown("SectionDetail_000103_3_3/Right Button", 10);
 			play.Do("click SectionDetail_000103_3_3/Right Button");
-			Hint(play, "点击任意处");
+			play.UntilText("GuiderDescribe/Content", "点击任意处", 30, true);
 			play.Shown("T_0_2Circle(Clone)");
 			Next(play, "把伙伴拖到");
 			play.Do("drag atk_1/IconParent/ItemIcon104x104(Clone) LSprite0");
-			Hint(play, "点击出击");
+			play.UntilText("GuiderDescribe/Content", "点击出击", 30, true);
 			play.Do("click BottomBtns(Clone)/Button0");
 			Next(play, "把伙伴拖到");
 			play.Do("drag atk_2/IconParent/ItemIcon104x104(Clone) LSprite2");
 			play.Do("click BottomBtns(Clone)/Button0");
-			Hint(play, "点击队伍，提");
+			play.UntilText("GuiderDescribe/Content", "点击队伍，提", 30, true);
 			Assert.Equal(7, play.Server.DefaultAccount.Character.FreshStep);
 		}
 	}
@@ -209,14 +209,14 @@ public class SectionTests
 		play.Server.DefaultAccount.Character.FreshStep = 8;
 		using (play.MainPage())
 		{
-			Hint(play, "精英关卡开放");
+			play.UntilText("GuiderDescribe/Content", "精英关卡开放", 30, true);
 			play.Do("click Button803");
 			play.UntilShown("chapter_1/labelStar", 10);
 			play.UntilShown("GuiderSpriteTipUp", 5);
 			play.Do("click chapter_1");
 			play.Do("click confirmButton");
-			Win(play);
-			Hint(play, "点击队伍，查");
+			play.WinBattle();
+			play.UntilText("GuiderDescribe/Content", "点击队伍，查", 30, true);
 			Assert.Equal(9, play.Server.DefaultAccount.Character.FreshStep);
 		}
 	}
@@ -232,20 +232,20 @@ public class SectionTests
 		ch.FreshStep = 9;
 		using (play.MainPage())
 		{
-			Hint(play, "点击队伍，查");
+			play.UntilText("GuiderDescribe/Content", "点击队伍，查", 30, true);
 			play.Do("click Button8");
-			Hint(play, "点击第一位");
+			play.UntilText("GuiderDescribe/Content", "点击第一位", 30, true);
 			play.Do("click 0_card");
-			Hint(play, "点击技能");
+			play.UntilText("GuiderDescribe/Content", "点击技能", 30, true);
 			play.Do("click SkillButton");
-			Hint(play, "用技能书提");
+			play.UntilText("GuiderDescribe/Content", "用技能书提", 30, true);
 			play.Do("click Skill1/AddButton");
-			Hint(play, "点击返回");
+			play.UntilText("GuiderDescribe/Content", "点击返回", 30, true);
 			play.Do("click CardInfo(Clone)/BackButton");
-			Hint(play, "点击主页");
+			play.UntilText("GuiderDescribe/Content", "点击主页", 30, true);
 			Assert.Equal(10, ch.FreshStep);
 			play.Do("click Button0");
-			Hint(play, "新手引导完");
+			play.UntilText("GuiderDescribe/Content", "新手引导完", 30, true);
 			play.Until(delegate() { return ch.FreshStep == 11; }, 5, "the tutorial finished");
 		}
 	}
@@ -257,34 +257,8 @@ public class SectionTests
 		play.UntilShown("SectionPage(Clone)/ScrollViewtp(Clone)/TitleLabel", 10);
 	}
 
-	// From the player's turn of a stage's battle: a card set wins it; taps on the result panel (the first may only
-	// show it all) end it.
-	static void Win(Play play)
-	{
-		play.Until(delegate() { return Engine.FindActive("BottomBtns(Clone)/Button0") != null; }, 30, "the player's turn");
-		play.Do("drag atk_1/IconParent/ItemIcon104x104(Clone) LSprite1");
-		play.Do("click BottomBtns(Clone)/Button0");
-		play.UntilShown("WinPanelDown/Reward1", 20);
-		Tap(play, "BackBG", "BackBG");
-	}
 
-	// Taps X until Y is gone (a tap at a time, each after the one before has been handled).
-	static void Tap(Play play, string x, string y)
-	{
-		play.Until(delegate()
-		{
-			if (Engine.FindActive(y) == null) return true;
-			if (Engine.FindActive(x) != null) play.Do("click " + x);
-			Engine.RunFor(0.5f);
-			return false;
-		}, 30, y + " gone");
-	}
 
-	// A guider's describe box, whose text comes after its opening tween.
-	static void Hint(Play play, string start)
-	{
-		play.Until(delegate() { return Engine.FindActive("GuiderDescribe/Content") != null && play.Text("GuiderDescribe/Content").StartsWith(start); }, 30, "hint " + start);
-	}
 
 	// Taps through a describe box's pages until the next hint comes.
 	static void Next(Play play, string start)

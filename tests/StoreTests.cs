@@ -14,7 +14,7 @@ public class StoreTests
 	// The won card flies in (0.8 s) with its name on the belt; a tap then shows the result panel.
 	static void DrawnCard(Play play, string name, string race)
 	{
-		play.Until(delegate() { return Engine.FindActive("Belt") != null && play.Text("Belt") == name; }, 15, "drawn " + name);
+		play.UntilText("Belt", name, 15);
 		play.Do("wait 1");
 		play.Do("click Texture");
 		play.UntilShown("Grid1/ItemIcon104x104(Clone)", 5);

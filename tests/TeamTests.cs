@@ -27,7 +27,7 @@ public class TeamTests
 			play.Do("click CardInfo(Clone)/SwitchButton");
 			play.Until(delegate() { return Deck(play, 0) == "1002_1003_1004"; }, 5, "card 1001 leaves deck 1");
 			play.Do("click PackTab1");
-			play.Until(delegate() { return (int)Kept(play, "card/GetCardPack")["defaultpackid"] == 2; }, 5, "deck 2 chosen");
+			play.Until(delegate() { return (int)play.Kept("card/GetCardPack")["defaultpackid"] == 2; }, 5, "deck 2 chosen");
 			play.Until(delegate() { return Engine.FindActive("1_card/IconDataObject") == null; }, 5, "deck 2 shown");
 			Assert.Equal("Lv.1", play.Text("0_card/IconDataObject/Level"));
 		}
@@ -63,7 +63,7 @@ public class TeamTests
 			play.Do("click Skill1/AddButton");
 			play.Until(delegate() { return play.Text("Skill1/SkillIconParent/ItemIcon104x104(Clone)/Level") == "Lv.2"; }, 5, "skill 2");
 			Assert.Equal(10111, (int)Card(play, "1001")["skill1"]);
-			Assert.Equal(4, (int)Kept(play, "prop/GetUserPropList")["userprops"][0]["num"]);
+			Assert.Equal(4, (int)play.Kept("prop/GetUserPropList")["userprops"][0]["num"]);
 			play.Do("click CardInfo(Clone)/StrengthButton");
 			play.Until(delegate() { return ControllerManager.GetInstance().GetCurrentPageController() is Combine_Page1; }, 10, "enhance page");
 			Assert.Contains("卡牌强化 1", play.Log.ToString());
@@ -132,7 +132,7 @@ public class TeamTests
 			play.Shown("Skill_000_1/Selected");
 			play.Do("click Skill_001_2");
 			play.Do("click SkillWindow(Clone)/BackButton");
-			play.Until(delegate() { return (int)Kept(play, "card/GetCardPack")["cardpacks"][0]["npcskill"]["npcskillid"] == 18; }, 5, "skill saved");
+			play.Until(delegate() { return (int)play.Kept("card/GetCardPack")["cardpacks"][0]["npcskill"]["npcskillid"] == 18; }, 5, "skill saved");
 			Assert.Equal("1001_1002_1003", Deck(play, 0));
 			play.Until(delegate() { return play.Shown("skillObject/HeadIcon").GetComponent<UISprite>().spriteName == "1714"; }, 5, "skill shown");
 		}
@@ -189,22 +189,16 @@ public class TeamTests
 		return play.Shown(cell).transform.FindChild("Level").GetComponent<UILabel>().text;
 	}
 
-	static JsonData Kept(Play play, string op)
-	{
-		Dictionary<string, JsonData> kept = play.Server.DefaultAccount.Character.Kept;
-		return kept.ContainsKey(op) ? kept[op] : play.Server.Template(op, 10001)["data"];
-	}
-
 	static JsonData Card(Play play, string userCardId)
 	{
-		JsonData cards = Kept(play, "card/GetAllUserCards")["usercards"];
+		JsonData cards = play.Kept("card/GetAllUserCards")["usercards"];
 		for (int i = 0; i < cards.Count; i++) if (cards[i]["usercardid"].ToString() == userCardId) return cards[i];
 		return null;
 	}
 
 	static string Deck(Play play, int index)
 	{
-		JsonData cards = Kept(play, "card/GetCardPack")["cardpacks"][index]["usercards"];
+		JsonData cards = play.Kept("card/GetCardPack")["cardpacks"][index]["usercards"];
 		string s = "";
 		for (int i = 0; i < cards.Count; i++) s += (i > 0 ? "_" : "") + cards[i]["usercardid"];
 		return s;
@@ -212,7 +206,7 @@ public class TeamTests
 
 	static string Equips(Play play)
 	{
-		JsonData list = Kept(play, "card/GetAllUserEquipments")["userequipments"];
+		JsonData list = play.Kept("card/GetAllUserEquipments")["userequipments"];
 		string s = "";
 		for (int i = 0; i < list.Count; i++) s += (i > 0 ? " " : "") + list[i]["equipmentid"] + ":" + list[i]["num"];
 		return s;
