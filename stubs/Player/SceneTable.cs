@@ -38,9 +38,7 @@ public static class SceneTable
 		// The missions panel: its list and the list's grid, a row template with two reward slots, the two tabs.
 		Engine.Prefabs["Missions/MissionsAnchor"] = delegate(GameObject prefab)
 		{
-			UIList list = prefab.transform.FindChild("List").gameObject.AddComponent<UIList>();
-			Object.DestroyImmediate(list.dataGrid.gameObject);  // a placeholder for the field: the grid is ListGrid
-			list.dataGrid = prefab.transform.FindChild("List/ListGrid").gameObject.AddComponent<UIListGrid>();
+			List(prefab, "List", "ListGrid");
 			Transform rewards = prefab.transform.FindChild("List/ListGrid/MissionItem/RewardsGrid");
 			rewards.FindChild("Reward1");
 			rewards.FindChild("Reward2");
@@ -154,10 +152,10 @@ public static class SceneTable
 	static UIListGrid List(GameObject prefab, string list, string grid)
 	{
 		UIList l = prefab.transform.Find(list).gameObject.AddComponent<UIList>();
-		UIListGrid g = prefab.transform.Find(list + "/" + grid).gameObject.AddComponent<UIListGrid>();
-		l.dataGrid = g;
-		g.list = l;
-		return g;
+		Object.DestroyImmediate(l.dataGrid.gameObject);  // a placeholder made for the field: the grid is the named child
+		l.dataGrid = prefab.transform.Find(list + "/" + grid).gameObject.AddComponent<UIListGrid>();
+		l.dataGrid.list = l;
+		return l.dataGrid;
 	}
 
 	// The enhance page: its return and enhance buttons (wired at Init), and its card list: two rows, five columns shown.
