@@ -139,6 +139,17 @@ namespace GameServer
 			p["IsBind"] = a.Name != null ? 1 : 0;
 		}
 
+		// Adds num chips of a kind to the character's chips.
+		static void AddChip(Call c, int chipId, int num)
+		{
+			JsonData chips = c.Kept("combine/GetUserChip")["userchips"], own = Find(chips, "chipid", chipId);
+			if (own != null) { own["num"] = (int)own["num"] + num; return; }
+			own = new JsonData();
+			own["chipid"] = chipId;
+			own["num"] = num;
+			chips.Add(own);
+		}
+
 		static Character Need(Call c)
 		{
 			if (c.Character == null) c.Refuse(1, "请先创建角色");

@@ -191,13 +191,7 @@ namespace GameServer
 			BattleEnd end;
 			if (BattleEnds.TryGetValue(b["form"].ContainsKey("module") ? b["form"]["module"].ToString() : "", out end)) end(c, b, win);
 			if (!r.ContainsKey("chip")) return;
-			JsonData chips = c.Kept("combine/GetUserChip")["userchips"];
-			for (int i = 0; i < r["chip"].Count; i++)
-			{
-				JsonData own = Find(chips, "chipid", (int)r["chip"][i]["chipid"]);
-				if (own != null) own["num"] = (int)own["num"] + (int)r["chip"][i]["num"];
-				else chips.Add(r["chip"][i]);
-			}
+			for (int i = 0; i < r["chip"].Count; i++) AddChip(c, (int)r["chip"][i]["chipid"], (int)r["chip"][i]["num"]);
 		}
 
 		// The NPC of the posted npcid or challenge (specialid), else of the section's or elite chapter's number (npc 200 + chapter),

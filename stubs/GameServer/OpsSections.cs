@@ -132,9 +132,7 @@ namespace GameServer
 					chip["num"] = num;
 					if (!r.ContainsKey("chip")) { r["chip"] = new JsonData(); r["chip"].SetJsonType(JsonType.Array); }
 					r["chip"].Add(chip);
-					JsonData chips = c.Kept("combine/GetUserChip")["userchips"], own = Find(chips, "chipid", (int)chip["chipid"]);
-					if (own != null) own["num"] = (int)own["num"] + num;
-					else chips.Add(chip);
+					AddChip(c, (int)chip["chipid"], num);
 				}
 			}
 			if (!c.Reply.ContainsKey("system")) { c.Reply["system"] = new JsonData(); c.Reply["system"]["user"] = new JsonData(); }

@@ -140,12 +140,11 @@ public static class SceneTable
 		Engine.Prefabs["Store_Views/ChoujiangAnim"] = delegate(GameObject prefab)
 		{
 			ChoukaAnim anim = prefab.AddComponent<ChoukaAnim>();
-			anim.displayRoleRoots = new GameObject[4];
-			for (int i = 0; i < 4; i++) anim.displayRoleRoots[i] = prefab.transform.Find("Roles/Role" + i).gameObject;
+			anim.displayRoleRoots = Items(prefab, "Roles/Role", 4);
 			anim.choujiangEfts = new GameObject[] { Resources.Load("Store_Views/RMBSummon") as GameObject, Resources.Load("Store_Views/RMBSummon10") as GameObject };
 		};
 		// The draw page's five stars (read by index).
-		Engine.Prefabs["Store_Views/Store_View_Bag"] = delegate(GameObject prefab) { for (int i = 0; i < 5; i++) prefab.transform.Find("Belt/StarGrid/Star" + i); };
+		Engine.Prefabs["Store_Views/Store_View_Bag"] = delegate(GameObject prefab) { Items(prefab, "Belt/StarGrid/Star", 5); };
 	}
 
 	// A list (UIList) and its grid (UIListGrid), which a prefab points at each other.
