@@ -89,6 +89,20 @@ public class Play : IDisposable
 		}, seconds, name + " showing " + text);
 	}
 
+	// Taps through the shown hint's pages (not while one opens, blank) until a hint that starts so shows.
+	public void Hint(string start)
+	{
+		Until(delegate()
+		{
+			if (Engine.FindActive("GuiderDescribe/Content") == null) return false;
+			string shown = Text("GuiderDescribe/Content");
+			if (shown.StartsWith(start)) return true;
+			if (shown != "") Do("click DesBtn");
+			Engine.RunFor(0.5f);
+			return false;
+		}, 30, "hint " + start);
+	}
+
 	// From the player's turn of a battle: a card set wins it; taps on the result panel (the first may only show it all)
 	// end it.
 	public void WinBattle()

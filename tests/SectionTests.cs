@@ -187,14 +187,14 @@ public class SectionTests
 			play.Do("click SectionDetail_000103_3_3/Right Button");
 			play.UntilText("GuiderDescribe/Content", "点击任意处", 30, true);
 			play.Shown("T_0_2Circle(Clone)");
-			Next(play, "把伙伴拖到");
+			play.Hint("把伙伴拖到");
 			play.Do("drag atk_1/IconParent/ItemIcon104x104(Clone) LSprite0");
 			play.UntilText("GuiderDescribe/Content", "点击出击", 30, true);
 			play.Do("click BottomBtns(Clone)/Button0");
-			Next(play, "把伙伴拖到");
+			play.Hint("把伙伴拖到");
 			play.Do("drag atk_2/IconParent/ItemIcon104x104(Clone) LSprite2");
 			play.Do("click BottomBtns(Clone)/Button0");
-			play.UntilText("GuiderDescribe/Content", "点击队伍，提", 30, true);
+			play.UntilText("GuiderDescribe/Content", "点击队伍，强", 30, true);
 			Assert.Equal(7, play.Server.DefaultAccount.Character.FreshStep);
 		}
 	}
@@ -255,21 +255,5 @@ public class SectionTests
 		play.UntilShown(chapter, 10);
 		play.Do("click " + chapter);
 		play.UntilShown("SectionPage(Clone)/ScrollViewtp(Clone)/TitleLabel", 10);
-	}
-
-
-
-
-	// Taps through a describe box's pages until the next hint comes.
-	static void Next(Play play, string start)
-	{
-		play.Until(delegate()
-		{
-			if (Engine.FindActive("GuiderDescribe/Content") == null) return false;
-			if (play.Text("GuiderDescribe/Content").StartsWith(start)) return true;
-			play.Do("click DesBtn");
-			Engine.RunFor(0.5f);
-			return false;
-		}, 30, "hint " + start);
 	}
 }

@@ -31,10 +31,13 @@ namespace GameServer
 				else if (id == 3) { ch.Coins += 3000; coins["l_count"] = (int)coins["l_count"] - 1; }
 				else
 				{
+					// the pack's cards (those of its least star up) in turn, from the character's card count
 					JsonData all = c.Server.Template("card/GetAllCard")["data"]["cards"];
+					List<int> pack = new List<int>();
+					for (int i = 0; i < all.Count; i++) if ((int)all[i]["star"] >= Character.Int(g, "minstar")) pack.Add((int)all[i]["cardid"]);
 					for (int i = 0; i < (ten ? 10 : 1); i++)
 					{
-						JsonData card = NewCard(c, (int)all[c.Kept("card/GetAllUserCards")["usercards"].Count % all.Count]["cardid"]);
+						JsonData card = NewCard(c, pack[c.Kept("card/GetAllUserCards")["usercards"].Count % pack.Count]);
 						c.Data["itemids"]["cardids"].Add((int)card["cardid"]);
 						c.Data["itemids"]["cardlist"].Add(card);
 					}

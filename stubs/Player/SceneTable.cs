@@ -157,11 +157,16 @@ public static class SceneTable
 		return l.dataGrid;
 	}
 
-	// The enhance page: its return and enhance buttons (wired at Init), and its card list: two rows, five columns shown.
+	// The enhance page: its return and enhance buttons (wired at Init), its card list: two rows, five columns shown, and
+	// the board that slides in and out with the page (its tween, which a page switch waits for).
 	static void BuildEnhanceView(GameObject prefab)
 	{
 		prefab.transform.Find("buttons/button410");
 		prefab.transform.Find("buttons/button411");
+		TweenPosition slide = prefab.transform.Find("TransFromBord").gameObject.AddComponent<TweenPosition>();
+		slide.from = new Vector3(0f, -1000f, 0f);
+		slide.duration = 0.3f;
+		slide.enabled = false;
 		UIListGrid grid = List(prefab, "ScrollPanel", "CardContainer");
 		grid.arrangement = UIGrid.Arrangement.Vertical;
 		grid.maxPerLine = Combine_View1.rows;
