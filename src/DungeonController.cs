@@ -329,9 +329,9 @@ public class DungeonController : SUIController {
 		SoundManager.Instance.playMusic("Audio/new Music/Main 05-06",0.6f);
 		SBattleData data = obj as SBattleData;
 
-		// A tip code of 1 sends the player to the store page, and 2 sends them to the energy
-		// exchange page; any other code reloads the dungeon and then the achievements and passes
-		// them to the stored battle callback.
+		// A tip code of 1 or 2 sends the player to the store page (2 would be the energy exchange
+		// page, but no energy page exists, so it opens the store too); any other code reloads the
+		// dungeon and then the achievements and passes them to the stored battle callback.
 		if (data.tipCode == 1)
 		{
 			ControllerManager.GetInstance().AddUICommand((int)GameItemKeys.UIPageKeys.PC_StorePage_0, null);

@@ -3,7 +3,7 @@ public enum TabName
 {
 	FirstLOADING = 0,
 	LOGIN = 1,
-	ATHLETICS = 3, // core buttons 0-5 open id button+1; button 2 is the arena button
+	ATHLETICS = 3, // core buttons 0-5 open id button+1, all but button 2 (BTN_Athletics), which opens KNAPSACK
 	COMBINE = 4,
 	STORE = 5,
 	OPTION = 6,

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class Program
 {
-	// Points the game at the servers of this machine: the setting replaces every fixed address the scripts hold.
+	// Points the game at the servers of this machine: the setting replaces the server roots the scripts use.
 	public static void Configure(string loginServerRoot, string gameServerRoot, string resourceRoot)
 	{
 		ConfigStrings.SPP_SERVER_ROOT = loginServerRoot;
