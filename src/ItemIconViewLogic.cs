@@ -14,6 +14,18 @@ public class ItemIconViewLogic : MonoBehaviour {
         size104 = 104 
     }
 
+    /// <summary>
+    /// Start depths that callers of createIcon pass by name; both icons start at depth 0.
+    /// </summary>
+    public static class CREATE_TYPE
+    {
+        public const int ItemIcon = 0;
+    }
+
+    public static class IconFlags
+    {
+        public const int SkillIcon = 0;
+    }
 
 
     private UISprite backGround;

@@ -53,7 +53,7 @@ public class SCardActorView : MonoBehaviour
 
     private GameObject CreateIcon(SUserCardData data)
     {
-        GameObject icon = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 0, null);
+        GameObject icon = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, ItemIconViewLogic.CREATE_TYPE.ItemIcon, null);
         NGUITools.SetLayer(icon, iconParent.gameObject.layer);
 
         ItemIconViewLogic item = icon.GetComponent<ItemIconViewLogic>();

@@ -514,7 +514,7 @@ public class SRoleInfoView : MonoBehaviour
 			return;
 		}
 		
-		GameObject skillObj = ItemIconViewLogic.createIcon(size, 0, null);
+		GameObject skillObj = ItemIconViewLogic.createIcon(size, ItemIconViewLogic.IconFlags.SkillIcon, null);
 		
 		ItemIconViewLogic control = skillObj.GetComponent<ItemIconViewLogic>();
 		
