@@ -56,18 +56,13 @@ public class MessageBox : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows content (an instance, moved into the box and destroyed with it). closeOnBackground: a
-	/// tap beside the content closes the box; with false the caller closes it (and may set
-	/// BackgroundButton's onClick).
+	/// Shows content (an instance, moved into the box and destroyed with it). Every caller passes
+	/// closeOnBackground false and closes the box itself (and may set BackgroundButton's onClick).
 	/// </summary>
 	public static MessageBox CreateMessageBox(GameObject content, bool closeOnBackground)
 	{
 		MessageBox box = Create();
 		box.content = ResourceSystem.MoveGameObjToParent(content, box.transform);
-		if (closeOnBackground)
-		{
-			EventDelegate.Add(box.BackgroundButton.onClick, box.Finish);
-		}
 		return box;
 	}
 

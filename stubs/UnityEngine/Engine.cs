@@ -28,7 +28,6 @@ namespace UnityEngine
 			set { persistentPath = value; }
 		}
 		public static TextWriter Output = Console.Out;
-		public static event Action<string> Logged;
 
 		static List<GameObject> objects = new List<GameObject>();
 		static List<MonoBehaviour> scripts = new List<MonoBehaviour>();
@@ -358,14 +357,11 @@ namespace UnityEngine
 		// ---- logging and the console ----
 		internal static void Log(string line)
 		{
-			Action<string> h;
 			lock (logLock)
 			{
 				Output.WriteLine(line);
 				Output.Flush();
-				h = Logged;
 			}
-			if (h != null) h(line);
 		}
 
 		// The console's lookup: the last-created active object whose name is the given one or whose path ends with the given a/b path
