@@ -108,7 +108,11 @@ public class CombineController : SUIController
     private GuiderLesson m_guiderLesson = GuiderLesson.GetInstance();
     private TutorialController m_tutorialC = TutorialController.getInstance();
     // Tutorial step 7 small steps that CombineGuiderLesson handles (4 eat card, 5 enhance button).
-    public static class CG_COMBINE_STEP { public const int CSC_ReadyDone = 4, CSC_DragDone = 5; }
+    public static class CG_COMBINE_STEP
+    {
+        public const int CSC_ReadyDone = 4;
+        public const int CSC_DragDone = 5;
+    }
 
     public CombineController(int id, int pageid)
         : base(id, pageid)

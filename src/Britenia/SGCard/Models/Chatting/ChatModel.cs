@@ -273,7 +273,8 @@ namespace Britenia.SGCard.Models.Chatting {
 		/// </summary>
 		void connect() {
 			var host = ConfigStrings.CHAT_SERVER_ROOT;
-			int port; int.TryParse(ConfigStrings.CHAT_SERVER_PORT, out port);
+			int port;
+			int.TryParse(ConfigStrings.CHAT_SERVER_PORT, out port);
 			if (string.IsNullOrEmpty(host) || port == 0) {
 				Debug.LogError("[Chat]Chat server's host and port are both required.");
 				return;
