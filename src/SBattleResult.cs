@@ -1,4 +1,4 @@
-// SBattleData.BattleResult (reply field "win"): 1 is a win (SBattleResultView.cs:184).
+// SBattleData.BattleResult (reply field "win"): 1 is a win (SBattleResultView.OnClose).
 public static class SBattleResult
 {
 	public const int WIN = 1;

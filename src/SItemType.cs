@@ -1,6 +1,6 @@
 // Reward/item type: the server's and data tables' "type" int, also the sprite "type"+value.
-// 0-10 in the order of RewardView.cs:48-147; TICKET 7, CARD_TICKET 8, DUNGEON_ICON 12 are fixed by
-// installItem(7/8/12) in SBattleResultView.cs:520-534; COIN 0 by its skip at SBattleResultView.cs:484.
+// 0-10 in the order of the cases of RewardView.Init(List<SRewardData>); TICKET 7, CARD_TICKET 8,
+// DUNGEON_ICON 12 are fixed by installItem(7/8/12) in SBattleResultView.UpdateWinItems; COIN 0 by its skip there.
 public enum SItemType
 {
 	COIN = 0,

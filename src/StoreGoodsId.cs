@@ -1,4 +1,4 @@
-// Store draw goods ids (StorePage_view0_main.cs:70-127): 1 cash box, 7 magic tickets, 6 card tickets.
+// Store draw goods ids (Store_View0_main.InitButtons): 1 cash box, 7 magic tickets, 6 card tickets.
 public static class StoreGoodsId
 {
 	public const int CASH = 1;

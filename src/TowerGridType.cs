@@ -1,5 +1,5 @@
-// Tower map tile digits: 2-5 end a path (TowerPageController.cs:375), Empty and Start do not;
-// UpStairClear is only set by the client (TowerPageController.cs:110).
+// Tower map tile digits: 2-5 end a path (TowerPageController.IterNode), Empty and Start do not;
+// UpStairClear is only set by the client (TowerPageController.StartFight).
 public enum TowerGridType
 {
 	Empty = 0,
