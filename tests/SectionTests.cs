@@ -114,28 +114,32 @@ public class SectionTests
 		}
 	}
 
-	// The chapter's first chest (3 stars) is claimable with the chapter's 3 stars: its reward, then shown opened; the
-	// next (6 stars) is not reached.
+	// With the chapter's 6 stars its second chest (6 stars) is claimable: its reward in the chest window, which closes,
+	// then shown opened; the next (9 stars) is not reached.
 	[Fact]
 	public void ChapterChestIsClaimedOnceItsStarsAreReached() { Play.Run(Chest); }
 	static void Chest()
 	{
-		using (Play play = new Play().MainPage())
+		Play play = new Play();
+		play.Kept("section/GetUserSection")["maps"][0]["chapters"][1]["sections"][1]["star"] = 3;
+		using (play.MainPage())
 		{
 			play.Do("click Button802");
 			Chapter(play, "chapter_2");
 			GameServer.Character ch = play.Server.DefaultAccount.Character;
-			int coins = ch.Coins;
-			Assert.Null(Engine.FindActive("Chest0/Opened"));
-			play.Shown("Chest1/Information");
+			int exp = ch.Exp;
+			Assert.Null(Engine.FindActive("Chest1/Opened"));
+			play.Shown("Chest2/Information");
+			play.Do("click Chest2/Box");
 			play.Do("click Chest1/Box");
-			play.Do("click Chest0/Box");
 			play.UntilShown("ChapterRewardBox(Clone)/ValueLabel", 5);
-			Assert.Equal("400", play.Text("ChapterRewardBox(Clone)/ValueLabel"));
-			play.UntilShown("Chest0/Opened", 5);
-			Assert.Null(Engine.FindActive("Chest0/Box"));
-			Assert.Equal(coins + 400, ch.Coins);
-			Assert.Contains("\"rewardreceive\":{\"3\":1,\"6\":0,\"9\":0}", play.Log.ToString());
+			Assert.Equal("200", play.Text("ChapterRewardBox(Clone)/ValueLabel"));
+			play.Do("click ChapterRewardBox(Clone)/BackButton");
+			Assert.Null(Engine.FindActive("ChapterRewardBox(Clone)"));
+			play.UntilShown("Chest1/Opened", 5);
+			Assert.Null(Engine.FindActive("Chest1/Box"));
+			Assert.Equal(exp + 200, ch.Exp);
+			Assert.Contains("\"rewardreceive\":{\"3\":0,\"6\":1,\"9\":0}", play.Log.ToString());
 		}
 	}
 
