@@ -51,8 +51,8 @@ public class BattleTests
 		}
 	}
 
-	// The first story stage's battle, won by setting a card: the result panel shows the rewards, which the server grants
-	// and the client adds; back on the stage list, a battle lost: the loss panel with its two buttons, the second of which
+	// A story stage's battle (stage 201), won by setting a card: the result panel shows the rewards the stage lists, which
+	// the server grants and the client adds; back on the stage list, a battle lost: the loss panel with its two buttons, the second of which
 	// leads to the store (the first to the demon page, the section's "moshen" page, whose data is not served yet).
 	[Fact]
 	public void SectionBattleWinAddsTheRewardsAndTheLossButtonsLeadOn() { Play.Run(SectionBattle); }
@@ -67,13 +67,13 @@ public class BattleTests
 			play.Do("drag atk_1/IconParent/ItemIcon104x104(Clone) LSprite1");
 			play.Do("click BottomBtns(Clone)/Button0");
 			play.UntilShown("WinPanelDown/Reward1", 20);
-			Assert.Equal("50", play.Text("WinPanelDown/Reward1"));
-			Assert.Equal("20", play.Text("WinPanelDown/Reward2"));
-			Assert.Equal(coins + 50, ch.Coins);
-			Assert.Equal(exp + 20, ch.Exp);
-			Assert.Equal(chips + 1, Chips401());
+			Assert.Equal("100", play.Text("WinPanelDown/Reward1"));
+			Assert.Equal("40", play.Text("WinPanelDown/Reward2"));
+			Assert.Equal(coins + 100, ch.Coins);
+			Assert.Equal(exp + 40, ch.Exp);
+			Assert.Equal(chips, Chips401());
 			play.Do("click BackBG");
-			Assert.Equal((coins + 50).ToString(), play.Text("CoreMenuView/CoinLabel"));
+			Assert.Equal((coins + 100).ToString(), play.Text("CoreMenuView/CoinLabel"));
 
 			StartSectionBattle(play);
 			play.Do("click BottomBtns(Clone)/Button0");
@@ -107,13 +107,13 @@ public class BattleTests
 		}
 	}
 
-	// From the chapter map (or the stage list): the first stage's window, its battle, until the player's turn.
+	// From the chapter map (or the stage list): the second chapter's first stage's window, its battle, until the player's turn.
 	static void StartSectionBattle(Play play)
 	{
-		play.Until(delegate() { return Engine.FindActive("chapter_1") != null || Engine.FindActive("0000/SectionDetail_000101_3_3/Right Button") != null; }, 10, "the chapter map or the stages");
-		if (Engine.FindActive("chapter_1") != null) play.Do("click chapter_1");
-		play.UntilShown("0000/SectionDetail_000101_3_3/Right Button", 10);
-		play.Do("click 0000/SectionDetail_000101_3_3/Right Button");
+		play.Until(delegate() { return Engine.FindActive("chapter_2") != null || Engine.FindActive("0000/SectionDetail_000201_3_3/Right Button") != null; }, 10, "the chapter map or the stages");
+		if (Engine.FindActive("chapter_2") != null) play.Do("click chapter_2");
+		play.UntilShown("0000/SectionDetail_000201_3_3/Right Button", 10);
+		play.Do("click 0000/SectionDetail_000201_3_3/Right Button");
 		play.Do("click BattleButton");
 		play.Until(delegate() { return Engine.FindActive("BottomBtns(Clone)/Button0") != null; }, 30, "the player's turn");
 	}

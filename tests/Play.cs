@@ -96,7 +96,7 @@ public class Play : IDisposable
 		UntilShown("BottomBtns(Clone)/Button0", 30);
 		Do("drag atk_1/IconParent/ItemIcon104x104(Clone) LSprite1");
 		Do("click BottomBtns(Clone)/Button0");
-		UntilShown("WinPanelDown/Reward1", 20);
+		UntilShown("WinPanelDown", 20);
 		Until(delegate()
 		{
 			if (Engine.FindActive("BackBG") == null) return true;

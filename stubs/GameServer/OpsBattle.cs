@@ -181,17 +181,21 @@ namespace GameServer
 			((System.Collections.IDictionary)c.Reply).Remove("rewards");
 			if (win == 0) return;
 			ch.Kept.Remove("battle");
-			JsonData r = rewards[win.ToString()];
-			d["extdata"] = r;
-			foreach (string key in r.Keys)
+			JsonData r = rewards[win.ToString()], listed = win == 1 ? Listed(c, b["form"]) : null;
+			if (listed != null) d["extdata"] = Rewards(c, listed, 1);
+			else
 			{
-				foreach (KeyValuePair<int, string> f in c.Server.State.RewardFields)
-					if (f.Value == key) Grant(c, f.Key, (int)r[key]);
+				d["extdata"] = r;
+				foreach (string key in r.Keys)
+				{
+					foreach (KeyValuePair<int, string> f in c.Server.State.RewardFields)
+						if (f.Value == key) Grant(c, f.Key, (int)r[key]);
+				}
+				if (r.ContainsKey("chip"))
+					for (int i = 0; i < r["chip"].Count; i++) AddChip(c, (int)r["chip"][i]["chipid"], (int)r["chip"][i]["num"]);
 			}
 			BattleEnd end;
 			if (BattleEnds.TryGetValue(b["form"].ContainsKey("module") ? b["form"]["module"].ToString() : "", out end)) end(c, b, win);
-			if (!r.ContainsKey("chip")) return;
-			for (int i = 0; i < r["chip"].Count; i++) AddChip(c, (int)r["chip"][i]["chipid"], (int)r["chip"][i]["num"]);
 		}
 
 		// The NPC of the posted npcid or challenge (specialid), else of the section's or elite chapter's number (npc 200 + chapter),

@@ -77,6 +77,15 @@ namespace GameServer
 			if (win == 1 && chapter != null) chapter["elitecount"] = (int)chapter["elitecount"] + 1;
 		}
 
+		// What the stage window lists for a win: a section's rewards, an elite chapter's eliterewards (null for other modes).
+		static JsonData Listed(Call c, JsonData form)
+		{
+			string module = form.ContainsKey("module") ? form["module"].ToString() : "";
+			JsonData def = module == "section" ? Find(Sections(c), "sectionid", form["sectionid"])
+				: module == "elite" ? DefaultChapter(c, int.Parse(form["chapterid"].ToString())) : null;
+			return def == null ? null : def[module == "section" ? "rewards" : "eliterewards"];
+		}
+
 		// A sweep (searchcount 1 or 5) of a stage won before: its energy times the count, its rewards times the count;
 		// five at once needs a VIP level whose "search" is above 0.
 		static void Sweep(Call c)
