@@ -38,16 +38,18 @@ public class ModesTests
 		}
 	}
 
-	// The demons with their HP and time left; the character's own demon: its battle won shows the mail notice and the
-	// reloaded list shows it killed; another's demon: a friend request to one who fought it, and its assist fight.
+	// The demons with their HP and time left; the character's own demon (found under the character's own name): its battle
+	// won shows the mail notice and the reloaded list shows it killed; another's demon: a friend request to one who fought
+	// it, and its assist fight.
 	[Fact]
 	public void DemonBattleAssistAndFriendRequest() { Play.Run(Demon); }
 	static void Demon()
 	{
-		using (Play play = Reached(12))
+		using (Play play = Reached(12, "司马浩然"))
 		{
 			play.Do("click Button808");
 			play.UntilShown("Demon_000_1/BattleButton", 10);
+			Assert.Equal("司马浩然", play.Text("Demon_000_1/Founder"));
 			Assert.Equal("900", play.Text("Demon_001_2/HPValue"));
 			Assert.Equal("/1500", play.Text("Demon_001_2/HPMax"));
 			play.Until(delegate() { return play.Text("Demon_001_2/EscapeTime").StartsWith("0:59:"); }, 5, "the time left");
@@ -68,7 +70,7 @@ public class ModesTests
 	}
 
 	// The challenge types: the closed one shows its box only; the open one its stages (a stage above the level locked);
-	// a stage's battle won leads back to the types, with one challenge fewer.
+	// a stage's battle won leads back to the types, with one challenge fewer; with none left the server refuses one.
 	[Fact]
 	public void ChallengeOpenTypeFightsAndClosedTypeIsRefused() { Play.Run(Challenge); }
 	static void Challenge()
@@ -88,6 +90,12 @@ public class ModesTests
 			play.Do("click section_0601_201");
 			play.WinBattle();
 			play.Until(delegate() { return Engine.FindActive("ChallengeTop(Clone)/CountValue") != null && play.Text("ChallengeTop(Clone)/CountValue") == "4"; }, 10, "the types again");
+			lock (play.Server) play.Kept("special/getSpecial")["count"] = 0;
+			play.Do("click type_1");
+			play.UntilShown("section_0601_201", 10);
+			play.Do("click section_0601_201");
+			play.UntilText("Tips", "今日挑战次数已用完", 5);
+			play.Shown("section_0601_201");
 		}
 	}
 
@@ -115,10 +123,11 @@ public class ModesTests
 		}
 	}
 
-	static Play Reached(int level)
+	static Play Reached(int level, string nickname = null)
 	{
 		Play play = new Play();
 		play.Server.DefaultAccount.Character.Level = level;
+		if (nickname != null) play.Server.DefaultAccount.Character.Nickname = nickname;
 		return play.MainPage();
 	}
 

@@ -24,25 +24,32 @@ namespace GameServer
 				for (int i = 0; i < list.Count; i++)
 					if (list[i] == t) list[i] = Find(c.Server.Template("tower/GetTowerList")["data"], "towerid", c.Posted("towerid"));
 			};
-			// a won tile: its npc passed, a monster's or treasure's tile empty, an up stair cleared; the tower's floor is the fight's
+			// a won tile: its npc passed, a monster's or treasure's tile empty, an up stair cleared (the player walks on up);
+			// the tower's floor is the highest reached
 			BattleEnds["tower"] = delegate(Call c, JsonData battle, int win)
 			{
 				JsonData form = battle["form"], t = Find(c.Kept("tower/GetTowerList"), "towerid", form["towerid"]);
 				if (win != 1 || t == null || !t["map"].ContainsKey(form["floor"].ToString())) return;
 				JsonData floor = t["map"][form["floor"].ToString()];
-				int pos = int.Parse(form["pos"].ToString());
+				int pos = int.Parse(form["pos"].ToString()), reached = int.Parse(form["floor"].ToString()) + ((int)floor["items"][pos] == 5 ? 1 : 0);
 				floor["npc_pass"].Add(pos);
 				floor["items"][pos] = (int)floor["items"][pos] == 5 ? 6 : 0;
-				t["floor"] = int.Parse(form["floor"].ToString());
+				t["floor"] = Math.Max((int)t["floor"], reached);
 			};
 
-			// demon invasion: the end times become times on the first look; a fight counts for the character's row of the
-			// demon (and takes one assist when another player found it); a win kills the demon
+			// demon invasion: on the first look the end times become times and the character's own demon (no finder) gets its
+			// nickname; a fight counts for the character's row of the demon (and takes one assist when another player found
+			// it); a win kills the demon
 			s.Operations["demon/GetUserDemons"] = delegate(Call c)
 			{
 				JsonData d = c.Kept("demon/GetUserDemons"), list = d["demon_list"];
 				int now = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
-				if ((int)d["curr_time"] == 0) for (int i = 0; i < list.Count; i++) list[i]["endtime"] = now + (int)list[i]["endtime"];
+				if ((int)d["curr_time"] == 0)
+					for (int i = 0; i < list.Count; i++)
+					{
+						list[i]["endtime"] = now + (int)list[i]["endtime"];
+						if (list[i]["demonfinder"].ToString() == "" && c.Character != null) list[i]["demonfinder"] = c.Character.Nickname;
+					}
 				d["curr_time"] = now;
 				c.Reply["data"] = d;
 			};
@@ -67,7 +74,13 @@ namespace GameServer
 				demon["demonstatus"] = 2;
 			};
 
-			// challenges: a challenge fought takes one of the day's count
+			// challenges: a challenge battle needs one of the day's count left; a challenge fought takes one
+			Operation first = s.Operations["battlefight/FirstFight"];
+			s.Operations["battlefight/FirstFight"] = delegate(Call c)
+			{
+				if (c.Posted("module") == "special" && c.Character != null && (int)c.Kept("special/getSpecial")["count"] <= 0) c.Refuse(1, "今日挑战次数已用完");
+				else first(c);
+			};
 			BattleEnds["special"] = delegate(Call c, JsonData battle, int win)
 			{
 				JsonData d = c.Kept("special/getSpecial");
