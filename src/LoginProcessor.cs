@@ -679,7 +679,7 @@ AccountLogin (account, password, loginServer, callback);
 
 				HttpClient.GetInstance ().Request (ConfigStrings.LOGIN_CREATE_USER, wwwForm, delegate(Response response) {
 
-					if (response.wwwError == null) {
+					if (response.wwwError == null && response.Status == 0) {
 							Debug.Log ("login process completed, now switch to main scene");
 							HttpClient.GetInstance ().DoStartGame ();
 					}

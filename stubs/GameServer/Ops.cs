@@ -55,6 +55,7 @@ namespace GameServer
 			s.Operations["login/Create"] = delegate(Call c)
 			{
 				if (c.Character != null) { c.Refuse(1, "该账号已有角色"); return; }
+				if (c.Posted("nickname").Trim().Length == 0) { c.Refuse(1, "昵称不能为空"); return; }
 				Character ch = Character.From(c.Server.Template("user/GetUser")["data"]);
 				ch.Uid = c.Server.State.NextUid();
 				ch.Nickname = c.Posted("nickname");
@@ -105,9 +106,14 @@ namespace GameServer
 				c.Reply["system"]["user"] = new JsonData();
 				c.Reply["system"]["user"]["freshstep"] = ch.FreshStep;
 			};
+			// newnotice: the character's unread notices
 			s.Operations["user/Heartbeat"] = delegate(Call c)
 			{
-				if (c.Character != null) c.Data["cache_status"]["newnotice"] = c.Character.NewNotice;
+				if (c.Character == null) return;
+				JsonData notices = Notices(c);
+				int unread = 0;
+				for (int i = 0; i < notices.Count; i++) if ((int)notices[i]["status"] == 0) unread++;
+				c.Data["cache_status"]["newnotice"] = unread;
 			};
 			// Daily sign-in: the first call of the run signs the next of the 20 days in and grants its reward.
 			s.Operations["user/SignIn"] = delegate(Call c)

@@ -29,7 +29,6 @@ namespace GameServer
 		public int VipLevel;
 		public string Picture100;
 		public string Picture40;
-		public int NewNotice;  // Heartbeat's cache_status.newnotice
 		public int SignDays;   // days signed in (user.php?do=SignIn)
 		public bool SignedToday;
 		public Dictionary<string, JsonData> Kept = new Dictionary<string, JsonData>();  // see Call.Kept
@@ -50,7 +49,6 @@ namespace GameServer
 			c.VipLevel = Int(j, "viplevel");
 			c.Picture100 = Str(j, "picture100");
 			c.Picture40 = Str(j, "picture40");
-			c.NewNotice = Int(j, "newnotice");
 			c.SignDays = Int(j, "signdays");
 			return c;
 		}
