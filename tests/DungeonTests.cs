@@ -30,7 +30,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void AnAreaOpensItsFloorsAndAFloorShowsItsRewardsAndItems() { Play.Run(Floors); }
+	public void AnAreaOpensItsFloorsAndAFloorShowsItsRewardsDecksAndItems() { Play.Run(Floors); }
 	static void Floors()
 	{
 		using (Play play = Dungeon(0))
@@ -41,6 +41,10 @@ public class DungeonTests
 			Assert.Equal("type12", play.Shown("Sprite_reward0").GetComponent<UISprite>().spriteName);
 			Assert.Equal("30", play.Text("Sprite_reward0/Label_reward"));
 			Assert.Equal("卡组1", play.Text("Sprite_currentCardGroup/Label"));
+			play.Do("click Sprite_currentCardGroup");
+			Assert.Equal("卡组2", play.Text("cardGroup/Label#1"));  // rows go up
+			play.Do("click cardGroup#1");
+			Assert.Null(Engine.FindActive("Sprite_popList"));
 			play.Do("click Sprite_itemBack");
 			Assert.Equal("恢复300点生命。", play.Text("Sprite_itemRender(Clone)/Label_desc#1"));
 			Assert.Equal("攻击提高50点。", play.Text("Sprite_itemRender(Clone)/Label_desc#2"));

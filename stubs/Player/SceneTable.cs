@@ -104,6 +104,17 @@ public static class SceneTable
 			foreach (string n in new string[] { "0_RewardLabel", "1_0_Cash", "1_1_Coin", "1_2_Exp", "1_3_Act", "1_4_CardTicket", "1_5_Ticket", "2_LootLabel", "DemonWarning" })
 				p.transform.FindChild(n).gameObject.SetActive(false);
 		};
+		// A dungeon floor's deck list, shown by its deck button: plain, so that a lookup of a row gone misses (its code removes
+		// rows until one does), with its row template (a placeholder: its label and button come when looked up).
+		Engine.Prefabs["Dungeon/DungeonFloorDetailView"] = delegate(GameObject prefab)
+		{
+			GameObject list = new GameObject("Sprite_popList", typeof(UISprite));
+			list.transform.parent = prefab.transform;
+			list.SetActive(false);
+			Engine.Placeholder("Sprite0").transform.parent = list.transform;
+		};
+		// The recharge page's VIP benefits list, shown by its check button.
+		Engine.Prefabs["Store_Views/StoreRecharge"] = delegate(GameObject prefab) { prefab.transform.FindChild("VIPCheckPage").gameObject.SetActive(false); };
 		// The dungeon shop's refresh dialog, shown by its refresh button.
 		Engine.Prefabs["DungeonStore/DungeonStorePrefab"] = delegate(GameObject prefab) { prefab.transform.FindChild("BuyPage").gameObject.SetActive(false); };
 		// The ladder panel: its list, whose grid (two levels below the panel's LadderView) holds the row template, a PeerView
