@@ -8,16 +8,13 @@ public class BattleTests
 	[Fact]
 	public void TutorialBattleZeroEndsInTheStoryAndSavesTheNextStep()
 	{
-		GameServer.Server server = new GameServer.Server();
-		server.Start(0);
-		try
+		Play.OnServer(delegate(GameServer.Server server)
 		{
 			server.DefaultAccount.Character.FreshStep = 0;
 			Play.Run(TutorialZero, server.Root);
 			Assert.Equal(1, server.DefaultAccount.Character.FreshStep);
 			Play.Run(TutorialOneAfterRestart, server.Root);
-		}
-		finally { server.Stop(); }
+		});
 	}
 	static void TutorialZero()
 	{
@@ -52,8 +49,9 @@ public class BattleTests
 	}
 
 	// A story stage's battle (stage 201), won by setting a card: the result panel shows the rewards the stage lists, which
-	// the server grants and the client adds; back on the stage list, a battle lost: the loss panel with its two buttons, the second of which
-	// leads to the store (the first to the demon page, the section's "moshen" page, whose data is not served yet).
+	// the server grants and the client adds; back on the stage list, a battle lost: the loss panel with its two buttons,
+	// the second of which leads to the store (the first to the demon page, the section's "moshen" page, whose data is not
+	// served yet).
 	[Fact]
 	public void SectionBattleWinAddsTheRewardsAndTheLossButtonsLeadOn() { Play.Run(SectionBattle); }
 	static void SectionBattle()

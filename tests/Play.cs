@@ -24,6 +24,15 @@ public class Play : IDisposable
 		try { domain.DoCallBack(new Body(body).Call); }
 		finally { AppDomain.Unload(domain); }
 	}
+	// Runs the steps with a server of the calling domain started for them and stopped after (games run against it with
+	// Run(body, server.Root)).
+	public static void OnServer(Action<GameServer.Server> steps)
+	{
+		GameServer.Server server = new GameServer.Server();
+		server.Start(0);
+		try { steps(server); }
+		finally { server.Stop(); }
+	}
 	// Carries the body over and brings its failure back as a plain exception (xunit's own are not serializable).
 	[Serializable]
 	class Body

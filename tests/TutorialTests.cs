@@ -7,9 +7,7 @@ public class TutorialTests
 	[Fact]
 	public void StepTwoDrawsTheCardThatStepSevenFeeds()
 	{
-		GameServer.Server server = new GameServer.Server();
-		server.Start(0);
-		try
+		Play.OnServer(delegate(GameServer.Server server)
 		{
 			server.DefaultAccount.Character.FreshStep = 2;
 			Play.Run(StepTwo, server.Root);
@@ -17,8 +15,7 @@ public class TutorialTests
 			server.DefaultAccount.Character.FreshStep = 7;
 			Play.Run(StepSeven, server.Root);
 			Assert.Equal(8, server.DefaultAccount.Character.FreshStep);
-		}
-		finally { server.Stop(); }
+		});
 	}
 	static void StepTwo()
 	{
