@@ -37,19 +37,20 @@ namespace GameServer
 				t["floor"] = Math.Max((int)t["floor"], reached);
 			};
 
-			// demon invasion: on the first look the end times become times and the character's own demon (no finder) gets its
-			// nickname; a fight counts for the character's row of the demon (and takes one assist when another player found
-			// it); a win kills the demon
+			// demon invasion: on the first look the end times become times; the character's own demon (no finder in the
+			// template) has the character's nickname as it is at each look; a fight counts for the character's row of the
+			// demon (and takes one assist when another player found it); a win kills the demon
 			s.Operations["demon/GetUserDemons"] = delegate(Call c)
 			{
 				JsonData d = c.Kept("demon/GetUserDemons"), list = d["demon_list"];
+				JsonData template = c.Server.Template("demon/GetUserDemons")["data"]["demon_list"];
 				int now = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
-				if ((int)d["curr_time"] == 0)
-					for (int i = 0; i < list.Count; i++)
-					{
-						list[i]["endtime"] = now + (int)list[i]["endtime"];
-						if (list[i]["demonfinder"].ToString() == "" && c.Character != null) list[i]["demonfinder"] = c.Character.Nickname;
-					}
+				for (int i = 0; i < list.Count; i++)
+				{
+					if ((int)d["curr_time"] == 0) list[i]["endtime"] = now + (int)list[i]["endtime"];
+					if (c.Character != null && Find(template, "autodemonid", list[i]["autodemonid"])["demonfinder"].ToString() == "")
+						list[i]["demonfinder"] = c.Character.Nickname;
+				}
 				d["curr_time"] = now;
 				c.Reply["data"] = d;
 			};

@@ -77,13 +77,17 @@ namespace GameServer
 			if (win == 1 && chapter != null) chapter["elitecount"] = (int)chapter["elitecount"] + 1;
 		}
 
-		// What the stage window lists for a win: a section's rewards, an elite chapter's eliterewards (null for other modes).
+		// What the stage window lists for a win: a section's rewards, an elite chapter's eliterewards, a challenge's
+		// (specialid) rewards in the challenge list (null for other modes).
 		static JsonData Listed(Call c, JsonData form)
 		{
 			string module = form.ContainsKey("module") ? form["module"].ToString() : "";
+			JsonData specials = c.Server.Template("special/getStatic")["data"]["specialList"];
+			string special = form.ContainsKey("specialid") ? form["specialid"].ToString() : "";
 			JsonData def = module == "section" ? Find(Sections(c), "sectionid", form["sectionid"])
-				: module == "elite" ? DefaultChapter(c, int.Parse(form["chapterid"].ToString())) : null;
-			return def == null ? null : def[module == "section" ? "rewards" : "eliterewards"];
+				: module == "elite" ? DefaultChapter(c, int.Parse(form["chapterid"].ToString()))
+				: module == "special" && specials.ContainsKey(special) ? specials[special] : null;
+			return def == null ? null : def[module == "elite" ? "eliterewards" : "rewards"];
 		}
 
 		// A sweep (searchcount 1 or 5) of a stage won before: its energy times the count, its rewards times the count;

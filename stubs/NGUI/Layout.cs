@@ -133,6 +133,22 @@ public class UIScrollView : MonoBehaviour
 		if (alwaysTop) SetDragAmount(0f, 0f, false);
 		else RestrictWithinBounds(true);
 	}
+	// Follows a touch that drags one of its items (UIDragScrollView) by its move on the screen, on the axes that move,
+	// and stays within its content.
+	public void Drag(Vector2 delta)
+	{
+		Camera cam = Camera.main;
+		if (cam == null) return;
+		Vector3 a = cam.ScreenToWorldPoint(Vector3.zero), b = cam.ScreenToWorldPoint(delta);
+		if (transform.parent != null)
+		{
+			a = transform.parent.InverseTransformPoint(a);
+			b = transform.parent.InverseTransformPoint(b);
+		}
+		Vector3 d = new Vector3(canMoveX ? b.x - a.x : 0f, canMoveY ? b.y - a.y : 0f, 0f);
+		MoveRelative(d);
+		RestrictWithinBounds(true);
+	}
 	void MoveRelative(Vector3 d)
 	{
 		transform.localPosition += d;
@@ -140,10 +156,17 @@ public class UIScrollView : MonoBehaviour
 	}
 }
 
+// Passes a drag of its object (an item of a list) to its scroll view, or else to the one above it.
 public class UIDragScrollView : MonoBehaviour
 {
 	UIScrollView mScroll;
 	public UIScrollView scrollView { get { return mScroll; } set { mScroll = value; } }
+
+	void OnDrag(Vector2 delta)
+	{
+		if (mScroll == null) mScroll = NGUITools.FindInParents<UIScrollView>(transform);
+		if (mScroll != null) mScroll.Drag(delta);
+	}
 }
 
 // Moves the panel's object to target (its clipOffset the other way), closing the gap at strength per second.
