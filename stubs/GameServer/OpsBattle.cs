@@ -206,10 +206,17 @@ namespace GameServer
 			int id, n;
 			if (!int.TryParse(c.Posted("npcid"), out id))
 				id = int.TryParse(c.Posted("sectionid"), out n) ? 200 + n / 100 : int.TryParse(c.Posted("chapterid"), out n) ? 200 + n : 0;
-			JsonData specials = c.Server.Template("special/getStatic")["data"]["specialList"];
-			if (specials.ContainsKey(c.Posted("specialid"))) id = (int)specials[c.Posted("specialid")]["npcid"];
+			JsonData special = Special(c, c.Posted("specialid"));
+			if (special != null) id = (int)special["npcid"];
 			JsonData npc = Find(npcs, "npcid", id);
 			return npc != null ? npc : npcs[0];
+		}
+
+		// A challenge's entry in the challenge list (null for another id).
+		static JsonData Special(Call c, string specialid)
+		{
+			JsonData specials = c.Server.Template("special/getStatic")["data"]["specialList"];
+			return specials.ContainsKey(specialid) ? specials[specialid] : null;
 		}
 
 		static JsonData Side(int uid, string nickname, int avatar, int level, int hp)

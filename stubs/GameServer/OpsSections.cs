@@ -82,11 +82,9 @@ namespace GameServer
 		static JsonData Listed(Call c, JsonData form)
 		{
 			string module = form.ContainsKey("module") ? form["module"].ToString() : "";
-			JsonData specials = c.Server.Template("special/getStatic")["data"]["specialList"];
-			string special = form.ContainsKey("specialid") ? form["specialid"].ToString() : "";
 			JsonData def = module == "section" ? Find(Sections(c), "sectionid", form["sectionid"])
 				: module == "elite" ? DefaultChapter(c, int.Parse(form["chapterid"].ToString()))
-				: module == "special" && specials.ContainsKey(special) ? specials[special] : null;
+				: module == "special" ? Special(c, form["specialid"].ToString()) : null;
 			return def == null ? null : def[module == "elite" ? "eliterewards" : "rewards"];
 		}
 

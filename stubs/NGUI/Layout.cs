@@ -138,7 +138,6 @@ public class UIScrollView : MonoBehaviour
 	public void Drag(Vector2 delta)
 	{
 		Camera cam = Camera.main;
-		if (cam == null) return;
 		Vector3 a = cam.ScreenToWorldPoint(Vector3.zero), b = cam.ScreenToWorldPoint(delta);
 		if (transform.parent != null)
 		{
