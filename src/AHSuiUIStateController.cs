@@ -392,7 +392,7 @@ public class DemonController : SUIController
                     // The player list is replaced on every response, so a body without playerlist
                     // leaves an empty list.
                     demon.demonPlayers = new List<DemonPlayerData>();
-                    if (detailData.Keys.Contains("playerlist") && detailData["playerlist"].IsObject)
+                    if (detailData != null && detailData.Keys.Contains("playerlist") && detailData["playerlist"].IsObject)
                     {
                         //拿一下好友列表
                         List<int> friendIds = new List<int>();
