@@ -79,6 +79,9 @@ public class AssetBundleAutoLoader : MonoBehaviour
                 {
                     Debug.LogWarning("invalid bundle name:" + element.bundleName);
                 }
+                StoreBundleElement current;
+                if (storeElementDic.TryGetValue(element.bundleName, out current) && object.ReferenceEquals(current, element))
+                    storeElementDic.Remove(element.bundleName);
                 element.wwwData.assetBundle.Unload(true);
             }
         }
