@@ -30,6 +30,7 @@ public class AssetBundleManager
     private bool blocalRequest = false;
     private MonoUse localrequest;
     private List<string> localRequestList = new List<string>();
+    private List<CallBackWithObj> localCallbackList = new List<CallBackWithObj>();
     private static AssetBundleManager _instance = null;
     private static readonly object lockHelper = new object();
     static Dictionary<string, WWW> _cache = new Dictionary<string, WWW>();
@@ -87,11 +88,13 @@ public class AssetBundleManager
         {
             string curName = localRequestList[0];
             localRequestList.RemoveAt(0);
+            CallBackWithObj curCallback = localCallbackList[0];
+            localCallbackList.RemoveAt(0);
             UnityEngine.Object spineObj = ResourceSystem.LoadLocal(curName, typeof(GameObject));
 
-            if (callback != null)
+            if (curCallback != null)
             {
-                callback(spineObj);
+                curCallback(spineObj);
             }
             yield return null;
         }
@@ -106,6 +109,7 @@ public class AssetBundleManager
         }
 
         localRequestList.Add(name);
+        localCallbackList.Add(loadcallback);
         if (!blocalRequest)
         {
             localrequest.StartCoroutine(LocalFrameLoad(name, loadcallback));
@@ -114,7 +118,11 @@ public class AssetBundleManager
 
     public AssetBundle getResourceAssetBundle(string name)
     {
+        if (bundleinfos == null)
+            return null;
         var data = bundleinfos.GetSAssetBundleDataByResName(name);
+        if (data == null)
+            return null;
 
         if (_cache.ContainsKey(data.bundleName))
         {
@@ -156,7 +164,8 @@ public class AssetBundleManager
                                     null,
                                     (WWW successwww) =>
                                     {
-                                        _cache.Add(fsd.bundleName, successwww);
+                                        if (!_cache.ContainsKey(fsd.bundleName))
+                                            _cache.Add(fsd.bundleName, successwww);
                                     },
                                     null, null, LoadRequest.LOAD_DATA_TYPE.RESOURCE, 0, sd.lastChangeTime);
                             ql1.addOneRequest(lr);
@@ -178,5 +187,6 @@ public class AssetBundleManager
         
         _cache.Clear();
         localRequestList.Clear();
+        localCallbackList.Clear();
     }
 }
