@@ -145,15 +145,16 @@ public class Athleitcs_Page1 : SPageController
             JsonData json = res.DetailData;
             Debug.Log(res.resString);
             int status = res.Status;
-            // The refreshed shop is parsed into a local object, not into the shop field.
+            // The refreshed shop is parsed into a local object and stored in the shop field on success.
             AthleticsHonorShop info = new AthleticsHonorShop();
             switch (status)
             {
                 case 0:
                     info.InitFromJson(json);
+                    shop = info;
                     if (res.UserUpdateJsonData != null)
                     {
-                        var horcoins = int.Parse(res.UserUpdateJsonData["honorpoint"].ToString());
+                        horcoin = int.Parse(res.UserUpdateJsonData["honorpoint"].ToString());
                     }
                     break;
                 default:
