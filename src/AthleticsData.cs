@@ -41,7 +41,7 @@ public class AthleticsData : VOData
             Debug.Log("dddddd"+data["arenas"][i]["cardpack"]["usercards"].Count);
            int list = data["arenas"][i]["cardpack"]["usercards"].Count;
 
-           JsonData summonData = data["arenas"][i]["cardpack"]["summon"];
+           JsonData summonData = data["arenas"][i]["cardpack"].Contains("summon") ? data["arenas"][i]["cardpack"]["summon"] : null;
            if (summonData != null && summonData.IsObject)
            {
                SUserSummonData summondata = new SUserSummonData();
