@@ -30,24 +30,24 @@ public class AthleticsHonorShop : VOData
         if (data != null)
         {
             // These header fields are optional; when absent the previous values are kept.
-            if (data["currtime"] != null)
+            if (data.Contains("currtime") && data["currtime"] != null)
             {
              currtime = int.Parse(data["currtime"].ToString());
             Debug.Log(currtime+"currtime ");
             }
             
-            if (data["endtime"] != null)
+            if (data.Contains("endtime") && data["endtime"] != null)
             {
               endtime=int.Parse(data["endtime"].ToString());
               Debug.Log(endtime+"edntime");
             }
             
-            if (data["freeze_honorpoint"] != null)
+            if (data.Contains("freeze_honorpoint") && data["freeze_honorpoint"] != null)
             {
              freeze_honorpoint = int.Parse(data["freeze_honorpoint"].ToString());
             Debug.Log(freeze_honorpoint+"freeze_honorpoint");
             }
-            if (data["left_count"] != null)
+            if (data.Contains("left_count") && data["left_count"] != null)
             {
             left_count = int.Parse(data["left_count"].ToString());
             Debug.Log(left_count+"left_count");
