@@ -110,7 +110,11 @@ namespace Britenia.SGCard.Models.Chatting
 
             try
             {
-                clientSocket.Send(buffer, length, 0);
+                int sent = 0;
+                while (sent < length)
+                {
+                    sent += clientSocket.Send(buffer, sent, length - sent, SocketFlags.None);
+                }
             }
             catch (Exception e)
             {
@@ -144,9 +148,8 @@ namespace Britenia.SGCard.Models.Chatting
             /***********  read package **************/
             try
             {
-                // Loops while more than one byte is waiting; a single pending byte is left until
-                // the next call.
-                while (clientSocket.Available > 1)
+                // Loops while any byte is waiting.
+                while (clientSocket.Available > 0)
                 {
                     mReceivedLength += clientSocket.Receive(recv_buffer(),
                         mReceivedLength,
@@ -220,6 +223,12 @@ namespace Britenia.SGCard.Models.Chatting
                         Disconnect();
                         return false;
                     }
+                }
+                else
+                {
+                    UnityEngine.Debug.LogError(e.ToString());
+                    Disconnect();
+                    return false;
                 }
             }
 
