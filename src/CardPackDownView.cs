@@ -256,6 +256,7 @@ public class CardPackDownView : MonoBehaviour
 	{
 		// Date (Descending)
 		if(a.UserCardID > b.UserCardID) return isAsc? -1 : 1;
+		if(a.UserCardID == b.UserCardID) return 0;
 		return isAsc ? 1 : -1;
 	}
 
