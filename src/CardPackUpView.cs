@@ -318,6 +318,7 @@ public class CardPackUpView : MonoBehaviour
 			sSprite.spriteName = "back1";
 			
 			UILabel label = skillObject.transform.FindChild("LevelLabel").GetComponent<UILabel>();
+			label.gameObject.SetActive(true);
 			label.text = "Lv." + skillData.level;
 		}
 		else
@@ -427,6 +428,9 @@ public class CardPackUpView : MonoBehaviour
 				}));
 				button.onClick = evList;
 				cardObj.GetComponent<UIButtonScale>().enabled = true;
+				t.FindChild("HeadIcon").gameObject.SetActive(cardTemplate.transform.FindChild("HeadIcon").gameObject.activeSelf);
+				t.FindChild("Race").gameObject.SetActive(cardTemplate.transform.FindChild("Race").gameObject.activeSelf);
+				cardObj.GetComponent<UISprite>().spriteName = cardTemplate.GetComponent<UISprite>().spriteName;
 				
 				t.FindChild("Add").gameObject.SetActive(false);
 				t.Find("RedPoint").gameObject.SetActive(UTTools.CardHasNotice(card, controller.allEquips));
