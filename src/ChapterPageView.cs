@@ -53,9 +53,9 @@ public class ChapterPageView : MonoBehaviour
             
             ShowMap(id, ((float)(id - targetMap )) * new Vector3(720, 0, 0));
             
-            // After the loop both values are the last map's ID, whatever targetMap was.
-            currentMap = id;
-            savedMap = id;
+            // After the loop both values are targetMap, the map placed at x = 0.
+            currentMap = targetMap;
+            savedMap = targetMap;
         }
     }
 
