@@ -146,8 +146,8 @@ public class SChipItem
         {
             case enumChipItemType.CIT_Card:
                 SNewCardDefaultData newcardata = DefaultDataManager.Instance.GetNewDefaultCard(TargetID);
-                // Only the card branch tolerates a missing target; the equipment and skill
-                // branches below dereference the lookup result without a null check.
+                // Each branch tolerates a missing target and keeps the empty name and zero
+                // star and race.
                 if (newcardata != null)
                 {
                     m_targetItemName = newcardata.CardName;
@@ -157,13 +157,19 @@ public class SChipItem
                 break;
             case enumChipItemType.CIT_Equipment:
                 SCardEquipDefaultData equipmentData = DefaultDataManager.Instance.GetDefaultCardEquip(TargetID);
-                m_targetItemName = equipmentData.EquipmentName;
-                m_targetItemStar = equipmentData.Star;
-                m_targetItemRace = equipmentData.Race;
+                if (equipmentData != null)
+                {
+                    m_targetItemName = equipmentData.EquipmentName;
+                    m_targetItemStar = equipmentData.Star;
+                    m_targetItemRace = equipmentData.Race;
+                }
                 break;
             case enumChipItemType.CIT_Skill:
                 SDefaultNPCSkillData summonskillData = DefaultDataManager.Instance.GetDefaultNPCSkill(TargetID);
-                m_targetItemName = summonskillData.summonName;
+                if (summonskillData != null)
+                {
+                    m_targetItemName = summonskillData.summonName;
+                }
                 break;
             // Covers CIT_None too, so a chip with no config row logs this warning and keeps the
             // empty name and zero star and race.
