@@ -448,7 +448,9 @@ public class ChoukaAnim : MonoBehaviour {
     }
 
     public void touchStart() {
-        if (status == RDStatus.RD_Born || status == RDStatus.RD_PreBorn) {
+        if (status == RDStatus.RD_Born || status == RDStatus.RD_PreBorn
+            || status == RDStatus.RD_Choujiang || status == RDStatus.RD_ChoujiangEft
+            || status == RDStatus.RD_AchieveCard || status == RDStatus.RD_AchieveCardAnim) {
             return;
         }
         touchAngle = 0f;
