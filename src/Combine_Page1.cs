@@ -283,10 +283,10 @@ public class Combine_Page1 : SPageController
 			}
 		}
 
-		// Experience is only counted when a main card already exists and this card is not it, so
-		// selecting or deselecting the main card adds or removes nothing.
+		// Experience is only counted when this card is not the main card, so selecting or
+		// deselecting the main card adds or removes nothing.
 		int eatCardExp = 0;
-		if(m_bMainCardSel && uCardID != m_selMainCardID) 
+		if(uCardID != m_selMainCardID) 
 		{
 			// 强化经验
 			eatCardExp = sUserCardData.CurrentOutputExp;
@@ -496,15 +496,15 @@ public class Combine_Page1 : SPageController
 					}
 					else
 					{
-						// On a non-zero status the controls are unlocked only when the server
-						// sends a "message"; otherwise they stay disabled.
+						// On a non-zero status the controls are unlocked; a tip is shown when the
+						// server sends a "message".
+						// 强化按钮重激活
+						m_combineView1.GetStrengthBtnTF().GetComponent<BoxCollider>().enabled = true;
+						//卡片点击强化按钮之后重新 设置滚动条 响应拖拽
+						m_combineView1.SetScrollDangBanVis(false);
 						JsonData resInfo = res.resData;
 						if(resInfo.Keys.Contains("message"))
 						{
-							// 强化按钮重激活
-							m_combineView1.GetStrengthBtnTF().GetComponent<BoxCollider>().enabled = true;
-							//卡片点击强化按钮之后重新 设置滚动条 响应拖拽
-							m_combineView1.SetScrollDangBanVis(false);
 							UTTools.CreatTips(resInfo["message"].ToString());
 						}
 					}
