@@ -273,6 +273,7 @@ public class Combine_Success:MonoBehaviour
                 ClearCardUI();
                 m_bMidCardClick = false;
                 MiddleClickCardEnhance();
+                cardinfo.addlv = 0;
             }
 
         }
@@ -451,7 +452,7 @@ public class Combine_Success:MonoBehaviour
             this.gameObject,
             iTween.Hash( 
                            "From",m_curLvBarT1.value,
-                           "to",SCombineShowData.Instance.ceinfo.exppct,
+                           "to",cardinfo.m_expPct,
                            "easetype",iTween.EaseType.linear,
                            "onupdate","OnLvValueChange",
                            "oncomplete","OnLvCompleteForTip",
