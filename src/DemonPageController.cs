@@ -35,16 +35,23 @@ public class DemonPageController : SPageController
 		DemonController ctrl = ControllerManager.GetInstance().GetCurrentUIController() as DemonController;
 		if (ctrl != null)
 		{
-			// When the controller is not a DemonController, demonList keeps its earlier value, and
-			// the later ctrl.leftHelpCount read throws.
+			// When the controller is not a DemonController, demonList keeps its earlier value (or
+			// starts empty), and the help count is left unset.
 			demonList = ctrl.demonList;
+		}
+		else if (demonList == null)
+		{
+			demonList = new List<DemonData>();
 		}
 		GameObject go = GameObject.Find("Instance_Board");
 		GameObject demonPageGO = ResourceSystem.AddLoadLocalToParent("Demon/DemonPage", typeof(GameObject), go.transform) as GameObject;
 		view = demonPageGO.GetComponent<DemonPageView>();
 		view.Init(this);
 		view.CreateView(demonList);
-		view.SetLeftHelpCount(ctrl.leftHelpCount);
+		if (ctrl != null)
+		{
+			view.SetLeftHelpCount(ctrl.leftHelpCount);
+		}
 	}
 	
 	public override void DoEnterAnimation(SUIController type, CallBack callback)
