@@ -146,6 +146,8 @@ public class DemonRecordView : MonoBehaviour
 				}
 				else{
 				controller.GetPlayerCardPack(player.userID,(packData)=>{
+						// A second tap before the reply sends a second request; only the first reply opens the deck.
+						if (cardpackDic.ContainsKey(packParentT)) return;
 
 						SCardPackData cardPack=packData as SCardPackData;
 						ShowCardGroup(cardPack,packParentT);
