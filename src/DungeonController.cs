@@ -138,12 +138,12 @@ public class DungeonController : SUIController {
 
     public void RefreshDungeonAchievement(CallBackWithObj callback)
     {
-		// The loading view is turned off only on success; after a network error it stays up.
+		// The loading view is turned off when the response arrives, whether or not it succeeded.
 		ControllerManager.GetInstance().GetCommonPageLoadingView().SetLoading(true);
         HttpClient.GetInstance().Request(ConfigStrings.REFRESH_DUNGEON_ACHIEVEMETN, null, new OnResponse((response) => {
+            ControllerManager.GetInstance().GetCommonPageLoadingView().SetLoading(false);
             if (string.IsNullOrEmpty(response.wwwError))
             {
-				ControllerManager.GetInstance().GetCommonPageLoadingView().SetLoading(false);
 				JsonData json = response.DetailData;
 				if(json != null) {
                     SDungeonAchievementDataVO  achievementDataVO = new SDungeonAchievementDataVO();
@@ -161,9 +161,9 @@ public class DungeonController : SUIController {
     {
 		ControllerManager.GetInstance().GetCommonPageLoadingView().SetLoading(true);
         HttpClient.GetInstance().Request("dungeon.php?do=GetDoneReward", null, new OnResponse((response) => {
+            ControllerManager.GetInstance().GetCommonPageLoadingView().SetLoading(false);
             if (string.IsNullOrEmpty(response.wwwError))
             {
-                ControllerManager.GetInstance().GetCommonPageLoadingView().SetLoading(false);
                 // Status 0 means the reward was granted; a tip naming the item is shown before the
                 // achievement list is rebuilt from the same body.
                 if (response.Status == 0)
@@ -239,9 +239,13 @@ public class DungeonController : SUIController {
 		ControllerManager.GetInstance().GetCurrentUIController().GetPageLoading().StartUILoading();
 		HttpClient.GetInstance().Request(ConfigStrings.BUY_DUNGEON_SHOP, data, new OnResponse((response) => {
 			ControllerManager.GetInstance().GetCurrentUIController().GetPageLoading().EndUILoding();
-			// This reads DetailData before the network error is checked; each equipment entry in
-			// "res" is merged into the player's equipment.
-			JsonData j = response.DetailData["res"];
+			// DetailData is read only after a successful response that holds "res"; each equipment
+			// entry in "res" is merged into the player's equipment.
+			JsonData j = null;
+			if (response.DetailData.Contains("res"))
+			{
+				j = response.DetailData["res"];
+			}
 			if (j != null)
 			{
 				SPlayer player = PlayerController.GetInstance().GetSplayer();
