@@ -104,7 +104,7 @@ public sealed class DungeonFloorDetailViewLogic:MonoBehaviour
 			current.name="cardGroup";
 			btn.onClick.Add(new EventDelegate(()=>{
 				currentCardGroupId=groupid;
-				hideCardList();
+				installCardGroup();
 			}));
 
 		}

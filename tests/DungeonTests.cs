@@ -45,6 +45,7 @@ public class DungeonTests
 			Assert.Equal("卡组2", play.Text("cardGroup/Label#1"));  // rows go up
 			play.Do("click cardGroup#1");
 			Assert.Null(Engine.FindActive("Sprite_popList"));
+			Assert.Equal("卡组2", play.Text("Sprite_currentCardGroup/Label"));
 			play.Do("click Sprite_itemBack");
 			Assert.Equal("恢复300点生命。", play.Text("Sprite_itemRender(Clone)/Label_desc#1"));
 			Assert.Equal("攻击提高50点。", play.Text("Sprite_itemRender(Clone)/Label_desc#2"));
