@@ -726,42 +726,42 @@ public class EquipCompoundView : MonoBehaviour
 	void SetC1MatBtnAnotherBtnDelegate(int count, List<SCardEquipDefaultData.SCombineInfo> combineInfoLst)
 	{
 		if (count == 1) {
-			EventDelegate.Add(m_c1Mat1Icon1Btn.onClick, ()=>{
+			EventDelegate.Set(m_c1Mat1Icon1Btn.onClick, ()=>{
 				SetC1MatBtnClick(combineInfoLst[0].itemID);
 			});
 		} else if (count == 2) {
-			EventDelegate.Add(m_c1Mat2Icon1Btn.onClick, ()=>{
+			EventDelegate.Set(m_c1Mat2Icon1Btn.onClick, ()=>{
 				SetC1MatBtnClick(combineInfoLst[0].itemID);
 			});
-			EventDelegate.Add(m_c1Mat2Icon2Btn.onClick, ()=>{
+			EventDelegate.Set(m_c1Mat2Icon2Btn.onClick, ()=>{
 				SetC1MatBtnClick(combineInfoLst[1].itemID);
 			});
 		} else if (count == 3) {
-			EventDelegate.Add(m_c1Mat3Icon1Btn.onClick, ()=>{
+			EventDelegate.Set(m_c1Mat3Icon1Btn.onClick, ()=>{
 				SetC1MatBtnClick(combineInfoLst[0].itemID);
 			});
-			EventDelegate.Add(m_c1Mat3Icon2Btn.onClick, ()=>{
+			EventDelegate.Set(m_c1Mat3Icon2Btn.onClick, ()=>{
 				SetC1MatBtnClick(combineInfoLst[1].itemID);
 			});
-			EventDelegate.Add(m_c1Mat3Icon3Btn.onClick, ()=>{
+			EventDelegate.Set(m_c1Mat3Icon3Btn.onClick, ()=>{
 				SetC1MatBtnClick(combineInfoLst[2].itemID);
 			});
 		} else if (count == 4) {
-			EventDelegate.Add(m_c1Mat4Icon1Btn.onClick, ()=>{
+			EventDelegate.Set(m_c1Mat4Icon1Btn.onClick, ()=>{
 				SetC1MatBtnClick(combineInfoLst[0].itemID);
 			});
-			EventDelegate.Add(m_c1Mat4Icon2Btn.onClick, ()=>{
+			EventDelegate.Set(m_c1Mat4Icon2Btn.onClick, ()=>{
 				SetC1MatBtnClick(combineInfoLst[1].itemID);
 			});
-			EventDelegate.Add(m_c1Mat4Icon3Btn.onClick, ()=>{
+			EventDelegate.Set(m_c1Mat4Icon3Btn.onClick, ()=>{
 				SetC1MatBtnClick(combineInfoLst[2].itemID);
 			});
-			EventDelegate.Add(m_c1Mat4Icon4Btn.onClick, ()=>{
+			EventDelegate.Set(m_c1Mat4Icon4Btn.onClick, ()=>{
 				SetC1MatBtnClick(combineInfoLst[3].itemID);
 			});
 		}
 
-		EventDelegate.Add(m_c1CompoundBtn.onClick, ()=>{
+		EventDelegate.Set(m_c1CompoundBtn.onClick, ()=>{
 			// The coin check comes before the material check, so a player short of both sees only
 			// the coin tip.
 			if (m_bC1NoNeedCoin) {
@@ -1222,7 +1222,7 @@ public class EquipCompoundView : MonoBehaviour
 	void SetC3BtnDelegate(List<string> dropLocationLst, int grade, int SecondIconID, int ThirdIconID)
 	{
 		// grade ==> Content几
-		EventDelegate.Add(m_c3ReturnBtn.onClick, ()=>{
+		EventDelegate.Set(m_c3ReturnBtn.onClick, ()=>{
 			// After a battle started from this list, equipment is fetched again and the compound
 			// state rebuilt before going back. Without a battle, the panel is only switched.
 			if (m_bBattleRefresh) {
@@ -1256,7 +1256,7 @@ public class EquipCompoundView : MonoBehaviour
 			}
 		});
 
-		EventDelegate.Add(m_c3From1Btn.onClick, ()=>{
+		EventDelegate.Set(m_c3From1Btn.onClick, ()=>{
 			string[] tmpStr = dropLocationLst[0].Split(new char[]{'_'}, System.StringSplitOptions.RemoveEmptyEntries);
 			// Both parts are parsed before the type is switched on, so an entry with fewer than
 			// three parts or a non-number throws here.
@@ -1282,7 +1282,7 @@ public class EquipCompoundView : MonoBehaviour
 			}
 		});
 		
-		EventDelegate.Add(m_c3From2Btn.onClick, ()=>{
+		EventDelegate.Set(m_c3From2Btn.onClick, ()=>{
 			string[] tmpStr = dropLocationLst[1].Split(new char[]{'_'}, System.StringSplitOptions.RemoveEmptyEntries);
 			if (!IsOrNotOpenForBtn(int.Parse(tmpStr[0]), int.Parse(tmpStr[2]))) {
 				UTTools.CreatTips(ConfigStrings.Compound_NoOpenTip);
@@ -1302,7 +1302,7 @@ public class EquipCompoundView : MonoBehaviour
 			}
 		});
 		
-		EventDelegate.Add(m_c3From3Btn.onClick, ()=>{
+		EventDelegate.Set(m_c3From3Btn.onClick, ()=>{
 			string[] tmpStr = dropLocationLst[2].Split(new char[]{'_'}, System.StringSplitOptions.RemoveEmptyEntries);
 			if (!IsOrNotOpenForBtn(int.Parse(tmpStr[0]), int.Parse(tmpStr[2]))) {
 				UTTools.CreatTips(ConfigStrings.Compound_NoOpenTip);
@@ -1459,7 +1459,10 @@ public class EquipCompoundView : MonoBehaviour
 	void SetC2MatIcon(int count, List<SCardEquipDefaultData.SCombineInfo> combineInfoLst, int C2MainIconID)
 	{
 		if (count == 1) {
-			GameObject c2Mat1IconGO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat1Icon1);
+			if (m_c2Mat1IconGO == null) {
+				m_c2Mat1IconGO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat1Icon1);
+			}
+			GameObject c2Mat1IconGO = m_c2Mat1IconGO;
 			c2Mat1IconGO.GetComponent<BoxCollider>().enabled = false;
 			ItemIconViewLogic tmpIGOLogic = c2Mat1IconGO.GetComponent<ItemIconViewLogic>();
 			int c2Mat1Icon1ID = combineInfoLst[0].itemID;
@@ -1472,7 +1475,10 @@ public class EquipCompoundView : MonoBehaviour
 			// True means some sub-ingredient is short, which blocks the content 2 Compound button.
 			m_bC2NoNeedMatCnt = c2NoNeedCnt ? false : true;
 		} else if (count == 2) {
-			GameObject c2Mat2Icon1GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat2Icon1);
+			if (m_c2Mat2Icon1GO == null) {
+				m_c2Mat2Icon1GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat2Icon1);
+			}
+			GameObject c2Mat2Icon1GO = m_c2Mat2Icon1GO;
 			c2Mat2Icon1GO.GetComponent<BoxCollider>().enabled = false;
 			ItemIconViewLogic tmpIGOLogic_24 = c2Mat2Icon1GO.GetComponent<ItemIconViewLogic>();
 			int c2Mat2Icon1ID = combineInfoLst[0].itemID;
@@ -1482,7 +1488,10 @@ public class EquipCompoundView : MonoBehaviour
 			bool c2NoNeedCnt_24_1 = c2TmpHaveCnt_24_1 >= c2TmpNeedCnt_24_1 ? true : false;
 			m_c2Mat2Icon1Cnt.text = (c2NoNeedCnt_24_1 ? Color_Green : Color_Red) + c2TmpHaveCnt_24_1 + Color_White + "/" + c2TmpNeedCnt_24_1;
 
-			GameObject c2Mat2Icon2GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat2Icon2);
+			if (m_c2Mat2Icon2GO == null) {
+				m_c2Mat2Icon2GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat2Icon2);
+			}
+			GameObject c2Mat2Icon2GO = m_c2Mat2Icon2GO;
 			c2Mat2Icon2GO.GetComponent<BoxCollider>().enabled = false;
 			ItemIconViewLogic tmpIGOLogic_24_2 = c2Mat2Icon2GO.GetComponent<ItemIconViewLogic>();
 			int c2Mat2Icon2ID = combineInfoLst[1].itemID;
@@ -1494,7 +1503,10 @@ public class EquipCompoundView : MonoBehaviour
 
 			m_bC2NoNeedMatCnt = (c2NoNeedCnt_24_1 && c2NoNeedCnt_24_2) ? false : true;
 		} else if (count == 3) {
-			GameObject c2Mat3Icon1GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat3Icon1);
+			if (m_c2Mat3Icon1GO == null) {
+				m_c2Mat3Icon1GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat3Icon1);
+			}
+			GameObject c2Mat3Icon1GO = m_c2Mat3Icon1GO;
 			c2Mat3Icon1GO.GetComponent<BoxCollider>().enabled = false;
 			ItemIconViewLogic tmpIGOLogic_34 = c2Mat3Icon1GO.GetComponent<ItemIconViewLogic>();
 			int c2Mat3Icon1ID = combineInfoLst[0].itemID;
@@ -1504,7 +1516,10 @@ public class EquipCompoundView : MonoBehaviour
 			bool c2NoNeedCnt_34_1 = c2TmpHaveCnt_34_1 >= c2TmpNeedCnt_34_1 ? true : false;
 			m_c2Mat3Icon1Cnt.text = (c2NoNeedCnt_34_1 ? Color_Green : Color_Red) + c2TmpHaveCnt_34_1 + Color_White + "/" + c2TmpNeedCnt_34_1;
 
-			GameObject c2Mat3Icon2GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat3Icon2);
+			if (m_c2Mat3Icon2GO == null) {
+				m_c2Mat3Icon2GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat3Icon2);
+			}
+			GameObject c2Mat3Icon2GO = m_c2Mat3Icon2GO;
 			c2Mat3Icon2GO.GetComponent<BoxCollider>().enabled = false;
 			ItemIconViewLogic tmpIGOLogic_34_2 = c2Mat3Icon2GO.GetComponent<ItemIconViewLogic>();
 			int c2Mat3Icon2ID = combineInfoLst[1].itemID;
@@ -1514,7 +1529,10 @@ public class EquipCompoundView : MonoBehaviour
 			bool c2NoNeedCnt_34_2 = c2TmpHaveCnt_34_2 >= c2TmpNeedCnt_34_2 ? true : false;
 			m_c2Mat3Icon2Cnt.text = (c2NoNeedCnt_34_2 ? Color_Green : Color_Red) + c2TmpHaveCnt_34_2 + Color_White + "/" + c2TmpNeedCnt_34_2;
 
-			GameObject c2Mat3Icon3GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat3Icon3);
+			if (m_c2Mat3Icon3GO == null) {
+				m_c2Mat3Icon3GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat3Icon3);
+			}
+			GameObject c2Mat3Icon3GO = m_c2Mat3Icon3GO;
 			c2Mat3Icon3GO.GetComponent<BoxCollider>().enabled = false;
 			ItemIconViewLogic tmpIGOLogic_34_3 = c2Mat3Icon3GO.GetComponent<ItemIconViewLogic>();
 			int c2Mat3Icon3ID = combineInfoLst[2].itemID;
@@ -1526,7 +1544,10 @@ public class EquipCompoundView : MonoBehaviour
 			
 			m_bC2NoNeedMatCnt = (c2NoNeedCnt_34_1 && c2NoNeedCnt_34_2 && c2NoNeedCnt_34_3) ? false : true;
 		} else if (count == 4) {
-			GameObject c2Mat4Icon1GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat4Icon1);
+			if (m_c2Mat4Icon1GO == null) {
+				m_c2Mat4Icon1GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat4Icon1);
+			}
+			GameObject c2Mat4Icon1GO = m_c2Mat4Icon1GO;
 			c2Mat4Icon1GO.GetComponent<BoxCollider>().enabled = false;
 			ItemIconViewLogic tmpIGOLogic_44 = c2Mat4Icon1GO.GetComponent<ItemIconViewLogic>();
 			int c2Mat4Icon1ID = combineInfoLst[0].itemID;
@@ -1536,7 +1557,10 @@ public class EquipCompoundView : MonoBehaviour
 			bool c2NoNeedCnt_44_1 = c2TmpHaveCnt_44_1 >= c2TmpNeedCnt_44_1 ? true : false;
 			m_c2Mat4Icon1Cnt.text = (c2NoNeedCnt_44_1 ? Color_Green : Color_Red) + c2TmpHaveCnt_44_1 + Color_White + "/" + c2TmpNeedCnt_44_1;
 
-			GameObject c2Mat4Icon2GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat4Icon2);
+			if (m_c2Mat4Icon2GO == null) {
+				m_c2Mat4Icon2GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat4Icon2);
+			}
+			GameObject c2Mat4Icon2GO = m_c2Mat4Icon2GO;
 			c2Mat4Icon2GO.GetComponent<BoxCollider>().enabled = false;
 			ItemIconViewLogic tmpIGOLogic_44_2 = c2Mat4Icon2GO.GetComponent<ItemIconViewLogic>();
 			int c2Mat4Icon2ID = combineInfoLst[1].itemID;
@@ -1546,7 +1570,10 @@ public class EquipCompoundView : MonoBehaviour
 			bool c2NoNeedCnt_44_2 = c2TmpHaveCnt_44_2 >= c2TmpNeedCnt_44_2 ? true : false;
 			m_c2Mat4Icon2Cnt.text = (c2NoNeedCnt_44_2 ? Color_Green : Color_Red) + c2TmpHaveCnt_44_2 + Color_White + "/" + c2TmpNeedCnt_44_2;
 
-			GameObject c2Mat4Icon3GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat4Icon3);
+			if (m_c2Mat4Icon3GO == null) {
+				m_c2Mat4Icon3GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat4Icon3);
+			}
+			GameObject c2Mat4Icon3GO = m_c2Mat4Icon3GO;
 			c2Mat4Icon3GO.GetComponent<BoxCollider>().enabled = false;
 			ItemIconViewLogic tmpIGOLogic_44_3 = c2Mat4Icon3GO.GetComponent<ItemIconViewLogic>();
 			int c2Mat4Icon3ID = combineInfoLst[2].itemID;
@@ -1556,7 +1583,10 @@ public class EquipCompoundView : MonoBehaviour
 			bool c2NoNeedCnt_44_3 = c2TmpHaveCnt_44_3 >= c2TmpNeedCnt_44_3 ? true : false;
 			m_c2Mat4Icon3Cnt.text = (c2NoNeedCnt_44_3 ? Color_Green : Color_Red) + c2TmpHaveCnt_44_3 + Color_White + "/" + c2TmpNeedCnt_44_3;
 
-			GameObject c2Mat4Icon4GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat4Icon4);
+			if (m_c2Mat4Icon4GO == null) {
+				m_c2Mat4Icon4GO = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size104, 1, m_c2Mat4Icon4);
+			}
+			GameObject c2Mat4Icon4GO = m_c2Mat4Icon4GO;
 			c2Mat4Icon4GO.GetComponent<BoxCollider>().enabled = false;
 			ItemIconViewLogic tmpIGOLogic_44_4 = c2Mat4Icon4GO.GetComponent<ItemIconViewLogic>();
 			int c2Mat4Icon4ID = combineInfoLst[3].itemID;
@@ -1575,43 +1605,43 @@ public class EquipCompoundView : MonoBehaviour
 	void SetC2MatBtnAnotherBtnDelegate(int count, List<SCardEquipDefaultData.SCombineInfo> combineInfoLst, int C2MainIconID)
 	{
 		if (count == 1) {
-			EventDelegate.Add(m_c2Mat1Icon1Btn.onClick, ()=>{
+			EventDelegate.Set(m_c2Mat1Icon1Btn.onClick, ()=>{
 				SetC2MatBtnClick(combineInfoLst[0].itemID, C2MainIconID);
 			});
 		} else if (count == 2) {
-			EventDelegate.Add(m_c2Mat2Icon1Btn.onClick, ()=>{
+			EventDelegate.Set(m_c2Mat2Icon1Btn.onClick, ()=>{
 				SetC2MatBtnClick(combineInfoLst[0].itemID, C2MainIconID);
 			});
-			EventDelegate.Add(m_c2Mat2Icon2Btn.onClick, ()=>{
+			EventDelegate.Set(m_c2Mat2Icon2Btn.onClick, ()=>{
 				SetC2MatBtnClick(combineInfoLst[1].itemID, C2MainIconID);
 			});
 		} else if (count == 3) {
-			EventDelegate.Add(m_c2Mat3Icon1Btn.onClick, ()=>{
+			EventDelegate.Set(m_c2Mat3Icon1Btn.onClick, ()=>{
 				SetC2MatBtnClick(combineInfoLst[0].itemID, C2MainIconID);
 			});
-			EventDelegate.Add(m_c2Mat3Icon2Btn.onClick, ()=>{
+			EventDelegate.Set(m_c2Mat3Icon2Btn.onClick, ()=>{
 				SetC2MatBtnClick(combineInfoLst[1].itemID, C2MainIconID);
 			});
-			EventDelegate.Add(m_c2Mat3Icon3Btn.onClick, ()=>{
+			EventDelegate.Set(m_c2Mat3Icon3Btn.onClick, ()=>{
 				SetC2MatBtnClick(combineInfoLst[2].itemID, C2MainIconID);
 			});
 		} else if (count == 4) {
-			EventDelegate.Add(m_c2Mat4Icon1Btn.onClick, ()=>{
+			EventDelegate.Set(m_c2Mat4Icon1Btn.onClick, ()=>{
 				SetC2MatBtnClick(combineInfoLst[0].itemID, C2MainIconID);
 			});
-			EventDelegate.Add(m_c2Mat4Icon2Btn.onClick, ()=>{
+			EventDelegate.Set(m_c2Mat4Icon2Btn.onClick, ()=>{
 				SetC2MatBtnClick(combineInfoLst[1].itemID, C2MainIconID);
 			});
-			EventDelegate.Add(m_c2Mat4Icon3Btn.onClick, ()=>{
+			EventDelegate.Set(m_c2Mat4Icon3Btn.onClick, ()=>{
 				SetC2MatBtnClick(combineInfoLst[2].itemID, C2MainIconID);
 			});
-			EventDelegate.Add(m_c2Mat4Icon4Btn.onClick, ()=>{
+			EventDelegate.Set(m_c2Mat4Icon4Btn.onClick, ()=>{
 				SetC2MatBtnClick(combineInfoLst[3].itemID, C2MainIconID);
 			});
 		}
 
 		//Content2 CompoundBtn
-		EventDelegate.Add(m_c2CompoundBtn.onClick, ()=>{
+		EventDelegate.Set(m_c2CompoundBtn.onClick, ()=>{
 			if (m_bC2NoNeedCoin) {
 				UTTools.CreatTips(ConfigStrings.Compound_NoCoins);
 			} else if (m_bC2NoNeedMatCnt) {
