@@ -71,6 +71,7 @@ public class GuiderDescribe : MonoBehaviour
         Debug.LogError("xx is:" + everyLineWidth.ToString());
         mName.text = name;
         mContentList = StrConvertList(content);
+        mBtnStartIndex = 0;
         // An empty string gives an empty list, so content must be non-empty or this index throws.
         mContent.text = mContentList[0];
         // The page button and sprite are shown only when there is more than one page.
