@@ -39,7 +39,7 @@ public class LoginDataParser
 
         if (!error || (error && continueWhenError))
         {
-            ns(jsonData["data"]);
+            ns(jsonData.Contains("data") ? jsonData["data"] : null);
         }
     }
 
