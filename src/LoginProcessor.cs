@@ -220,6 +220,9 @@ AccountLogin (account, password, loginServer, callback);
 				ui.loading.SetLoading (true);
 			
 				HttpClient.GetInstance ().Request (ConfigStrings.SPP_SERVER_ROOT, ConfigStrings.OP_LOGIN, wwwForm, delegate(Response response) {					
+						if (response.wwwError != null) {
+								ui.StartAppear ();
+						}
 	
 						if (response.wwwError == null) {						
 							LoginDataParser.HandleDataFromResponse (response.resData, false, delegate(JsonData data) {
@@ -242,6 +245,7 @@ AccountLogin (account, password, loginServer, callback);
 								Dictionary<string,string> theServer = serverInfoIdIndex [loginServer];
 					
 								ConfigStrings.SERVER_ROOT = theServer ["ServerUrl"];
+								ConfigStrings.RESOURCE_ROOT=theServer["ResourceUrl"];
 								string displayName = theServer ["ServerName"];
               
 								PlayerPrefs.SetString("spp_last_login_server_name", displayName);
@@ -305,6 +309,9 @@ AccountLogin (account, password, loginServer, callback);
 				ui.loading.SetLoading (true);
 
 				HttpClient.GetInstance().Request (ConfigStrings.SPP_SERVER_ROOT, ConfigStrings.OP_QQ_LOGIN, wwwForm, delegate(Response response) {
+						if (response.wwwError != null) {
+								ui.StartAppear ();
+						}
 			
 						if (response.wwwError == null) {	
 					
@@ -379,6 +386,9 @@ AccountLogin (account, password, loginServer, callback);
 
 				HttpClient.GetInstance().Request (ConfigStrings.SPP_SERVER_ROOT, ConfigStrings.OP_WECHAT_LOGIN, wwwForm, delegate(Response response) {
 			
+				if (response.wwwError != null) {
+						ui.StartAppear ();
+				}
 					
 				if (response.wwwError == null) {						
 							LoginDataParser.HandleDataFromResponse (response.resData, false, delegate(JsonData data) {
@@ -427,8 +437,8 @@ AccountLogin (account, password, loginServer, callback);
 				WWWForm wwwForm = new WWWForm ();
 		
 				string puid= PlayerPrefs.GetString("spp_puid", string.Empty);
-				string ptime= PlayerPrefs.GetString("spp_ptime", string.Empty);
-				string psign=PlayerPrefs.GetString("spp_sign", string.Empty);
+				string ptime= PlayerPrefs.HasKey("spp_ptime") ? PlayerPrefs.GetInt("spp_ptime").ToString() : string.Empty;
+				string psign=PlayerPrefs.GetString("spp_psigin", string.Empty);
       Debug.Log(puid+" "+ptime+" "+psign);
       wwwForm.AddField("gamename",ConfigStrings.GAME_NAME);
 				wwwForm.AddField ("lang", ConfigStrings.LANGUAGE);
@@ -567,6 +577,7 @@ AccountLogin (account, password, loginServer, callback);
 												Dictionary<string,string> theServer = serverInfoIdIndex [loginServer];
 					
 												ConfigStrings.SERVER_ROOT = theServer ["ServerUrl"];
+												ConfigStrings.RESOURCE_ROOT=theServer["ResourceUrl"];
 						
 												ConfigStrings.CHAT_SERVER_ROOT=theServer["ServerChatHost"];
 												ConfigStrings.CHAT_SERVER_PORT=theServer["ServerChatPort"];
