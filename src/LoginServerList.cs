@@ -110,6 +110,7 @@ public class LoginServerList: MonoBehaviour, MessageBoxAttachment
 		list.Add(new EventDelegate(delegate() {
 			container.Finish();
 		}));
+		closeButton.onClick = list;
 	}
 
 	private void UpdateCollider()

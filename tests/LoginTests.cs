@@ -59,6 +59,9 @@ public class LoginTests
 		using (Play play = SignIn(new Play(Remembered).Load("Login"), "btn_palyWithQQ"))
 		{
 			Enter(play, "btn_server", "002_Server_2");
+			play.Do("click closeButton");
+			Assert.Null(Engine.FindActive("002_Server_2"));
+			Enter(play, "btn_server", "002_Server_2");
 			play.Do("click 002_Server_2");
 			Assert.Equal("本地二服", play.Text("currentServerName"));
 			Enter(play, "btn_enter", "btn_create");
