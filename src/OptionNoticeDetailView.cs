@@ -34,8 +34,7 @@ internal class OptionNoticeDetailView:MonoBehaviour {
     
 
     /// <summary>
-    /// The content is changed in place, so the link markup is lost from the Notice object after the
-    /// first install.
+    /// The displayed content is built from a copy, so the link markup stays in the Notice object.
     /// </summary>
     public void installData(Notice noticeData){
         _data = noticeData;
@@ -43,19 +42,20 @@ internal class OptionNoticeDetailView:MonoBehaviour {
         // The greedy .* matches from the first <a to the last </a>, so only one link is handled
         // and everything in between becomes the link text.
         Regex regex = new Regex(@"<a.*>(.*)</a>", RegexOptions.IgnoreCase);//获取公告中的超链接标签
-        Match m = regex.Match(_data.mContent);//匹配超链接
+        string shownContent = _data.mContent;
+        Match m = regex.Match(shownContent);//匹配超链接
         if (m.Success) {//有超链接
-            Regex regexSite = new Regex(@"href=('|"")(.*)('|"")", RegexOptions.IgnoreCase);//获取跳转网页地址
+            Regex regexSite = new Regex(@"href=('|"")(.*?)('|"")", RegexOptions.IgnoreCase);//获取跳转网页地址
             Match mSite = regexSite.Match(m.Value);//匹配目标网页地址
             string strTipsContent = m.Groups[1].Value;//获取公告中的链接标签说明部分
             // The link is shown as blue underlined NGUI text in place of the HTML tag.
-            _data.mContent = _data.mContent.Replace(m.Value, "[0000ff][u]"+strTipsContent+"[/u][-]");//改变链接部分的文本显示
+            shownContent = shownContent.Replace(m.Value, "[0000ff][u]"+strTipsContent+"[/u][-]");//改变链接部分的文本显示
             targetUrl = mSite.Groups[2].Value;//获取目标网页地址
         }
         else {//无超链接
             targetUrl = string.Empty;
         }
-        content.text = _data.mContent;
+        content.text = shownContent;
         closeBtn.onClick.Clear();
         blackBackBtn.onClick.Clear();
         getAwardBtn.onClick.Clear();
@@ -93,14 +93,17 @@ internal class OptionNoticeDetailView:MonoBehaviour {
             {
                 getAwardLabel.text = "关闭";
             }
-            // With no attachments no handler is added, so the button does nothing even though it
-            // reads close, unless it holds a link.
+            // The handler claims the reward, closes once claimed, or opens the link if there is one.
             getAwardBtn.onClick.Add(new EventDelegate(delegate() { this.getAward(); }));
         }
         else {//没有附件
             contentSprite.height = 560;
             appendix.gameObject.SetActive(false);
             getAwardLabel.text = "关闭";
+            getAwardBtn.onClick.Add(new EventDelegate(delegate() {
+                if (targetUrl != string.Empty) Application.OpenURL(targetUrl);
+                else this.close();
+            }));
         }
         // A link takes priority over the attachments: the button then opens the page instead of
         // claiming.

@@ -78,6 +78,9 @@ public class OptionsTests
 			Assert.Null(Engine.FindActive("Notice802"));
 			Assert.Equal(2, (int)kept[1]["status"]);
 			Assert.Equal(coins + 500, play.Server.DefaultAccount.Character.Coins);
+			play.Do("click Notice801");  // no reward: its button closes it
+			play.Do("click Sprite_getAward");
+			Assert.Null(Engine.FindActive("Sprite_getAward"));
 		}
 	}
 
