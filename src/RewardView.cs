@@ -225,16 +225,19 @@ public class RewardView : MonoBehaviour
                     break;
                 case SItemType.EQUIPMENT:
                     SUserCardEquipData cardEquip = reward as SUserCardEquipData;
-                    // Unlike the card case, a null catalogue result here is not checked and
-                    // setting the name throws.
+                    // As in the card case, a null catalogue result is checked; unlike it, the
+                    // name is left as it is.
                     SCardEquipDefaultData equip = DefaultDataManager.Instance.GetDefaultCardEquip(cardEquip.EquipmentID);
                     
-                    name_label.text = equip.EquipmentName;
-                    delegates.Add(
-                        new EventDelegate(
-                            () =>
-                                {
-                                }));
+                    if (equip != null)
+                    {
+                        name_label.text = equip.EquipmentName;
+                        delegates.Add(
+                            new EventDelegate(
+                                () =>
+                                    {
+                                    }));
+                    }
                    
                     // In this variant every row goes under the fixed table; the flexible table is
                     // still repositioned but gets no rows.
@@ -244,36 +247,45 @@ public class RewardView : MonoBehaviour
                     SUserSummonData summonData = reward as SUserSummonData;
                     SSummonDefaultData summon = DefaultDataManager.Instance.GetDefaultSummon(summonData.SummonID);
 
-                    name_label.text = summon.SummonName;
-                    delegates.Add(
-                        new EventDelegate(
-                            () =>
-                                {
-                                }));
+                    if (summon != null)
+                    {
+                        name_label.text = summon.SummonName;
+                        delegates.Add(
+                            new EventDelegate(
+                                () =>
+                                    {
+                                    }));
+                    }
                     
                     t.parent = fixTable.transform;
                     break;
                 case SItemType.SUMMON_SKILL:
                     SUserSummonSkillData skillData = reward as SUserSummonSkillData;
                     SSummonSkillDefaultData skill = DefaultDataManager.Instance.GetDefaultSummonSkill(skillData.SummonSkillID);
-                    name_label.text = skill.Summonskillname;
-                    delegates.Add(
-                        new EventDelegate(
-                            () =>
-                                {
-                                }));
+                    if (skill != null)
+                    {
+                        name_label.text = skill.Summonskillname;
+                        delegates.Add(
+                            new EventDelegate(
+                                () =>
+                                    {
+                                    }));
+                    }
                     t.parent = fixTable.transform;
                     break;
                 case SItemType.CHIP:
                     SUserChipData chipData = reward as SUserChipData;
                     SChipDefaultData chip = DefaultDataManager.Instance.GetDefaultChip(chipData.chipID);
                     
-                    name_label.text = chip.Chipname;
-                    delegates.Add(
-                        new EventDelegate(
-                            () =>
-                                {
-                                }));
+                    if (chip != null)
+                    {
+                        name_label.text = chip.Chipname;
+                        delegates.Add(
+                            new EventDelegate(
+                                () =>
+                                    {
+                                    }));
+                    }
                     
                     t.parent = fixTable.transform;
                     break;
