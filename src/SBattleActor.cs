@@ -438,6 +438,11 @@ public class SBattleActor : SActor
     {
         Transform tf = GetBattleController().GetBehindFrameContainer();
         GameObject obj = GetBattleController().GetEffectPoolContainer().CreateFrameFromPool(name);
+        if (obj == null)
+        {
+            Debug.LogWarning("can not Create Frame:" + name);
+            return 0.0f;
+        }
         obj.transform.parent = tf;
         obj.transform.localScale = Vector3.one;
         obj.transform.localPosition = GetSpineRole().GetRoleLocalPos();
