@@ -483,7 +483,7 @@ public class SBattleActorManager : MonoBehaviour {
                 SSkillBuffData skillbuffdata = action.actionSender.GetSkillBuffData(action.actionType);
                 // A skill's hit effect and buffs play only while the sender is inside a
                 // BuffStart/BuffEnd span. Effect names starting with "N" are skipped.
-                if (action.actionSender.IsActorDoBuff() && !skillbuffdata.receEffectName_1.StartsWith("N"))
+                if (skillbuffdata != null && action.actionSender.IsActorDoBuff() && !skillbuffdata.receEffectName_1.StartsWith("N"))
                 {
                     buffertime = Mathf.Max(buffertime, action.actionSender.On_SkillHitEffect(skillbuffdata.receEffectName_1));
                     Debug.Log(action.actionSender.battleActorID + "Play buff from skill:" + action.actionType);
