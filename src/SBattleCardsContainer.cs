@@ -53,6 +53,7 @@ public class SBattleCardsContainer : MonoBehaviour {
             Debug.Log("Have Removed!!!");
             return remove;
         }
+        UpdateDargIndexInContainer();
         int n = 0;
         for(int t = 0; t < cardlist.Count;t++)
         {
@@ -67,15 +68,15 @@ public class SBattleCardsContainer : MonoBehaviour {
     public void ReturnCard(SCardActorView item)
     {
         int index = item.GetDargIndex();
-        // Out-of-range drag indexes put the card back in slot 0. Index 5 passes this check, but
-        // List.Insert throws if it is greater than the card count.
+        // Out-of-range drag indexes put the card back in slot 0. An index past the card count puts
+        // the card at the end.
         if(index<0||index>5)
         {
             DynamicInsert(0, item);
         }
         else
         {
-            DynamicInsert(index, item);
+            DynamicInsert(Mathf.Min(index, cardlist.Count), item);
         }
     }
 
