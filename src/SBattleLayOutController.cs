@@ -731,11 +731,14 @@ public class SBattleLayOutController : MonoBehaviour
     }
     public int GetResetIndex(SBattleActor role)
     {
+        return GetResetIndex(role, role == null ? -1 : role.GetIndexPos());
+    }
+    int GetResetIndex(SBattleActor role, int index)
+    {
         if (role == null)
         {
             return -1;
         }
-        int index = role.GetIndexPos();
         enumBSide side = GetSideByString(role.battleActorID);
         if (typeof(SCardActor) == (role.GetType()))
         {
@@ -841,14 +844,14 @@ public class SBattleLayOutController : MonoBehaviour
             if (roledic.ContainsKey(i))
             {
                 battleActor = roledic[i];
-                int index = GetResetIndex(battleActor);
+                int index = GetResetIndex(battleActor, battleActor.GetPrepareIndex());
                 if (index > -1)
                 {
                     ResetRoleInPrepare(battleActor, index);
                 }
                 else if (battleActor.GetType() == typeof(SSummonActor))
                 {
-                    for (int j = 0; j < battleActor.GetIndexPos(); ++j)
+                    for (int j = 0; j < battleActor.GetPrepareIndex(); ++j)
                     {
                         if (GetGridStateByIndex(enumBSide.B_Left, j) == enumBGridState.BGS_Empty)
                         {
