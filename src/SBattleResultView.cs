@@ -179,6 +179,11 @@ public class SBattleResultView : MonoBehaviour
         }
         else //跳过面板显示
         {
+            if (currentRewardData == null)
+            {
+                bShowEnd = true;
+                return;
+            }
             // The skip branch shows at once everything the delayed actions would have shown;
             // delayed actions that fire later just set the same state again.
             if (currentdata.BattleResult == 1) //胜利的话
@@ -256,8 +261,8 @@ public class SBattleResultView : MonoBehaviour
             dl.AddDelayAction(wtime1, delegate()
             {
                 // The effect may already be destroyed by OnClose before the delay fires;
-                // activeInHierarchy guards that case.
-                if (effectObj.activeInHierarchy)
+                // the null check guards that case.
+                if (effectObj != null && effectObj.activeInHierarchy)
                 {
                     UIPanel panel = BgPanel.GetComponent<UIPanel>();
                     wineffct1.gameObject.SetActive(true);
@@ -274,7 +279,7 @@ public class SBattleResultView : MonoBehaviour
             float wtime2 = info.length;
             dl.AddDelayAction(wtime2, delegate()
             {
-                if (effectObj.activeInHierarchy)
+                if (effectObj != null && effectObj.activeInHierarchy)
                 {
                     wineffct0.gameObject.SetActive(true);
                     // A fixed high queue draws the star effect above the panel-matched particles.
@@ -479,8 +484,8 @@ public class SBattleResultView : MonoBehaviour
         int count = 0;
         for (int i = 0; i < types.Count; i++)
         {
-            // Type 0 is an empty entry; cash and exp are shown in the reward row, so they take no
-            // item slot. Coin is not skipped, so it gets an item slot too.
+            // Type 0 is coin; cash, coin and exp are shown in the reward row, so they take no item
+            // slot.
             if (types[i] == SItemType.CASH || types[i] == 0 || types[i] == SItemType.EXP) //元宝不计入
             {
                 continue;
