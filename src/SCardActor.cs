@@ -467,6 +467,12 @@ public class SCardActor : SBattleActor {
             callback();
             return;
         }
+        // A skill with no skill data is skipped the same way.
+        if (data == null)
+        {
+            callback();
+            return;
+        }
 
         On_DealSkillAtBegin(targetlist, data);
 
@@ -563,9 +569,8 @@ public class SCardActor : SBattleActor {
             {
                 Debug.LogError("can not find SkillData:" + curAction.actionType);
             }
-            // Skill data is used here even after the null check logs an error, so a missing skill
-            // id throws at this point.
-            if (!curAction.actionSender.IsActorDoBuff())
+            // A missing skill id skips the hit handling here, and the callback still fires below.
+            if (skData != null && !curAction.actionSender.IsActorDoBuff())
             {
                 if (skData.hitSound != "N")
                 {
