@@ -119,7 +119,7 @@ public class SEffect : MonoBehaviour {
 			sCaler.particleScale = defaultScalerate * scalerate; 
 			// The child offset is scaled along with the particles. The offset is multiplied on
 			// each call, so repeated calls compound.
-			EffectObject.transform.localPosition *= scalerate; 
+			GetEffectObject().transform.localPosition *= scalerate; 
 		}
 	}
 
@@ -230,7 +230,7 @@ public class SEffect : MonoBehaviour {
 	public float GetEffectDurationTime()   
 	{ 
 		// The duration has a floor of 0.5 seconds and becomes the longest particle duration or
-		// next animation clip. For example, particles of 0.3 and 1.2 seconds give 1.2.
+		// current animation clip. For example, particles of 0.3 and 1.2 seconds give 1.2.
 		float duration = 0.5f;  
 
 		if (sParticleArray != null)
@@ -245,7 +245,7 @@ public class SEffect : MonoBehaviour {
 		{
 			foreach (Animator animator in sAnimatorArray)
 			{
-				AnimationInfo[] anictinfor =  animator.GetNextAnimationClipState(0);
+				AnimationInfo[] anictinfor =  animator.GetCurrentAnimationClipState(0);
 				foreach (AnimationInfo info in anictinfor)
 				{
 					duration = Mathf.Max(duration, info.clip.length);
