@@ -378,6 +378,11 @@ public class SPlayerActor : SBattleActor
 		if (data == null)
 		{
 			Debug.LogError("can not find NPCSkillData:" + skillid);
+			// With no hit to play, the summon still leaves before the callback.
+			SDelayList outDl = new GameObject("delay").AddComponent<SDelayList>();
+			outDl.AddDelayAction(summonActor.On_SkillSummonOut(), delegate() { this.ExcuteCallback(); });
+			outDl.DoAll();
+			return;
 		}
 
 		float finalTime = lasttime;
