@@ -618,6 +618,10 @@ public class SRoleInfoView : MonoBehaviour
 		TitelTF.gameObject.SetActive(false);
 
 		buffTf.gameObject.SetActive(false);
+
+		frontValueRect_B.gameObject.SetActive(false);
+
+		frontValueRect_N.gameObject.SetActive(false);
 		
 		if(creatNewIconobjList.Count > 0)
 		{
