@@ -239,9 +239,9 @@ public override  float GetScale(int index)
         if (sbuff == null)
         {
             Debug.LogError("can not find NPCSKILL : "+action.actionType);
+            return;
         }
-        // If sbuff was not found, it is still passed on as null, and On_StartDoSkill reads
-        // data.castSound from it.
+        // sbuff is found here, and On_StartDoSkill reads data.castSound from it.
         On_StartDoSkill(action.actionTargetList,sbuff,null);
     }
 
@@ -382,7 +382,7 @@ public override  float GetScale(int index)
             }
 
             //skillbuff
-            if (!action.actionSender.IsActorDoBuff())
+            if (sbuff != null && !action.actionSender.IsActorDoBuff())
             {
                 // Effect names that start with "N" mean no effect. Index 0 plays on the sender and
                 // index 1 plays on the targets.
