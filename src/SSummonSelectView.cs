@@ -45,7 +45,8 @@ public class SSummonSelectView : MonoBehaviour
     public void SetSummonSelect(bool bselect)
     {
         gameObject.SetActive(bselect);
-        summonSelectOutSprite.gameObject.SetActive(false);
+        if (summonSelectOutSprite != null)
+            summonSelectOutSprite.gameObject.SetActive(false);
     }
     #region 界面交互
 
