@@ -44,13 +44,14 @@ public class SUserSummonSkillLogicClass
     }
 
     /// <summary>
-    /// A transient record for the next level; its Exp, Level and UserSummonID stay at 0.
+    /// A transient record for the next level; its Level is one above this one, and its Exp and UserSummonID stay at 0.
     /// </summary>
     private SUserSummonSkillData GetNextUserSummonSkillData()
     {
         return new SUserSummonSkillData()
         {
             UserSummonSkillID = m_uSummonSkillData.UserSummonSkillID,
+            Level = m_uSummonSkillData.Level + 1,
             SummonSkillID = GetSummonSkillDefaultData.Nextskillid,
         };
     }
@@ -110,7 +111,7 @@ public class SUserSummonSkillLogicClass
         if (expsum > m_defaultSummonSkill.Levelexp)
         {
             SUserSummonSkillData userSummonSkill = GetNextUserSummonSkillData();
-            // The next level's Level field is 0, so only the end of the chain stops the recursion.
+            // The next level's Level field is one higher, so reaching MAXLEVEL stops the recursion.
             SUserSummonSkillLogicClass logicClass = new SUserSummonSkillLogicClass(userSummonSkill);
             int addLevel = logicClass.GetEnhanceLevel(expsum - m_defaultSummonSkill.Levelexp);
             return addLevel + 1;
@@ -165,12 +166,12 @@ public class SUserSummonSkillLogicClass
     }
 
     /// <summary>
-    /// Descriptions per level; recursion happens only at MAXLEVEL and goes on through next levels
-    /// whose Level is 0.
+    /// Descriptions per level; recursion happens below MAXLEVEL and goes on through next levels
+    /// until MAXLEVEL is reached.
     /// </summary>
     public Dictionary<int, string> GetBackSkillDec()
     {
-        if (m_uSummonSkillData.Level == MAXLEVEL)
+        if (m_uSummonSkillData.Level != MAXLEVEL)
         {
             SUserSummonSkillData userSummonSkill = GetNextUserSummonSkillData();
             SUserSummonSkillLogicClass logicClass = new SUserSummonSkillLogicClass(userSummonSkill);
