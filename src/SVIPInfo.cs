@@ -69,7 +69,7 @@ public class SVIPInfo:VOData
                 // speedtime is an underscore-separated list, for example "10_20_30" gives {10, 20,
                 // 30}; a non-numeric part makes int.Parse throw.
                 string tempstr = jsonData["speedtime"].ToString();
-                string[] strs = tempstr.Split('_');
+                string[] strs = tempstr.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
                 // Split never returns null, so this check always passes.
                 if (strs != null)
                 {
