@@ -289,13 +289,22 @@ public class SectionBoxView : MonoBehaviour
                                          boxView.sweepButton.onClick = sweepcallbacklist;
 
                                          List<EventDelegate> sweep5callbacklist = new List<EventDelegate>();
-                                         // Unlike the handler in RefreshWithData, this five-time
-                                         // sweep does not check VIP level.
+                                         // Like the handler in RefreshWithData, this five-time
+                                         // sweep checks VIP level.
                                          sweep5callbacklist.Add(new EventDelegate(() =>
                                          {
-                                             if (boxView.searchButtonClicked != null)
+                                             int vipl = PlayerController.GetInstance().GetSplayer().GetUserData().viplevel;
+                                             SVIPInfo vipinfo = DefaultDataManager.Instance.GetVIPInfo(vipl);
+                                             if (vipinfo.search > 0)
                                              {
-                                                 boxView.searchButtonClicked.Invoke(sectionID + "_" + 5);
+                                                 if (boxView.searchButtonClicked != null)
+                                                 {
+                                                     boxView.searchButtonClicked.Invoke(sectionID + "_" + 5);
+                                                 }
+                                             }
+                                             else
+                                             {
+                                                 UTTools.CreatTips(ConfigStrings.VIP_LEVEL_NOT_REACHED);
                                              }
                                          }));
                                          boxView.sweep5Button.onClick = sweep5callbacklist;
