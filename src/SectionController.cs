@@ -407,7 +407,8 @@ public class SectionController : SUIController
 		                {
 		                    // A map that fails to parse returns from the whole handler:
 		                    // sectionMapList stays unchanged, the callback is skipped and the
-		                    // loading screen is left running.
+		                    // loading screen is ended.
+		                    this.GetPageLoading().EndUILoding();
 		                    return;
 		                }
 		            }
@@ -699,7 +700,8 @@ public class SectionController : SUIController
     }
 
     /// <summary>
-    /// This handler never calls EndUILoding.
+    /// The loading screen ends when the response arrives, whether or not the request succeeded,
+    /// before the callback reloads the section.
     /// </summary>
     public void StartGetChapterReward(int chapterID, int stars, ReturnGet callback)
     {
@@ -711,6 +713,7 @@ public class SectionController : SUIController
         HttpClient.GetInstance().Request(ConfigStrings.GET_CHAPTER_REWARD, req,
                             new OnResponse(delegate(Response response)
         {
+            GetPageLoading().EndUILoding();
             if (response.wwwError == null)
             {
                 JsonData data = response.DetailData;
