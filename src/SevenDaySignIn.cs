@@ -86,11 +86,12 @@ public class SevenDaySignIn : MonoBehaviour
                     depth = AllRewardDispose(content, rewards[t], tr, LabelCount);
                     // This lookup depends on AllRewardDispose having just created the single-item
                     // icon named "IconGameObject". When today's reward has more than one item, no
-                    // icon is created and this line would fail.
-                    GameObject icon = UTTools.DeepChildSearch(tr.transform, "IconGameObject").gameObject;//点击领取按钮后今日签到的图标变成空白区域
-                    icon.AddComponent<UIButton>();
-                    UIButton iconBG = icon.GetComponent<UIButton>();
-                    EventDelegate.Add(iconBG.onClick, () =>
+                    // icon is created and the icon click is skipped.
+                    Transform iconT = UTTools.DeepChildSearch(tr.transform, "IconGameObject");//点击领取按钮后今日签到的图标变成空白区域
+                    GameObject icon = iconT != null ? iconT.gameObject : null;
+                    if (icon != null) icon.AddComponent<UIButton>();
+                    UIButton iconBG = icon != null ? icon.GetComponent<UIButton>() : null;
+                    if (iconBG != null) EventDelegate.Add(iconBG.onClick, () =>
                     {
                         // The lock overlay is shown before the tween starts, so further clicks are
                         // blocked while the check mark animates.
@@ -199,10 +200,9 @@ public class SevenDaySignIn : MonoBehaviour
 
                 //***领取签到奖励背板的点击事件
                 UIButton keyBTN = BGback.GetComponent<UIButton>();
-                // This is added once per slot inside the loop, so the backdrop ends up with seven
-                // identical Exit handlers. Only the first Exit has effect, because the object is
-                // destroyed.
-                EventDelegate.Add(keyBTN.onClick, () =>
+                // This is added only on the first slot of the loop, so the backdrop gets a single
+                // Exit handler.
+                if (t == 0) EventDelegate.Add(keyBTN.onClick, () =>
                 {
                     Exit();
                 });
