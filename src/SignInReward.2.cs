@@ -80,7 +80,7 @@ public class SignInReward : MonoBehaviour
                 Transform Background = UTTools.DeepChildSearch(gameobj.transform, "Background");
                 Transform Transformcontent = UTTools.DeepChildSearch(gameobj.transform, "Content");
                 UISprite content = Transformcontent.GetComponent<UISprite>();
-                content.enabled = false;
+                content.enabled = true;
                 Transform hookT = UTTools.DeepChildSearch(gameobj.transform, "Geted");
                 Transform darkPlaneT = UTTools.DeepChildSearch(gameobj.transform, "DarkPlane");
                 Transform TransformNumLabel = UTTools.DeepChildSearch(gameobj.transform, "NumberLabel");
@@ -105,8 +105,11 @@ public class SignInReward : MonoBehaviour
                     hookT.gameObject.SetActive(false);
                     depth = AllRewardDispose(contentsprite, rewards[i], Background, NumberLabel);
                     // This relies on the icon that AllRewardDispose created under Background. A
-                    // multi-item reward today creates no icon, and this lookup would fail.
-                    GameObject icon = UTTools.DeepChildSearch(Background.transform, "IconGameObject").gameObject;//点击领取按钮后今日签到的图标变成空白区域
+                    // multi-item reward today creates no icon, so the icon wiring is skipped.
+                    Transform iconT = UTTools.DeepChildSearch(Background.transform, "IconGameObject");//点击领取按钮后今日签到的图标变成空白区域
+                    if (iconT != null)
+                    {
+                    GameObject icon = iconT.gameObject;
                     icon.AddComponent<UIButton>();
                     UIButton iconBG = icon.GetComponent<UIButton>();
                     EventDelegate.Add(iconBG.onClick, () =>
@@ -135,6 +138,7 @@ public class SignInReward : MonoBehaviour
                             Exit();
                         });
                     });
+                    }
                     UIButton keyBtn = ButtonReward.GetComponent<UIButton>();
                     EventDelegate.Add(keyBtn.onClick, () =>
                     {
@@ -234,9 +238,9 @@ public class SignInReward : MonoBehaviour
         ReEnter();
         //删除奖励的content的碰撞
         Transform content = currBackground.FindChild("Content");
-        // The grid prefab names the check mark "Geted" elsewhere in this class, so the lookups
-        // here search for "hook" and "Content" directly under the slot root.
-        Transform hook = currBackground.FindChild("hook");
+        // The grid prefab names the check mark "Geted", as elsewhere in this class; "Content"
+        // is searched for directly under the slot root.
+        Transform hook = UTTools.DeepChildSearch(currBackground, "Geted");
         Transform darkPlane = currBackground.FindChild("DarkPlane");
         Collider currCollider = content.GetComponent<Collider>();
         Destroy(currCollider);
