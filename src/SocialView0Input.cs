@@ -13,7 +13,7 @@ public class SocialView0Input : SUIView
     #region  ------->>UI界面初始化
     //TipsLabel
     public Transform Tipslabel { get; set; }
-    public void Init()
+    public override void Init()
     {
         InitInput();
         InitButton();
