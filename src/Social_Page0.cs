@@ -96,7 +96,7 @@ public class Social_Page0 : SPageController
             }
             else
             {
-                callback.Invoke();
+                return;
             }
         }));
         tpos.onFinished = list;
