@@ -101,9 +101,9 @@ public class Social_Page1 : SPageController
         }
         else
         {
-            // With no view to animate, the callback is invoked at once; here it is not
-            // null-checked, unlike the tween path.
-            callback();
+            // With no view to animate, the callback is invoked at once, null-checked as in the
+            // tween path.
+            if (callback != null) callback();
         }
     }
 
@@ -368,6 +368,10 @@ public class Social_Page1 : SPageController
                 {
                     pldv2.SetActive(false);
                 }
+                else
+                {
+                    pldv2.SetActive(false);
+                }
 
             }
 
@@ -456,8 +460,8 @@ public class Social_Page1 : SPageController
 
     /// <summary>
     /// distype is sent to the server unchanged. Only "agree" and "reject" get a local reaction on
-    /// status 0: the request row is removed and the view refreshed. Other values, or a nonzero
-    /// status, leave the overlay shown.
+    /// status 0: the request row is removed and the view refreshed. Other values leave the overlay
+    /// shown; a nonzero status hides it (HttpClient shows the server's message).
     /// </summary>
     public void DisposeFriendApply(string distype, int applyuid, GameObject f)
     {
@@ -505,6 +509,10 @@ public class Social_Page1 : SPageController
                           );
                     }
 
+                }
+                else
+                {
+                    pldv3.SetActive(false);
                 }
 
 
