@@ -80,6 +80,8 @@ public class SoundManager {
 			if(player == null)
 			{
 				player = getOneNewAudioSource();
+				if (player == null)
+					return null;
 				music = player;
 			}
 			else
@@ -154,7 +156,8 @@ public class SoundManager {
 		AudioSource player = null;
 		// Each call asks for a fresh idle source; if no listener can be found this may be null.
 		player = getOneNewAudioSource();
-		player.PlayOneShot(clip,volume);
+		if (player != null)
+			player.PlayOneShot(clip,volume);
 		
 		return player;
 	}
@@ -167,7 +170,8 @@ public class SoundManager {
 		}
 		
 		AudioSource player = getOneNewAudioSource ();
-		player.PlayOneShot(clip,volume);
+		if (player != null)
+			player.PlayOneShot(clip,volume);
 
 		return player;
 	}
