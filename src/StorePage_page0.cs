@@ -560,9 +560,9 @@ public class StorePage_Recharge : SPageController
     	rewardData = DefaultDataManager.Instance.GetVIPInfo(0).giftbaginfo;
     	HttpClient.GetInstance().Request("viptable.php?do=GetAllSaveInfo",null, delegate(Response res)
         {
-            // If the response has no saveinfos, saveinfo keeps its previous value, which may still
-            // be null, and callback still runs.
-            JsonData detailData = res.DetailData["saveinfos"];
+            // If the response has no saveinfos, saveinfo keeps its previous value, or is empty the
+            // first time, and callback still runs.
+            JsonData detailData = res.DetailData.Contains("saveinfos") ? res.DetailData["saveinfos"] : null;
             if (detailData != null)
             {
 
@@ -572,6 +572,10 @@ public class StorePage_Recharge : SPageController
                 	saveinfo[i] = new SSaveInfo();
                 	saveinfo[i].InitFromJson(detailData[i]);
                 } 
+            }
+            else if (saveinfo == null)
+            {
+                saveinfo = new SSaveInfo[0];
             }
             callback();
         }, false);
