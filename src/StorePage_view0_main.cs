@@ -243,7 +243,7 @@ public class Store_View0_main : SUIView
         {
             // The caller's callback runs when the position tween finishes playing forward.
             callback.Invoke();
-        }));
+        }) { oneShot = true });
         EnterAndExitAnim.PlayForward();
         // The jump to the end of the list is scheduled only when the page asks for it.
         if (storePage.NeedToJumpToRecharge)
@@ -273,7 +273,7 @@ public class Store_View0_main : SUIView
         EnterAndExitAnim.onFinished.Add(new EventDelegate(() =>
         {
             callback.Invoke();
-        }));
+        }) { oneShot = true });
         // The same tween is played in reverse for exit, and the callback fires when it finishes.
         EnterAndExitAnim.PlayReverse(true);
     }
@@ -367,7 +367,7 @@ public class Store_View0_main : SUIView
 
                 // The collider and button are added only after the reveal finishes, so the card
                 // cannot be tapped while it is still animating.
-                icon.AddComponent<Collider>();
+                NGUITools.AddWidgetCollider(icon);
                 icon.AddComponent<UIButton>();
                 // All three states are set to opaque white so the button does not tint the card
                 // when it is hovered or pressed.
@@ -428,7 +428,7 @@ public class Store_View0_main : SUIView
                     {
                         cardEff = ResourceSystem.AddLoadLocalToParent("Store_Views/liuguangrank5", typeof(GameObject), icon.transform);
                     };
-                    icon.AddComponent<Collider>();
+                    NGUITools.AddWidgetCollider(icon);
                     icon.AddComponent<UIButton>();
                     icon.GetComponent<UIButton>().defaultColor = new Color(1, 1, 1, 1);
                     icon.GetComponent<UIButton>().hover = new Color(1, 1, 1, 1);
