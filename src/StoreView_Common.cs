@@ -176,14 +176,15 @@ public class StoreView_Common : SUIView
     }
 
     /// <summary>
-    /// Clears the callback after calling it so it runs only once per fade.
+    /// Clears the callback before calling it so it runs only once per fade.
     /// </summary>
     private void oncomplete()
     {
         if (textureAnimCallback != null)
         {
-            textureAnimCallback();
+            CallBack cb = textureAnimCallback;
             textureAnimCallback = null;
+            cb();
         }
     }
 
