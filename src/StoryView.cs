@@ -53,7 +53,7 @@ public class StoryView : MonoBehaviour
 	public void Next()
 	{
 		bool autoNext = false;
-		if (currentClip < clipList.Count)
+		if (clipList != null && currentClip < clipList.Count)
 		{
 			// The counter moves on before the handler runs, so a handler that calls Next itself
 			// cannot replay the same clip.
@@ -122,7 +122,7 @@ public class StoryView : MonoBehaviour
 
 	void HandleSay(SStoryClip clip)
 	{
-		speaker.text = clip.name.Replace("{name}", playerName);
+		speaker.text = clip.name == null ? "" : clip.name.Replace("{name}", playerName);
 		// The name is wrapped in an NGUI colour tag only in the dialogue text. The speaker label
 		// gets the plain name.
 		dialogword.text = clip.say.Replace("{name}", "[FEFD84]" + playerName + "[-]");
