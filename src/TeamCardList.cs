@@ -71,6 +71,10 @@ public class TeamCardList : MonoBehaviour
 			list.customMovement = Vector2.zero;
 			list.verticalScrollBar.enabled = false;
 			list.verticalScrollBar.gameObject.SetActive(false);
+		} else {
+			list.movement = UIScrollView.Movement.Vertical;
+			list.verticalScrollBar.enabled = true;
+			list.verticalScrollBar.gameObject.SetActive(true);
 		}
 		//补齐位置，至少15个，且为5的倍数
 		int needNum = 0;
