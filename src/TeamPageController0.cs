@@ -188,7 +188,7 @@ public class TeamPageController0 : SPageController
                             Transform target5e1 = UTTools.DeepChildSearch(guideButtonTransform, "Equip2");
                             gl.SetGuiderTargetInfo(target5e1, PosGuiderTip.Up);
                             gl.CreateGuiderDestribe
-                                (new Vector3(0, -220, 0), tc.getStepDescription(3, 9), "heihei2");
+                                (new Vector3(0, -220, 0), tc.getStepDescription(3, 8), "heihei2");
                         }
                         else
                         {

@@ -2,8 +2,9 @@ using Xunit;
 
 public class TutorialTests
 {
-	// Tutorial steps 2 and 7 as their hints lead: the store's pointed draw gives card 311, which step 7 feeds to the
-	// first card; home again from the combine screen, the main page keeps step 8's hint.
+	// Tutorial steps 2, 3 and 7 as their hints lead: the store's pointed draw gives card 311, which step 7 feeds to the
+	// first card; step 3 points at the first card's second equipment slot, as its slot 1 is filled; home again from
+	// the combine screen, the main page keeps step 8's hint.
 	[Fact]
 	public void StepTwoDrawsTheCardThatStepSevenFeeds()
 	{
@@ -12,6 +13,7 @@ public class TutorialTests
 			server.DefaultAccount.Character.FreshStep = 2;
 			Play.Run(StepTwo, server.Root);
 			Assert.Equal(3, server.DefaultAccount.Character.FreshStep);
+			Play.Run(StepThree, server.Root);
 			server.DefaultAccount.Character.FreshStep = 7;
 			Play.Run(StepSeven, server.Root);
 			Assert.Equal(8, server.DefaultAccount.Character.FreshStep);
@@ -30,6 +32,17 @@ public class TutorialTests
 			play.Do("click Texture");
 			play.UntilText("GuiderDescribe/Content", "获得了新", 10, true);
 			play.Hint("点击队伍，把");
+		}
+	}
+	static void StepThree()
+	{
+		using (Play play = new Play().Load("UIScene1"))
+		{
+			play.Hint("点击队伍，把");
+			play.Do("click Button8");
+			play.Hint("点击第一位");
+			play.Do("click 0_card");
+			play.Hint("点击第二个装");
 		}
 	}
 	static void StepSeven()
