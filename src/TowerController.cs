@@ -79,11 +79,12 @@ public class TowerController : SUIController
 					for (int i = 0; i < recordCount; i++) {
 						JsonData towerData = record [i];
 						TowerProgressData towerProgress = new TowerProgressData ();
-						// One record that fails to parse aborts the handler, so the old list stays
-						// and the loading overlay remains.
+						// One record that fails to parse ends the loading overlay and aborts the
+						// handler, so the old list stays.
 						if (towerProgress.InitFromJson (towerData)) {
 							towerProgressList.Add (towerProgress);
 						} else {
+							GetPageLoading ().EndUILoding ();
 							return;
 						}
 					}
@@ -114,8 +115,8 @@ public class TowerController : SUIController
 						callback (towerMap);
 						SoundManager.Instance.playMusic ("Audio/new Music/Maze 04-30", 0.6f);
 					} else {
-						// A map that fails to parse returns early, and the loading overlay is not
-						// ended.
+						// A map that fails to parse ends the loading overlay and returns early.
+						GetPageLoading ().EndUILoding ();
 						return;
 					}
 				}							
