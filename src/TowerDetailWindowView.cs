@@ -40,6 +40,15 @@ public class TowerDetailWindowView : MonoBehaviour
 		towerNameLabel.text = tower.towerName;
 		// Three loot icons, filled with default equipment data 1 to 3. The icons are not
 		// data-driven.
+		for (int i = gridT.childCount - 1; i >= 0; i--)
+		{
+			Transform child = gridT.GetChild(i);
+			if (child.name.StartsWith("icon_"))
+			{
+				child.parent = null;
+				Destroy(child.gameObject);
+			}
+		}
 		for (int i = 1; i <= 3; i++)
 		{
 			GameObject instance = ItemIconViewLogic.createIcon(ItemIconViewLogic.IconSize.size76, 10, gridT);
