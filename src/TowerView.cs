@@ -91,6 +91,7 @@ public class TowerView : MonoBehaviour {
 			if (node == lastNode) {
 				TowerGridType gridType = controller.GetNodeGridType(node);
 				switch (gridType) {
+					case TowerGridType.Start:
 					case TowerGridType.Empty:
 						nextStep ++;
 
@@ -161,6 +162,7 @@ public class TowerView : MonoBehaviour {
 						
 						break;
 					default:
+						characterMoving = false;
 						break;
 				}
 			} else {
@@ -213,6 +215,14 @@ public class TowerView : MonoBehaviour {
 	}
 
 	private void ArrangeFloor () {
+		for (int k = grids.childCount - 1; k >= 0; k --) {
+			Transform oldTile = grids.GetChild(k);
+			if (oldTile.name.StartsWith("Floor_")) {
+				oldTile.gameObject.SetActive(false);
+				Destroy(oldTile.gameObject);
+			}
+		}
+
 		// The floor is 8 by 4 tiles. The tile name Floor_i_j holds i as the 0–7 column and j as
 		// the 0–3 row.
 		for (int i = 0; i < 8; i ++) {

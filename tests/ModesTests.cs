@@ -22,6 +22,8 @@ public class ModesTests
 			play.Do("click Floor_1_0");
 			play.UntilShown("Item_0_2", 5);
 			Assert.True(Vector3.Distance(Engine.FindActive("Floor_1_0").transform.position, Engine.FindActive("TowerPage(Clone)/character").transform.position) < 0.01f);
+			play.Do("click Floor_0_0");  // the start tile: walked onto, and the next tap still moves
+			play.Until(delegate() { return Vector3.Distance(Engine.FindActive("Floor_0_0").transform.position, Engine.FindActive("TowerPage(Clone)/character").transform.position) < 0.01f; }, 5, "the step onto the start tile");
 			play.Do("click Floor_2_0");
 			play.WinBattle();
 			play.Until(delegate() { return Engine.FindActive("Shadow_0_3") == null; }, 5, "the step onto the won tile");
