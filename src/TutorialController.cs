@@ -65,14 +65,14 @@ class TutorialController
         HttpClient.GetInstance().Request("freshguide.php?do=UpdateFreshStep", wf, delegate(Response res)
         {
             Debug.LogWarning("fnishi tutorial res:" + res.resString);
-            // The loading view is hidden and callback called only when there is no network error.
-            // On an error the loading indicator stays visible.
-            if (String.IsNullOrEmpty(res.wwwError))
+            // The loading view is hidden and callback called whether or not there is a network error.
+            if (!String.IsNullOrEmpty(res.wwwError))
             {
-                pldv2.SetActive(false);
-                if (callback != null)
-                    callback();
+                Debug.LogWarning("finish tutorial error:" + res.wwwError);
             }
+            pldv2.SetActive(false);
+            if (callback != null)
+                callback();
         }, false);
     }
     #endregion
