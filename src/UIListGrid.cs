@@ -136,15 +136,15 @@ public class UIListGrid : UIGrid
 				//检测item是否在list的显示范围内
 				if(listViewWin.Intersects(itemBound))
 				{
-					// Data items are dictionary keys, so two equal entries (for example the same
-					// boxed int twice) make newViews.Add throw.
+					// Data items are dictionary keys, so equal entries (for example the same boxed
+					// int twice) share one renderer.
 					if( renderDic.ContainsKey( bd ) )
 					{
 						//已显示的只刷新位置和数据
 						renderDic[ bd ].transform.localPosition = worldTargetPoint;
 						renderDic[ bd ].installData(bd, this, true);
 					}
-					else
+					else if( !newViews.ContainsKey( bd ) )
 					{
 						newViews.Add(bd, worldTargetPoint);
 					}
