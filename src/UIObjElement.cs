@@ -65,7 +65,10 @@ public class UIObjElement
         UnityEngine.Object obj = se.Load(UIname) as UnityEngine.Object;
 
         if (obj == null)
+        {
             Debug.Log("obj is NULL");
+            return null;
+        }
 
         Debug.Log("obj is:" + obj.name);
 
