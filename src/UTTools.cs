@@ -83,7 +83,7 @@ public class UTTools
             (Color32) Color.blue, 
             (Color32) new Color(255, 0, 255),
 
-            (Color32) new Color(255, 215, 0)
+            new Color32(255, 215, 0, 255)
         };
         // Only stars 1..5 map to a colour; anything else returns black.
         if (starValue > 0 && starValue < 6)
