@@ -29,9 +29,10 @@ namespace com.britenia.M5Game.Util
         /// </summary>
         /// <param name="lanText">json格式语言</param>
         public void setLanData(string lanText) {
-			// Replaces the whole language table, but _cache is not cleared, so keys already looked
-			// up keep returning the earlier language's text.
+			// Replaces the whole language table and clears _cache, so keys already looked
+			// up are read again from the new language.
 			_lans = JsonMapper.ToObject(lanText);
+			_cache.Clear();
         }
 
         /// <summary>
@@ -113,12 +114,12 @@ namespace com.britenia.M5Game.Util
 					if(lan != null) {
 						// "ui.title" walks _lans["ui"]["title"]; once a step gives null the
 						// remaining parts are skipped.
-						lan = lan[ _k ];
+						lan = lan.Contains( _k ) ? lan[ _k ] : null;
 					}
 				}
 
 				//赋值
-				value = lan.ToString();
+				value = lan != null ? lan.ToString() : key;
 
 				//缓存
 				_cache.Add( key, value );
