@@ -12,8 +12,9 @@ public class flowBoneTest : MonoBehaviour
 	void Update () {
 		Bone bone = sr.skeleton.FindBone ("tail6");
 
-		// Copies the bone's x and y every frame and keeps this object's own z.
-		transform.position = new Vector3(bone.WorldX,bone.WorldY,transform.position.z);
+		// Converts the bone's x and y to world space every frame and keeps this object's own z.
+		Vector3 worldPos = sr.transform.TransformPoint(new Vector3(bone.WorldX,bone.WorldY,0f));
+		transform.position = new Vector3(worldPos.x,worldPos.y,transform.position.z);
 	}
 
 }
