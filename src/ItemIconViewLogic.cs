@@ -388,6 +388,11 @@ public class ItemIconViewLogic : MonoBehaviour {
                 iconSizeArrayIndex = 3;      
 
                 SCardEquipDefaultData defaultEquipData = DefaultDataManager.Instance.GetDefaultCardEquip(data.TargetID);
+                if ( defaultEquipData == null )
+                {
+                    Debug.LogError("SCardEquipDefaultData Target is wrong: " + data.TargetID);
+                    return;
+                }
                 iconPic.atlas = DefaultDataManager.Instance.GetEquipIconAtlas(data.TargetID);
                 iconPic.spriteName = data.TargetID.ToString();
                 iconPic.mMat = DefaultDataManager.Instance.GetSpecailEquipMaterial(defaultEquipData.IconName, iconSizeArrayIndex);
@@ -397,6 +402,11 @@ public class ItemIconViewLogic : MonoBehaviour {
                 targetItemStar = 1;
 
                 SDefaultNPCSkillData skillData = DefaultDataManager.Instance.GetDefaultNPCSkill(data.TargetID);
+                if ( skillData == null )
+                {
+                    Debug.LogError("SDefaultNPCSkillData Target is wrong: " + data.TargetID);
+                    return;
+                }
 
                 iconPic.atlas = DefaultDataManager.Instance.GetHeadIconAtlas(1, skillData.summonID);
                 iconPic.spriteName = skillData.summonID.ToString();
