@@ -220,9 +220,6 @@ AccountLogin (account, password, loginServer, callback);
 				ui.loading.SetLoading (true);
 			
 				HttpClient.GetInstance ().Request (ConfigStrings.SPP_SERVER_ROOT, ConfigStrings.OP_LOGIN, wwwForm, delegate(Response response) {					
-						if (response.wwwError != null) {
-								ui.StartAppear ();
-						}
 	
 						if (response.wwwError == null) {						
 							LoginDataParser.HandleDataFromResponse (response.resData, false, delegate(JsonData data) {
@@ -264,6 +261,8 @@ AccountLogin (account, password, loginServer, callback);
 
 							
 						});
+					} else {
+						ui.StartAppear ();
 					}
 					
 					Destroy (touchStopper);
@@ -309,9 +308,6 @@ AccountLogin (account, password, loginServer, callback);
 				ui.loading.SetLoading (true);
 
 				HttpClient.GetInstance().Request (ConfigStrings.SPP_SERVER_ROOT, ConfigStrings.OP_QQ_LOGIN, wwwForm, delegate(Response response) {
-						if (response.wwwError != null) {
-								ui.StartAppear ();
-						}
 			
 						if (response.wwwError == null) {	
 					
@@ -343,6 +339,8 @@ AccountLogin (account, password, loginServer, callback);
                 }
 							
 						});
+					} else {
+						ui.StartAppear ();
 					}
 					Destroy (touchStopper);
 					ui.loading.SetLoading (false);
@@ -386,9 +384,6 @@ AccountLogin (account, password, loginServer, callback);
 
 				HttpClient.GetInstance().Request (ConfigStrings.SPP_SERVER_ROOT, ConfigStrings.OP_WECHAT_LOGIN, wwwForm, delegate(Response response) {
 			
-				if (response.wwwError != null) {
-						ui.StartAppear ();
-				}
 					
 				if (response.wwwError == null) {						
 							LoginDataParser.HandleDataFromResponse (response.resData, false, delegate(JsonData data) {
@@ -424,6 +419,8 @@ AccountLogin (account, password, loginServer, callback);
 
 							
 						});
+					} else {
+						ui.StartAppear ();
 					}
 					Destroy (touchStopper);
 			
