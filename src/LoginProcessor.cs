@@ -76,7 +76,7 @@ public class LoginProcessor : MonoBehaviour
 						string password = PlayerPrefs.GetString("spp_stored_userpassword", null);
 						
 						int loginServer = PlayerPrefs.GetInt("spp_last_login_server", 0);
-						if (loginServer > 0) {
+						if (loginServer > 0 && password != null) {
 								DoAccountLogin (username, password, loginServer, delegate(UILogin.LoginResult result) {
 										if (result == UILogin.LoginResult.SUCCESS) {
                      AfterAutoLogin();
@@ -227,7 +227,7 @@ AccountLogin (account, password, loginServer, callback);
 							PlayerPrefs.SetString("spp_last_login_mode", "account");
 				
 							PlayerPrefs.SetString("spp_stored_username", username);
-							PlayerPrefs.SetString("spp_stored_userpassword", password);
+							PlayerPrefs.DeleteKey("spp_stored_userpassword");
 							
 							PlayerPrefs.SetInt("spp_last_login_server", loginServer);
           
@@ -560,7 +560,7 @@ AccountLogin (account, password, loginServer, callback);
 												PlayerPrefs.SetString("spp_last_login_mode", "account");
   
 												PlayerPrefs.SetString("spp_stored_username", username);
-												PlayerPrefs.SetString("spp_stored_userpassword", password);
+												PlayerPrefs.DeleteKey("spp_stored_userpassword");
 												
 												PlayerPrefs.SetInt("spp_last_login_server", loginServer);
 							

@@ -94,6 +94,7 @@ public class LoginTests
 			play.Do("type accountLoginPassword pass1234");
 			play.Do("click btn_login");
 			play.Until(InGameScene, 10, "the game scene");
+			Assert.False(PlayerPrefs.HasKey("spp_stored_userpassword"));  // the password is not kept on the device
 		}
 	}
 
@@ -114,6 +115,7 @@ public class LoginTests
 			play.Do("type newUserConfirmPassword secret12");
 			Enter(play, "btn_register", "btn_create");
 			Assert.NotNull(play.Server.State.ByName("newplayer1"));
+			Assert.False(PlayerPrefs.HasKey("spp_stored_userpassword"));
 		}
 	}
 
