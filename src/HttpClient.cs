@@ -129,15 +129,14 @@ public class HttpClient : MonoBehaviour
                         {
                             HttpMsgTip("网络异常，尝试再次连接", new CallBack(DoRepeateRequest));
                         }
+                        OverLoadOrderlist.Add(request);
                     }
                     else
                     {
+                        // A request that finished just as it timed out keeps bDelay false, so its
+                        // reply is delivered and it is not queued for a retry.
                         Debug.LogWarning("test for overload buy www is DONE!!!");
                     }
-
-                    // Requests that finished just as they timed out are still queued for retry
-                    // handling, with bDelay left false.
-                    OverLoadOrderlist.Add(request);
                 }
                 else if (request.www != null && request.www.isDone)
                 {
