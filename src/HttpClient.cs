@@ -549,10 +549,9 @@ public class HttpClient : MonoBehaviour
                 if (callback != null)
                 {
                     Debug.Log("head icon is default ,not use");
-                    // For the placeholder the callback runs with null here, and runs again with
-                    // the texture at the end of the method.
                     callback(null);
                 }
+                yield break;
             }
         }
         else
@@ -561,10 +560,9 @@ public class HttpClient : MonoBehaviour
             Debug.Log("head icon error is " + www.error);
             if (callback != null)
             {
-                // On a download error the callback runs with null here and again at the end of the
-                // method.
                 callback(null);
             }
+            yield break;
         }
 
         // Anything not PNG or JPEG loses the WWW texture; GIF is rebuilt below from its first
@@ -592,10 +590,10 @@ public class HttpClient : MonoBehaviour
                 for (var y = 0; y < tex.height; y++)
                 {
                     System.Drawing.Color color = bm.GetPixel(x, y);
-                    // Both axes are mirrored when copying, since System.Drawing puts row 0 at the
-                    // top while Texture2D puts it at the bottom. For a 4x4 image, pixel (0,0)
-                    // lands at (3,3).
-                    tex.SetPixel(tex.width - 1 - x, tex.height - 1 - y, new UnityEngine.Color(color.R / 255f, color.G / 255f, color.B / 255f, color.A / 255f));
+                    // Rows are flipped when copying, since System.Drawing puts row 0 at the top
+                    // while Texture2D puts it at the bottom. For a 4x4 image, pixel (0,0) lands
+                    // at (0,3).
+                    tex.SetPixel(x, tex.height - 1 - y, new UnityEngine.Color(color.R / 255f, color.G / 255f, color.B / 255f, color.A / 255f));
                 }
             }
             tex.Apply();

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -68,6 +69,8 @@ public class MainPageTests
 			UITexture head = play.Shown("HeadBG/HeadTex").GetComponent<UITexture>();
 			// the 16x16 picture in place of the prefab's blank texture
 			play.Until(delegate() { return head.mainTexture.width == 16; }, 5, "the avatar");
+			Assert.True(((Texture2D)head.mainTexture).GetPixel(0, 15).r > 0.5f);  // the picture's light top-left corner
+			Assert.Equal(picture40 == null ? 1 : 2, Regex.Matches(play.Log.ToString(), "head icon url is").Count);  // picture40 asked once
 		}
 	}
 
