@@ -847,10 +847,10 @@ public class ResponseFilter
     {
         if (listenerDic.ContainsKey(key))
         {
-            Dictionary<long, ReturnGet> listenDic = listenerDic[key];
+            // A copy is enumerated, so an observer may register or remove observers in its callback.
+            Dictionary<long, ReturnGet> listenDic = new Dictionary<long, ReturnGet>(listenerDic[key]);
             List<long> removeIndex = new List<long>();
-            // Null callbacks are gathered and removed after the loop, since removing while
-            // enumerating Keys would throw.
+            // Null callbacks are gathered and removed after the loop.
             foreach (long index in listenDic.Keys)
             {
                 ReturnGet callback = listenDic[index];
