@@ -52,9 +52,8 @@ public class SBuyEnergyController : MonoBehaviour {
 
 		HttpClient.GetInstance().Request(ConfigStrings.FAST_BUY_ENERGY,null,res=>{
 
+			pldv.SetLoading(false);
 			JsonData json = res.DetailData;
-			// Loading is only turned off when goodslist is present; otherwise the spinner stays
-			// on.
 			if(json!=null && json.Contains("goodslist"))
 			{
 				JsonData detail=json["goodslist"];
@@ -67,7 +66,6 @@ public class SBuyEnergyController : MonoBehaviour {
 				energyItem.buytype=int.Parse(detail["buytype"].ToString());
 
 				UpdateValue(energyItem.price);
-				pldv.SetLoading(false);
 			}
 
 		},false);
