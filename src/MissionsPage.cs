@@ -532,14 +532,18 @@ public class MissionsPage : SPageController {
                 }
             }
 
-            switch (tagFlag)
+            // The missions page may not have been opened when energy is bought from the main screen.
+            if (missionView != null)
             {
-                case 0:
-                    missionView.InstallData(dailyMissionList);
-                    break;
-                case 1:
-                    missionView.InstallData(mainMissionList);
-                    break;
+                switch (tagFlag)
+                {
+                    case 0:
+                        missionView.InstallData(dailyMissionList);
+                        break;
+                    case 1:
+                        missionView.InstallData(mainMissionList);
+                        break;
+                }
             }
         }, false);
 

@@ -60,9 +60,17 @@ public class StoreTests
 		{
 			play.Do("click AddEnergy");
 			play.Until(delegate() { return Engine.FindActive("TiliBuy(Clone)/TipUp") != null && play.Text("TiliBuy(Clone)/TipUp") == "花费 20 晶钻 购买"; }, 10, "energy offer");
+			int bought = play.Log.ToString().Length;
 			play.Do("click TiliBuy(Clone)/Confirm");
 			play.Until(delegate() { return play.Text("BPLabel") == "95/60" && play.Text("CashLabel") == "100"; }, 10, "energy bought");
 			Assert.Equal(95, play.Server.DefaultAccount.Character.Energy);
+			// the tasks asked again for the missions page, which was never opened
+			play.Until(delegate() { return play.Log.ToString().IndexOf("taskList", bought) >= 0; }, 10, "the tasks");
+			Assert.DoesNotContain("NullReferenceException", play.Log.ToString());
+			// a reply without the offer ends the loading view
+			lock (play.Server) ((System.Collections.IDictionary)play.Kept("shop/GetEnergyinfo")).Remove("goodslist");
+			play.Do("click AddEnergy");
+			play.Until(delegate() { return Engine.FindActive("PageLoading_View") == null; }, 10, "the loading view gone");
 		}
 	}
 
