@@ -152,9 +152,8 @@ public class DungeonPageController : SPageController {
 			// The view is focused on tag 1 when there are any pages and on 0 when there are none.
 			int FocusItem = (shopData.shopList.Count > 0) ? 1 : 0;
 			shopView.RefreshWithItemList (shopData, FocusItem);
+			shopView.RefreshViewByTag (shopView.currentTag);
 		}
-		// This runs even when shopView is null.
-		shopView.RefreshViewByTag (shopView.currentTag);
 	}
 
 	private void OnRefreshShopList(System.Object obj) {
