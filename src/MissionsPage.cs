@@ -432,8 +432,7 @@ public class MissionsPage : SPageController {
     }
 
     /// <summary>
-    /// Each task of a type overwrites that type's flag, so only the last main task and the last
-    /// daily task in the list decide the marker.
+    /// A type's flag is set when any of its tasks in the list qualifies.
     /// </summary>
     public void OnFreshMainPage()
     {
@@ -441,6 +440,8 @@ public class MissionsPage : SPageController {
         {
             if (res.DetailData != null && res.Status == 0)
             {
+                mainMissionHighlight = false;
+                dailyMissionHighlight = false;
                 for (int i = 0; i < res.DetailData["taskList"].Count; i++)
                 {
                     CurrentMissionData crrdata = new CurrentMissionData();
@@ -451,20 +452,12 @@ public class MissionsPage : SPageController {
                         {
                             mainMissionHighlight = true;
                         }
-                        else
-                        {
-                            mainMissionHighlight = false;
-                        }
                     }
                     else if (crrdata.taskType == 2)
                     {
                         if (crrdata.status == 2 || crrdata.status == 3)
                         {
                             dailyMissionHighlight = true;
-                        }
-                        else
-                        {
-                            dailyMissionHighlight = false;
                         }
                     }
                 }

@@ -149,6 +149,21 @@ public class OptionsTests
 		}
 	}
 
+	// A daily task with its reward ready, listed before one whose reward is taken: the tasks button shows its red dot.
+	[Fact]
+	public void AnyTaskWithItsRewardReadyMarksTheTasksButton() { Play.Run(TasksMarked); }
+	static void TasksMarked()
+	{
+		using (Play play = new Play())
+		{
+			LitJson.JsonData list = play.Kept("task/GetTaskList")["taskList"];
+			list[0]["status"] = 3;
+			list[1]["status"] = 4;
+			play.MainPage();
+			play.UntilShown("Button805/redPoint", 10);
+		}
+	}
+
 	[Fact]
 	public void ActivityListsOneEntryThatReshowsTheDailySignIn() { Play.Run(Activity); }
 	static void Activity()
