@@ -55,7 +55,8 @@ public class UIObjElement
 
     public UnityEngine.Object GetGameUIObj()
     {
-        StoreBundleElement se = null;
+        StoreBundleElement se = new StoreBundleElement();
+        se.wwwData = WWWData;
         if (!se.isDone)
         {
             Debug.LogError("Obj is Not Loaded!!!!");
