@@ -12,10 +12,9 @@ public class CrashReportLog
     {
         if(!reported)
         {
-            // The flag is set before it is checked again, so the inner branch never runs, and
-            // later calls do nothing.
+            // Only the first call sends the last crash report; later calls do nothing.
             reported = true;
-            if(CrashReport.lastReport != null && !reported)
+            if(CrashReport.lastReport != null)
             {
                 string msg = PlayerController.GetInstance().GetSplayer().GetUserID()+":"+PlayerController.GetInstance().GetSplayer().GetUserNickName()+":"+CrashReport.lastReport.text;
                 WWWForm form = new WWWForm();
