@@ -85,12 +85,13 @@ public class SChallengeTypeData : VOData
     public int isOpen;
 
     /// <summary>
-    /// remainTime is never read from JSON here, so it keeps its default of 0 after parsing.
+    /// remainTime starts at the cooldown; the challenge top page's timer lowers it from there.
     /// </summary>
     public override bool InitFromJson(JsonData data)
     {
         typeID = int.Parse(data["type"].ToString());
         cd = int.Parse(data["cd"].ToString());
+        remainTime = cd;
         isOpen = int.Parse(data["isOpen"].ToString());
 
         return true;
