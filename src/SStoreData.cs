@@ -15,7 +15,15 @@ public class SStoreData : VOData
 
     public override bool InitFromJson(JsonData data)
     {
-        // Both containers are recreated on each parse, so earlier goods are dropped.
+        // Both containers are recreated on each parse, so earlier goods are dropped, their timers
+        // stopped first.
+        if (goodslist != null)
+        {
+            foreach (goods g in goodslist.Values)
+            {
+                TimeManager.GetInstance().RemoveTask(g.tt);
+            }
+        }
         goodslist = new Dictionary<int, goods>();
         coinsinfo = new coinsInfo();
         if (data!= null)
@@ -59,7 +67,7 @@ public class SStoreData : VOData
         public int is_discount;
         public int gold_10_value;
         public EventDelegate updateTimeDelegate;   //回调
-        TimeTask tt;
+        public TimeTask tt;
         public goods(int goodsid, string name, string desc, int buytype, int lefttimes, int price, int pricetype,int ui_type, int packtype, int is_discount, int gold_10_value)
         {
             this.goodsid = goodsid;
@@ -87,8 +95,8 @@ public class SStoreData : VOData
                     }
                 }
             }));
-            // The timer starts on construction, so reparsing the shop creates new timers for the
-            // new goods.
+            // The timer starts on construction; reparsing the shop stops it and creates new timers
+            // for the new goods.
             tt.StartTimer();
         }
     }

@@ -321,13 +321,16 @@ public class StorePage_page0 : SPageController
     public override bool DoLoading(SUIController type, CallBack callback)
     {
 
-        // The goods list is fetched again each time the page loads, and sstore is replaced with a
-        // new object. The callback runs even when DetailData is null.
+        // The goods list is fetched again each time the page loads and parsed into the same sstore,
+        // which stops the old goods' timers. The callback runs even when DetailData is null.
         HttpClient.GetInstance().Request(ConfigStrings.STORE_GETAllCARD, null, delegate(Response res)
         {
             Debug.Log(res.resString);
             JsonData json = res.DetailData;
-            sstore = new SStoreData();
+            if (sstore == null)
+            {
+                sstore = new SStoreData();
+            }
             sstore.InitFromJson(json);
             callback();
         }, false);
